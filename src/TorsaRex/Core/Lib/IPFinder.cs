@@ -1,0 +1,15 @@
+using System.Diagnostics.Contracts;
+using Newtonsoft.Json;
+using System.Web.Services.Description;
+using TorsaRex.Core.Lib.Model;
+
+namespace TorsaRex.Core.Lib
+{
+	/// <summary>
+	/// This class has no members.
+	/// </summary>
+	public class IPFinder
+	{
+	        
+	}
+}

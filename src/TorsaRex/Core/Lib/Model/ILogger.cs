@@ -1,0 +1,10 @@
+namespace TorsaRex.Core.Lib.Model
+{
+	public interface ILogger
+	{
+		/// <summary>
+		/// Every message carries a LogLevel for filtering.
+		/// </summary>
+		void Log(LogLevel level, string msg);
+	}
+}
