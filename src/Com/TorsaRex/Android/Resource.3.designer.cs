@@ -7,6 +7,321 @@ namespace Com.TorsaRex.Android {
 		
 		public partial class String {
 			
+			// aapt resource value: 0x7f05034c
+			public const int ActionLimitFloorTemperatureLabel = 2131034956;
+			
+			// aapt resource value: 0x7f05034d
+			public const int AddToDashboard = 2131034957;
+			
+			// aapt resource value: 0x7f05034e
+			public const int AdminModeLongClickInfo = 2131034958;
+			
+			// aapt resource value: 0x7f05034f
+			public const int AffectedBySmartRulesTitle = 2131034959;
+			
+			// aapt resource value: 0x7f050350
+			public const int AlarmPasscode_CodeIncorrect = 2131034960;
+			
+			// aapt resource value: 0x7f050351
+			public const int AlarmPasscode_Mismatch = 2131034961;
+			
+			// aapt resource value: 0x7f050352
+			public const int AlarmPhase_DefaultDescription = 2131034962;
+			
+			// aapt resource value: 0x7f050353
+			public const int AlarmPhase_NewName_Format = 2131034963;
+			
+			// aapt resource value: 0x7f050354
+			public const int AlarmStartDelay_Title = 2131034964;
+			
+			// aapt resource value: 0x7f050355
+			public const int AssignedSmartRulesTitle = 2131034965;
+			
+			// aapt resource value: 0x7f050356
+			public const int ButtonChange = 2131034966;
+			
+			// aapt resource value: 0x7f050357
+			public const int ButtonClose = 2131034967;
+			
+			// aapt resource value: 0x7f050358
+			public const int ButtonRemove = 2131034968;
+			
+			// aapt resource value: 0x7f050359
+			public const int Cancel = 2131034969;
+			
+			// aapt resource value: 0x7f05035a
+			public const int Celsius = 2131034970;
+			
+			// aapt resource value: 0x7f05035b
+			public const int Delete = 2131034971;
+			
+			// aapt resource value: 0x7f05035c
+			public const int DeleteDeviceBody = 2131034972;
+			
+			// aapt resource value: 0x7f05035d
+			public const int DeleteDeviceTitle = 2131034973;
+			
+			// aapt resource value: 0x7f05035e
+			public const int DeleteSensorBody = 2131034974;
+			
+			// aapt resource value: 0x7f05035f
+			public const int DeleteSensorTitle = 2131034975;
+			
+			// aapt resource value: 0x7f050360
+			public const int DeviceSettingsMenuDevice = 2131034976;
+			
+			// aapt resource value: 0x7f050361
+			public const int DeviceSettingsMenuGeneral = 2131034977;
+			
+			// aapt resource value: 0x7f050362
+			public const int DeviceWasAddedToDashboard = 2131034978;
+			
+			// aapt resource value: 0x7f050363
+			public const int DeviceWasRemovedFromDashboard = 2131034979;
+			
+			// aapt resource value: 0x7f050364
+			public const int DialogTitleRename = 2131034980;
+			
+			// aapt resource value: 0x7f050365
+			public const int Dialog_Discard = 2131034981;
+			
+			// aapt resource value: 0x7f050366
+			public const int Dialog_Save = 2131034982;
+			
+			// aapt resource value: 0x7f050367
+			public const int Edit = 2131034983;
+			
+			// aapt resource value: 0x7f050368
+			public const int FloorTemperature = 2131034984;
+			
+			// aapt resource value: 0x7f050369
+			public const int FloorTemperatureGeneric = 2131034985;
+			
+			// aapt resource value: 0x7f05036a
+			public const int Format_C_degree = 2131034986;
+			
+			// aapt resource value: 0x7f05036b
+			public const int Format_Temperature = 2131034987;
+			
+			// aapt resource value: 0x7f05036c
+			public const int ManualOverrideTitle = 2131034988;
+			
+			// aapt resource value: 0x7f05036d
+			public const int Max_Pulse_Width = 2131034989;
+			
+			// aapt resource value: 0x7f05036e
+			public const int No = 2131034990;
+			
+			// aapt resource value: 0x7f05036f
+			public const int NoStartDelay = 2131034991;
+			
+			// aapt resource value: 0x7f050370
+			public const int No_Sensor = 2131034992;
+			
+			// aapt resource value: 0x7f050371
+			public const int OK = 2131034993;
+			
+			// aapt resource value: 0x7f050372
+			public const int Ok = 2131034994;
+			
+			// aapt resource value: 0x7f050373
+			public const int Remove = 2131034995;
+			
+			// aapt resource value: 0x7f050374
+			public const int RemoveFromDashboard = 2131034996;
+			
+			// aapt resource value: 0x7f050375
+			public const int SelectSmartRule = 2131034997;
+			
+			// aapt resource value: 0x7f050376
+			public const int ServerError = 2131034998;
+			
+			// aapt resource value: 0x7f050377
+			public const int SmartRuleAffectingDevice = 2131034999;
+			
+			// aapt resource value: 0x7f050378
+			public const int SmartRuleAssignedToDevice = 2131035000;
+			
+			// aapt resource value: 0x7f050379
+			public const int SmartRuleAssignedToDeviceMulti = 2131035001;
+			
+			// aapt resource value: 0x7f05037a
+			public const int SmartRuleDetailTimerDelayInfo = 2131035002;
+			
+			// aapt resource value: 0x7f05037b
+			public const int SmartRuleDetailTimerDurationInfo = 2131035003;
+			
+			// aapt resource value: 0x7f05037c
+			public const int SmartRuleDetailTimertTargetTitle = 2131035004;
+			
+			// aapt resource value: 0x7f05037d
+			public const int SmartRuleDetail_SimulationIntensity = 2131035005;
+			
+			// aapt resource value: 0x7f05037e
+			public const int SmartRule_ActionError_NoProperties = 2131035006;
+			
+			// aapt resource value: 0x7f05037f
+			public const int SmartRule_Description_AlarmState = 2131035007;
+			
+			// aapt resource value: 0x7f050380
+			public const int SmartRule_Description_HysteresisAwayMode = 2131035008;
+			
+			// aapt resource value: 0x7f050381
+			public const int SmartRule_Description_HysteresisController = 2131035009;
+			
+			// aapt resource value: 0x7f050382
+			public const int SmartRule_Description_HysteresisDiff = 2131035010;
+			
+			// aapt resource value: 0x7f050383
+			public const int SmartRule_Description_NotEnabledBelow = 2131035011;
+			
+			// aapt resource value: 0x7f050384
+			public const int SmartRule_Detail_Formula_Dlg = 2131035012;
+			
+			// aapt resource value: 0x7f050385
+			public const int SmartRule_Detail_Selector_DlgNew = 2131035013;
+			
+			// aapt resource value: 0x7f050386
+			public const int SmartRule_Detail_Variables = 2131035014;
+			
+			// aapt resource value: 0x7f050387
+			public const int SmartRule_Header_AlarmStateArmed = 2131035015;
+			
+			// aapt resource value: 0x7f050388
+			public const int SmartRule_Header_AlarmStateDisarmed = 2131035016;
+			
+			// aapt resource value: 0x7f050389
+			public const int SmartRule_Header_HysteresisController = 2131035017;
+			
+			// aapt resource value: 0x7f05038a
+			public const int SmartRule_Header_HysteresisMode = 2131035018;
+			
+			// aapt resource value: 0x7f05038b
+			public const int SmartRule_SchedulerClearWarning = 2131035019;
+			
+			// aapt resource value: 0x7f05038c
+			public const int SmartRule_Temperature_Away_Info = 2131035020;
+			
+			// aapt resource value: 0x7f05038d
+			public const int SmartRule_VariableDelete_Dlg_Text = 2131035021;
+			
+			// aapt resource value: 0x7f05038e
+			public const int SmartRule_VariableDelete_Dlg_Title = 2131035022;
+			
+			// aapt resource value: 0x7f05038f
+			public const int SmartRules_Monday = 2131035023;
+			
+			// aapt resource value: 0x7f050390
+			public const int SmartRules_OffAction = 2131035024;
+			
+			// aapt resource value: 0x7f050391
+			public const int SmartRules_OnAction = 2131035025;
+			
+			// aapt resource value: 0x7f050392
+			public const int SmartRules_Saturday = 2131035026;
+			
+			// aapt resource value: 0x7f050393
+			public const int SmartRules_ToggleAction = 2131035027;
+			
+			// aapt resource value: 0x7f050394
+			public const int SmartRules_UsedInputDevices = 2131035028;
+			
+			// aapt resource value: 0x7f050395
+			public const int SmartRules_Weekend = 2131035029;
+			
+			// aapt resource value: 0x7f050396
+			public const int SmartRules_Workdays = 2131035030;
+			
+			// aapt resource value: 0x7f050397
+			public const int StorageConflict = 2131035031;
+			
+			// aapt resource value: 0x7f050398
+			public const int TempPID_ChaneController = 2131035032;
+			
+			// aapt resource value: 0x7f050399
+			public const int TempPID_ChaneController_Title = 2131035033;
+			
+			// aapt resource value: 0x7f05039a
+			public const int TempPID_Derivative = 2131035034;
+			
+			// aapt resource value: 0x7f05039b
+			public const int TempPID_Integfral = 2131035035;
+			
+			// aapt resource value: 0x7f05039c
+			public const int TempPID_MaxTemperature = 2131035036;
+			
+			// aapt resource value: 0x7f05039d
+			public const int TempPID_Proportional = 2131035037;
+			
+			// aapt resource value: 0x7f05039e
+			public const int Temperature = 2131035038;
+			
+			// aapt resource value: 0x7f05039f
+			public const int TemperatureCurrentValue = 2131035039;
+			
+			// aapt resource value: 0x7f0503a0
+			public const int TemperatureInfo = 2131035040;
+			
+			// aapt resource value: 0x7f0503a1
+			public const int TemperatureModeTitle = 2131035041;
+			
+			// aapt resource value: 0x7f0503a2
+			public const int TemperatureValueString = 2131035042;
+			
+			// aapt resource value: 0x7f0503a3
+			public const int TextCancel = 2131035043;
+			
+			// aapt resource value: 0x7f0503a4
+			public const int TextOk = 2131035044;
+			
+			// aapt resource value: 0x7f0503a5
+			public const int TextRemove = 2131035045;
+			
+			// aapt resource value: 0x7f0503a6
+			public const int TorsaRexBusModuleConfigActivity_AO_Section = 2131035046;
+			
+			// aapt resource value: 0x7f0503a7
+			public const int TorsaRexBusModuleConfigActivity_BlindText = 2131035047;
+			
+			// aapt resource value: 0x7f0503a8
+			public const int TorsaRexBusModuleConfigActivity_DI_Section = 2131035048;
+			
+			// aapt resource value: 0x7f0503a9
+			public const int TorsaRexBusModuleConfigActivity_DO_Section = 2131035049;
+			
+			// aapt resource value: 0x7f0503aa
+			public const int TorsaRexBusModuleConfigActivity_Input_Button = 2131035050;
+			
+			// aapt resource value: 0x7f0503ab
+			public const int TorsaRexBusModuleConfigActivity_Input_Contact = 2131035051;
+			
+			// aapt resource value: 0x7f0503ac
+			public const int TorsaRexBusModuleConfigActivity_Input_Counter = 2131035052;
+			
+			// aapt resource value: 0x7f0503ad
+			public const int TorsaRexBusModuleConfigActivity_Output_NotConfigured = 2131035053;
+			
+			// aapt resource value: 0x7f0503ae
+			public const int TorsaRexBusModuleConfigActivity_Output_Switch = 2131035054;
+			
+			// aapt resource value: 0x7f0503af
+			public const int TorsaRexBusModuleConfigActivity_Output_Used = 2131035055;
+			
+			// aapt resource value: 0x7f0503b0
+			public const int TorsaRexBusModuleConfigActivity_RequestFailed = 2131035056;
+			
+			// aapt resource value: 0x7f0503b1
+			public const int TorsaRexBusModuleConfigActivity_SaveBeforeClosing = 2131035057;
+			
+			// aapt resource value: 0x7f0503b2
+			public const int TorsaRexBusModuleConfigActivity_TerminalDn = 2131035058;
+			
+			// aapt resource value: 0x7f0503b3
+			public const int TorsaRexBusModuleConfigActivity_TerminalUp = 2131035059;
+			
+			// aapt resource value: 0x7f0503b4
+			public const int TorsaRexBusModuleConfigActivity_UpdateConflict = 2131035060;
+			
 			// aapt resource value: 0x7f060000
 			public const int abc_action_bar_home_description = 2131034112;
 			
@@ -58,6 +373,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060010
 			public const int abc_toolbar_collapse_description = 2131034128;
 			
+			// aapt resource value: 0x7f0503b5
+			public const int action_dialog_head_device = 2131035061;
+			
 			// aapt resource value: 0x7f0600b2
 			public const int adddevice_alarm = 2131034290;
 			
@@ -91,6 +409,51 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0600b4
 			public const int adddevice_thermostat = 2131034292;
 			
+			// aapt resource value: 0x7f050348
+			public const int alarm_state_idle = 2131034952;
+			
+			// aapt resource value: 0x7f050349
+			public const int alarm_state_arming = 2131034953;
+			
+			// aapt resource value: 0x7f05034a
+			public const int alarm_state_armed = 2131034954;
+			
+			// aapt resource value: 0x7f05034b
+			public const int alarm_state_active = 2131034955;
+			
+			// aapt resource value: 0x7f0503b6
+			public const int alarm_details_zone_ok = 2131035062;
+			
+			// aapt resource value: 0x7f0503b7
+			public const int alarm_dialog_pincode_error = 2131035063;
+			
+			// aapt resource value: 0x7f0503b8
+			public const int alarm_ok = 2131035064;
+			
+			// aapt resource value: 0x7f0503b9
+			public const int alarm_phase_info = 2131035065;
+			
+			// aapt resource value: 0x7f0503ba
+			public const int alarm_phase_info_dialog_message = 2131035066;
+			
+			// aapt resource value: 0x7f0503bb
+			public const int alarm_phase_info_dialog_title = 2131035067;
+			
+			// aapt resource value: 0x7f0503bc
+			public const int alarm_phase_info_hint = 2131035068;
+			
+			// aapt resource value: 0x7f0503bd
+			public const int alarm_phase_notify_message = 2131035069;
+			
+			// aapt resource value: 0x7f0503be
+			public const int alarm_phase_notify_message_dialog_message = 2131035070;
+			
+			// aapt resource value: 0x7f0503bf
+			public const int alarm_phase_notify_message_dialog_title = 2131035071;
+			
+			// aapt resource value: 0x7f0503c0
+			public const int alarm_phase_notify_message_hint = 2131035072;
+			
 			// aapt resource value: 0x7f0600b0
 			public const int alldevices_addedToDashboard = 2131034288;
 			
@@ -120,6 +483,15 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060012
 			public const int appbar_scrolling_view_behavior = 2131034130;
+			
+			// aapt resource value: 0x7f0503c1
+			public const int blind_details_slope_angle = 2131035073;
+			
+			// aapt resource value: 0x7f0503c2
+			public const int blinds_info_formatter_1 = 2131035074;
+			
+			// aapt resource value: 0x7f0503c3
+			public const int blinds_info_formatter_2 = 2131035075;
 			
 			// aapt resource value: 0x7f0602f5
 			public const int bus_module_analog_outputs = 2131034869;
@@ -154,8 +526,44 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0602fb
 			public const int bus_module_up = 2131034875;
 			
+			// aapt resource value: 0x7f0503c4
+			public const int button_cancel = 2131035076;
+			
+			// aapt resource value: 0x7f0503c5
+			public const int button_no = 2131035077;
+			
+			// aapt resource value: 0x7f0503c6
+			public const int button_ok = 2131035078;
+			
+			// aapt resource value: 0x7f0503c7
+			public const int cancel = 2131035079;
+			
+			// aapt resource value: 0x7f0503c8
+			public const int common_cancel = 2131035080;
+			
+			// aapt resource value: 0x7f0503c9
+			public const int common_degree_celsius = 2131035081;
+			
+			// aapt resource value: 0x7f0503ca
+			public const int common_delete = 2131035082;
+			
+			// aapt resource value: 0x7f0503cb
+			public const int common_keep = 2131035083;
+			
+			// aapt resource value: 0x7f0503cc
+			public const int common_warning = 2131035084;
+			
+			// aapt resource value: 0x7f0503cd
+			public const int confirm = 2131035085;
+			
 			// aapt resource value: 0x7f060347
 			public const int contact_support = 2131034951;
+			
+			// aapt resource value: 0x7f0503ce
+			public const int controls_shiftLabel = 2131035086;
+			
+			// aapt resource value: 0x7f0503cf
+			public const int controls_slopeLabel = 2131035087;
 			
 			// aapt resource value: 0x7f060324
 			public const int core_description = 2131034916;
@@ -165,6 +573,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060325
 			public const int core_instruction_power_warning = 2131034917;
+			
+			// aapt resource value: 0x7f0503d0
+			public const int core_not_working = 2131035088;
 			
 			// aapt resource value: 0x7f06032a
 			public const int core_searching_detected = 2131034922;
@@ -183,6 +594,15 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060312
 			public const int create_account_continue = 2131034898;
+			
+			// aapt resource value: 0x7f0503d1
+			public const int create_account_error_fillall = 2131035089;
+			
+			// aapt resource value: 0x7f0503d2
+			public const int create_account_error_passwordnomatch = 2131035090;
+			
+			// aapt resource value: 0x7f0503d3
+			public const int create_account_error_userexists = 2131035091;
 			
 			// aapt resource value: 0x7f060316
 			public const int create_account_exists = 2131034902;
@@ -238,6 +658,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060319
 			public const int create_installation_name_hint = 2131034905;
 			
+			// aapt resource value: 0x7f0503d4
+			public const int create_installation_separator = 2131035092;
+			
 			// aapt resource value: 0x7f06031a
 			public const int create_installation_token = 2131034906;
 			
@@ -249,6 +672,12 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060096
 			public const int dashboard = 2131034262;
+			
+			// aapt resource value: 0x7f0503d5
+			public const int dashboardDeviceAdded = 2131035093;
+			
+			// aapt resource value: 0x7f0503d6
+			public const int dashboardDeviceRemoved = 2131035094;
 			
 			// aapt resource value: 0x7f06009d
 			public const int dashboard_addDevice = 2131034269;
@@ -270,6 +699,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f06009a
 			public const int dashboard_allDevices = 2131034266;
+			
+			// aapt resource value: 0x7f0503d7
+			public const int dashboard_allDevices_lastActivity = 2131035095;
 			
 			// aapt resource value: 0x7f06009b
 			public const int dashboard_allSmartRules = 2131034267;
@@ -327,6 +759,15 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f0600a8
 			public const int dashboard_userMode = 2131034280;
+			
+			// aapt resource value: 0x7f0503d8
+			public const int deleteSmartRuleButton = 2131035096;
+			
+			// aapt resource value: 0x7f0503d9
+			public const int delete_single_device_prompt = 2131035097;
+			
+			// aapt resource value: 0x7f0503da
+			public const int derivative = 2131035098;
 			
 			// aapt resource value: 0x7f0600d9
 			public const int detail_affectedBy = 2131034329;
@@ -553,8 +994,17 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0600f4
 			public const int detail_deviceSettings_categoryOther = 2131034356;
 			
+			// aapt resource value: 0x7f0503db
+			public const int detail_deviceSettings_deviceInterface = 2131035099;
+			
+			// aapt resource value: 0x7f0503dc
+			public const int detail_deviceSettings_deviceSerialNumber = 2131035100;
+			
 			// aapt resource value: 0x7f0600f3
 			public const int detail_deviceSettings_false = 2131034355;
+			
+			// aapt resource value: 0x7f0503dd
+			public const int detail_deviceSettings_general = 2131035101;
 			
 			// aapt resource value: 0x7f0600f1
 			public const int detail_deviceSettings_serial = 2131034353;
@@ -688,6 +1138,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060041
 			public const int device_mode_Sensor = 2131034177;
 			
+			// aapt resource value: 0x7f0503de
+			public const int device_noZone = 2131035102;
+			
 			// aapt resource value: 0x7f060045
 			public const int device_not_found = 2131034181;
 			
@@ -718,17 +1171,26 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f06005f
 			public const int device_variable_cloudiness = 2131034207;
 			
+			// aapt resource value: 0x7f0503df
+			public const int device_variable_co2 = 2131035103;
+			
 			// aapt resource value: 0x7f060059
 			public const int device_variable_color = 2131034201;
 			
 			// aapt resource value: 0x7f060057
 			public const int device_variable_desiredtemperature = 2131034199;
 			
+			// aapt resource value: 0x7f0503e0
+			public const int device_variable_dialog_title = 2131035104;
+			
 			// aapt resource value: 0x7f06004b
 			public const int device_variable_floodstate = 2131034187;
 			
 			// aapt resource value: 0x7f060060
 			public const int device_variable_forecasttargettime = 2131034208;
+			
+			// aapt resource value: 0x7f0503e1
+			public const int device_variable_format_activedevicescount = 2131035105;
 			
 			// aapt resource value: 0x7f060083
 			public const int device_variable_format_alarmmode_away = 2131034243;
@@ -901,6 +1363,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060046
 			public const int device_variable_missing = 2131034182;
 			
+			// aapt resource value: 0x7f0503e2
+			public const int device_variable_noise = 2131035106;
+			
 			// aapt resource value: 0x7f060061
 			public const int device_variable_pressure = 2131034209;
 			
@@ -952,6 +1417,39 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f06003b
 			public const int device_visibility_Standard = 2131034171;
 			
+			// aapt resource value: 0x7f0503e3
+			public const int deviceconfig_deleted_property = 2131035107;
+			
+			// aapt resource value: 0x7f0503e4
+			public const int deviceconfig_no_device_selected = 2131035108;
+			
+			// aapt resource value: 0x7f0503e5
+			public const int dialogRetry = 2131035109;
+			
+			// aapt resource value: 0x7f0503e6
+			public const int dialog_cancel_caption = 2131035110;
+			
+			// aapt resource value: 0x7f0503e7
+			public const int dialog_create_button_positive = 2131035111;
+			
+			// aapt resource value: 0x7f0503e8
+			public const int dialog_ok_caption = 2131035112;
+			
+			// aapt resource value: 0x7f0503e9
+			public const int dimmer_info_formatter = 2131035113;
+			
+			// aapt resource value: 0x7f0503ea
+			public const int dlg_cancel = 2131035114;
+			
+			// aapt resource value: 0x7f0503eb
+			public const int dnd_dialog_message = 2131035115;
+			
+			// aapt resource value: 0x7f0503ec
+			public const int dnd_dialog_title = 2131035116;
+			
+			// aapt resource value: 0x7f0503ed
+			public const int edit_name = 2131035117;
+			
 			// aapt resource value: 0x7f060122
 			public const int error_api_409 = 2131034402;
 			
@@ -961,6 +1459,18 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060320
 			public const int finish = 2131034912;
 			
+			// aapt resource value: 0x7f0503ee
+			public const int formula_device_no_props = 2131035118;
+			
+			// aapt resource value: 0x7f0503ef
+			public const int formula_dialog_title = 2131035119;
+			
+			// aapt resource value: 0x7f0503f0
+			public const int formula_variable_remove = 2131035120;
+			
+			// aapt resource value: 0x7f0503f1
+			public const int formula_variable_title = 2131035121;
+			
 			// aapt resource value: 0x7f060013
 			public const int ga_trackingId = 2131034131;
 			
@@ -969,6 +1479,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060025
 			public const int general_cancel = 2131034149;
+			
+			// aapt resource value: 0x7f0503f2
+			public const int general_continue = 2131035122;
 			
 			// aapt resource value: 0x7f06018d
 			public const int general_dismiss = 2131034509;
@@ -985,6 +1498,33 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060029
 			public const int general_save = 2131034153;
 			
+			// aapt resource value: 0x7f0503f3
+			public const int heating_seek_param_format = 2131035123;
+			
+			// aapt resource value: 0x7f0503f4
+			public const int hue_info_formatter_1 = 2131035124;
+			
+			// aapt resource value: 0x7f0503f5
+			public const int hue_info_formatter_2 = 2131035125;
+			
+			// aapt resource value: 0x7f0503f6
+			public const int hvac_status_title = 2131035126;
+			
+			// aapt resource value: 0x7f0503f7
+			public const int input_variables = 2131035127;
+			
+			// aapt resource value: 0x7f0503f8
+			public const int installMode_addToDashboardMessage = 2131035128;
+			
+			// aapt resource value: 0x7f0503f9
+			public const int installMode_addToDashboardTitle = 2131035129;
+			
+			// aapt resource value: 0x7f0503fa
+			public const int installMode_blocked = 2131035130;
+			
+			// aapt resource value: 0x7f0503fb
+			public const int installMode_deviceRename = 2131035131;
+			
 			// aapt resource value: 0x7f060031
 			public const int installMode_title = 2131034161;
 			
@@ -996,6 +1536,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060032
 			public const int installmode_refresh = 2131034162;
+			
+			// aapt resource value: 0x7f0503fc
+			public const int integral = 2131035132;
 			
 			// aapt resource value: 0x7f060307
 			public const int intro_button = 2131034887;
@@ -1024,6 +1567,15 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060305
 			public const int intro_header_4 = 2131034885;
 			
+			// aapt resource value: 0x7f0503fd
+			public const int key_value = 2131035133;
+			
+			// aapt resource value: 0x7f0503fe
+			public const int lifecycle = 2131035134;
+			
+			// aapt resource value: 0x7f0503ff
+			public const int login = 2131035135;
+			
 			// aapt resource value: 0x7f06002a
 			public const int login_button = 2131034154;
 			
@@ -1048,8 +1600,26 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f06002f
 			public const int login_tryAgain = 2131034159;
 			
+			// aapt resource value: 0x7f050400
+			public const int main_hub_offline = 2131035136;
+			
+			// aapt resource value: 0x7f050401
+			public const int manual_change_waiting = 2131035137;
+			
 			// aapt resource value: 0x7f06012b
 			public const int message_coreDown = 2131034411;
+			
+			// aapt resource value: 0x7f050402
+			public const int message_core_offline = 2131035138;
+			
+			// aapt resource value: 0x7f050403
+			public const int misc_off = 2131035139;
+			
+			// aapt resource value: 0x7f050404
+			public const int mode_cooling = 2131035140;
+			
+			// aapt resource value: 0x7f050405
+			public const int mode_heating = 2131035141;
 			
 			// aapt resource value: 0x7f060030
 			public const int new_device_title = 2131034160;
@@ -1060,14 +1630,59 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f06012c
 			public const int notification_coreDownDesc = 2131034412;
 			
+			// aapt resource value: 0x7f050406
+			public const int ok = 2131035142;
+			
+			// aapt resource value: 0x7f050407
+			public const int oldSmartRuleDoneButton = 2131035143;
+			
 			// aapt resource value: 0x7f060345
 			public const int old_message = 2131034949;
 			
 			// aapt resource value: 0x7f060344
 			public const int old_title = 2131034948;
 			
+			// aapt resource value: 0x7f050408
+			public const int option_OK = 2131035144;
+			
+			// aapt resource value: 0x7f050409
+			public const int percent = 2131035145;
+			
+			// aapt resource value: 0x7f05040a
+			public const int proportional = 2131035146;
+			
+			// aapt resource value: 0x7f05040b
+			public const int pulse_width = 2131035147;
+			
+			// aapt resource value: 0x7f05040c
+			public const int push_action = 2131035148;
+			
+			// aapt resource value: 0x7f05040d
+			public const int push_action_bottom = 2131035149;
+			
+			// aapt resource value: 0x7f05040e
+			public const int push_and_hold_action = 2131035150;
+			
+			// aapt resource value: 0x7f05040f
+			public const int remove = 2131035151;
+			
+			// aapt resource value: 0x7f050410
+			public const int remove_action = 2131035152;
+			
+			// aapt resource value: 0x7f050411
+			public const int rename = 2131035153;
+			
+			// aapt resource value: 0x7f050412
+			public const int save = 2131035154;
+			
 			// aapt resource value: 0x7f0602fe
 			public const int saveChanges = 2131034878;
+			
+			// aapt resource value: 0x7f050413
+			public const int saveSmartRulesErrorMessage = 2131035155;
+			
+			// aapt resource value: 0x7f050414
+			public const int saveSmartRulesErrorTitle = 2131035156;
 			
 			// aapt resource value: 0x7f06032e
 			public const int sendlink_contentHtml = 2131034926;
@@ -1080,6 +1695,57 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f06032c
 			public const int sendlink_subject = 2131034924;
+			
+			// aapt resource value: 0x7f050415
+			public const int sensitivity = 2131035157;
+			
+			// aapt resource value: 0x7f050416
+			public const int sensorBrightness = 2131035158;
+			
+			// aapt resource value: 0x7f050417
+			public const int sensorCo2 = 2131035159;
+			
+			// aapt resource value: 0x7f050418
+			public const int sensorHumidity = 2131035160;
+			
+			// aapt resource value: 0x7f050419
+			public const int sensorRain = 2131035161;
+			
+			// aapt resource value: 0x7f05041a
+			public const int sensorTemperature = 2131035162;
+			
+			// aapt resource value: 0x7f05041b
+			public const int sensorWind = 2131035163;
+			
+			// aapt resource value: 0x7f05041c
+			public const int sensor_widget_brightness = 2131035164;
+			
+			// aapt resource value: 0x7f05041d
+			public const int sensor_widget_co2 = 2131035165;
+			
+			// aapt resource value: 0x7f05041e
+			public const int sensor_widget_raincounter = 2131035166;
+			
+			// aapt resource value: 0x7f05041f
+			public const int sensor_widget_value1 = 2131035167;
+			
+			// aapt resource value: 0x7f050420
+			public const int sensor_widget_value2 = 2131035168;
+			
+			// aapt resource value: 0x7f050421
+			public const int sensor_widget_windspeed = 2131035169;
+			
+			// aapt resource value: 0x7f050422
+			public const int server_conflict_warning = 2131035170;
+			
+			// aapt resource value: 0x7f050423
+			public const int set_installation_already_exists = 2131035171;
+			
+			// aapt resource value: 0x7f050424
+			public const int set_installation_name = 2131035172;
+			
+			// aapt resource value: 0x7f050425
+			public const int set_installation_token = 2131035173;
 			
 			// aapt resource value: 0x7f060035
 			public const int settings = 2131034165;
@@ -1098,6 +1764,78 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f06031f
 			public const int sign_out = 2131034911;
+			
+			// aapt resource value: 0x7f050426
+			public const int since = 2131035174;
+			
+			// aapt resource value: 0x7f050427
+			public const int smartRuleBoundToDevice = 2131035175;
+			
+			// aapt resource value: 0x7f050428
+			public const int smartRuleDetailEquithermicRegulation_controllerDeleteMessage = 2131035176;
+			
+			// aapt resource value: 0x7f050429
+			public const int smartRuleDetailEquithermicRegulation_dewPointLabel = 2131035177;
+			
+			// aapt resource value: 0x7f05042a
+			public const int smartRuleDetailEquithermicRegulation_dewPointValue = 2131035178;
+			
+			// aapt resource value: 0x7f05042b
+			public const int smartRuleDetailEquithermicRegulation_limitLabel = 2131035179;
+			
+			// aapt resource value: 0x7f05042c
+			public const int smartRuleDetailEquithermicRegulation_modeLabel = 2131035180;
+			
+			// aapt resource value: 0x7f05042d
+			public const int smartRuleDetailEquithermicRegulation_ratioLabel = 2131035181;
+			
+			// aapt resource value: 0x7f05042e
+			public const int smartRuleErrorMessageNotSupported = 2131035182;
+			
+			// aapt resource value: 0x7f05042f
+			public const int smartRuleErrorNotSupported = 2131035183;
+			
+			// aapt resource value: 0x7f050430
+			public const int smartRuleInfoBrightnessAvailable = 2131035184;
+			
+			// aapt resource value: 0x7f050431
+			public const int smartRuleInfoBrightnessAwaitSetup = 2131035185;
+			
+			// aapt resource value: 0x7f050432
+			public const int smartRuleLightingTimerBrightness = 2131035186;
+			
+			// aapt resource value: 0x7f050433
+			public const int smartRuleLightingTimerDuration = 2131035187;
+			
+			// aapt resource value: 0x7f050434
+			public const int smartRuleLightingTimerSetBrightnessReplace = 2131035188;
+			
+			// aapt resource value: 0x7f050435
+			public const int smartRuleLightingTimerSetBrightnessSensor = 2131035189;
+			
+			// aapt resource value: 0x7f050436
+			public const int smartRuleReduceHeatingTemp = 2131035190;
+			
+			// aapt resource value: 0x7f050437
+			public const int smartRuleTab = 2131035191;
+			
+			// aapt resource value: 0x7f050438
+			public const int smartRuleTabEvents = 2131035192;
+			
+			// aapt resource value: 0x7f050439
+			public const int smartRuleTabInfo = 2131035193;
+			
+			// aapt resource value: 0x7f05043a
+			public const int smartRuleTabSettings = 2131035194;
+			
+			// aapt resource value: 0x7f05043b
+			public const int smart_button_timer_delay_title = 2131035195;
+			
+			// aapt resource value: 0x7f05043c
+			public const int smart_button_timer_duration_title = 2131035196;
+			
+			// aapt resource value: 0x7f05043d
+			public const int smart_timer_normal_onoff_title = 2131035197;
 			
 			// aapt resource value: 0x7f06016f
 			public const int smartrule_action_angle_info = 2131034479;
@@ -1339,6 +2077,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0601b4
 			public const int smartrule_desc_alarmtrigger = 2131034548;
 			
+			// aapt resource value: 0x7f05043e
+			public const int smartrule_desc_blindsaccordingtosuntrigger = 2131035198;
+			
 			// aapt resource value: 0x7f0601cb
 			public const int smartrule_desc_boilerpidtrigger = 2131034571;
 			
@@ -1381,6 +2122,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0601ca
 			public const int smartrule_desc_linktrigger = 2131034570;
 			
+			// aapt resource value: 0x7f05043f
+			public const int smartrule_desc_onepushbuttonblindcontroltrigger = 2131035199;
+			
 			// aapt resource value: 0x7f0601cc
 			public const int smartrule_desc_openblindsonsensortrigger = 2131034572;
 			
@@ -1416,6 +2160,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f0601c3
 			public const int smartrule_desc_temperaturepidtrigger = 2131034563;
+			
+			// aapt resource value: 0x7f050440
+			public const int smartrule_desc_timeouttrigger = 2131035200;
 			
 			// aapt resource value: 0x7f0601b7
 			public const int smartrule_desc_timertrigger = 2131034551;
@@ -1804,6 +2551,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0601a2
 			public const int smartrule_name_temperaturepidtrigger = 2131034530;
 			
+			// aapt resource value: 0x7f050441
+			public const int smartrule_name_timeouttrigger = 2131035201;
+			
 			// aapt resource value: 0x7f060196
 			public const int smartrule_name_timertrigger = 2131034518;
 			
@@ -2046,6 +2796,57 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f06027b
 			public const int smartrule_protect_floor_temperature = 2131034747;
+			
+			// aapt resource value: 0x7f050442
+			public const int smartrule_protect_from_overheat_current_value_info = 2131035202;
+			
+			// aapt resource value: 0x7f050443
+			public const int smartrule_protect_from_overheat_day_night = 2131035203;
+			
+			// aapt resource value: 0x7f050444
+			public const int smartrule_protect_from_overheat_day_night_seek_info = 2131035204;
+			
+			// aapt resource value: 0x7f050445
+			public const int smartrule_protect_from_overheat_day_night_seek_max_info = 2131035205;
+			
+			// aapt resource value: 0x7f050446
+			public const int smartrule_protect_from_overheat_day_night_seek_min_info = 2131035206;
+			
+			// aapt resource value: 0x7f050447
+			public const int smartrule_protect_from_overheat_day_night_today = 2131035207;
+			
+			// aapt resource value: 0x7f050448
+			public const int smartrule_protect_from_overheat_day_night_tomorrow = 2131035208;
+			
+			// aapt resource value: 0x7f050449
+			public const int smartrule_protect_from_overheat_remove_device_content = 2131035209;
+			
+			// aapt resource value: 0x7f05044a
+			public const int smartrule_protect_from_overheat_remove_device_title = 2131035210;
+			
+			// aapt resource value: 0x7f05044b
+			public const int smartrule_protect_from_overheat_threshold = 2131035211;
+			
+			// aapt resource value: 0x7f05044c
+			public const int smartrule_protect_from_overheat_threshold_temperature = 2131035212;
+			
+			// aapt resource value: 0x7f05044d
+			public const int smartrule_protect_from_overheat_threshold_value = 2131035213;
+			
+			// aapt resource value: 0x7f05044e
+			public const int smartrule_protect_from_overheat_threshold_value_info = 2131035214;
+			
+			// aapt resource value: 0x7f05044f
+			public const int smartrule_protect_from_wind_current_value_info = 2131035215;
+			
+			// aapt resource value: 0x7f050450
+			public const int smartrule_protect_from_wind_remove_device_content = 2131035216;
+			
+			// aapt resource value: 0x7f050451
+			public const int smartrule_protect_from_wind_remove_device_title = 2131035217;
+			
+			// aapt resource value: 0x7f050452
+			public const int smartrule_protect_from_wind_threshold_value = 2131035218;
 			
 			// aapt resource value: 0x7f060232
 			public const int smartrule_protect_range_max = 2131034674;
@@ -2458,6 +3259,54 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f060011
 			public const int status_bar_notification_info_overflow = 2131034129;
 			
+			// aapt resource value: 0x7f050453
+			public const int sunEvents_sunriseAdjustText = 2131035219;
+			
+			// aapt resource value: 0x7f050454
+			public const int sunEvents_sunriseAt = 2131035220;
+			
+			// aapt resource value: 0x7f050455
+			public const int sunEvents_sunsetAdjustText = 2131035221;
+			
+			// aapt resource value: 0x7f050456
+			public const int sunEvents_sunsetAt = 2131035222;
+			
+			// aapt resource value: 0x7f050457
+			public const int sunEvents_today = 2131035223;
+			
+			// aapt resource value: 0x7f050458
+			public const int sunEvents_tomorrow = 2131035224;
+			
+			// aapt resource value: 0x7f050459
+			public const int temperature_format = 2131035225;
+			
+			// aapt resource value: 0x7f05045a
+			public const int thermo_info_formatter = 2131035226;
+			
+			// aapt resource value: 0x7f05045b
+			public const int title_admin = 2131035227;
+			
+			// aapt resource value: 0x7f05045c
+			public const int title_device_locked = 2131035228;
+			
+			// aapt resource value: 0x7f05045d
+			public const int title_ok = 2131035229;
+			
+			// aapt resource value: 0x7f05045e
+			public const int title_rename_section = 2131035230;
+			
+			// aapt resource value: 0x7f05045f
+			public const int toastInternetConnectionLost = 2131035231;
+			
+			// aapt resource value: 0x7f050460
+			public const int until_next_event = 2131035232;
+			
+			// aapt resource value: 0x7f050461
+			public const int until_x = 2131035233;
+			
+			// aapt resource value: 0x7f050462
+			public const int welcome_admin = 2131035234;
+			
 			// aapt resource value: 0x7f060126
 			public const int widget_add_new = 2131034406;
 			
@@ -2517,6 +3366,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f060333
 			public const int widget_text17_on = 2131034931;
+			
+			// aapt resource value: 0x7f050463
+			public const int widget_text18_last = 2131035235;
 			
 			// aapt resource value: 0x7f060336
 			public const int widget_text18_off = 2131034934;

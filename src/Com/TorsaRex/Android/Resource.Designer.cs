@@ -16,6 +16,152 @@ namespace Com.TorsaRex.Android {
 		public static void UpdateIdValues() {
 		}
 		
+		public partial class Array {
+			
+			// aapt resource value: 0x7f0c0000
+			public const int HysteresisModes = 2131492864;
+			
+			// aapt resource value: 0x7f0c0001
+			public const int SmartRuleDetail_SimulationIntensities = 2131492865;
+			
+			// aapt resource value: 0x7f0c0002
+			public const int TemperatureModes = 2131492866;
+			
+			// aapt resource value: 0x7f0c0003
+			public const int boolean_items = 2131492867;
+			
+			// aapt resource value: 0x7f0c0004
+			public const int hvac_modes = 2131492868;
+			
+			// aapt resource value: 0x7f0c0005
+			public const int modes = 2131492869;
+			
+			// aapt resource value: 0x7f0c0006
+			public const int trigger_sensitivity = 2131492870;
+			
+			static Array() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Array() {
+			}
+		}
+		
+		public partial class Attribute {
+			
+			// aapt resource value: 0x7f010000
+			public const int BooleanElementStyle = 2130771968;
+			
+			// aapt resource value: 0x7f010001
+			public const int includeFontPadding = 2130771969;
+			
+			// aapt resource value: 0x7f010002
+			public const int max = 2130771970;
+			
+			// aapt resource value: 0x7f010003
+			public const int operationModeTextViewStyle = 2130771971;
+			
+			// aapt resource value: 0x7f010004
+			public const int state_automatic_mode = 2130771972;
+			
+			// aapt resource value: 0x7f010005
+			public const int state_manual_mode = 2130771973;
+			
+			// aapt resource value: 0x7f010006
+			public const int state_manual_mode_only = 2130771974;
+			
+			// aapt resource value: 0x7f010007
+			public const int state_off = 2130771975;
+			
+			static Attribute() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Attribute() {
+			}
+		}
+		
+		public partial class Bool {
+			
+			// aapt resource value: 0x7f070000
+			public const int isTablet = 2131165184;
+			
+			static Bool() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Bool() {
+			}
+		}
+		
+		public partial class Color {
+			
+			// aapt resource value: 0x7f080000
+			public const int TextBlue = 2131230720;
+			
+			// aapt resource value: 0x7f080001
+			public const int WOAutoDetails = 2131230721;
+			
+			// aapt resource value: 0x7f080002
+			public const int WOManualDetails = 2131230722;
+			
+			// aapt resource value: 0x7f080003
+			public const int border_gray = 2131230723;
+			
+			// aapt resource value: 0x7f080004
+			public const int diagnostics_row_bg = 2131230724;
+			
+			// aapt resource value: 0x7f080005
+			public const int divider = 2131230725;
+			
+			// aapt resource value: 0x7f080006
+			public const int gray = 2131230726;
+			
+			// aapt resource value: 0x7f080007
+			public const int item_divider = 2131230727;
+			
+			// aapt resource value: 0x7f080008
+			public const int red = 2131230728;
+			
+			// aapt resource value: 0x7f080009
+			public const int theme_color_lightText = 2131230729;
+			
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+		
+		public partial class Dimension {
+			
+			// aapt resource value: 0x7f0a0000
+			public const int Border_Device_List_Side = 2131361792;
+			
+			// aapt resource value: 0x7f0a0001
+			public const int card_width = 2131361793;
+			
+			// aapt resource value: 0x7f0a0002
+			public const int card_width_max = 2131361794;
+			
+			// aapt resource value: 0x7f0a0003
+			public const int card_width_min = 2131361795;
+			
+			// aapt resource value: 0x7f0a0004
+			public const int smart_rule_step = 2131361796;
+			
+			// aapt resource value: 0x7f0a0005
+			public const int smart_rule_step_zoomed = 2131361797;
+			
+			static Dimension() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Dimension() {
+			}
+		}
+		
 		public partial class Drawable {
 			
 			// aapt resource value: 0x7f020000
@@ -1719,11 +1865,1418 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f020236
 			public const int header_shadow = 2130838070;
 			
+			// aapt resource value: 0x7f020237
+			public const int icon_switch = 2130838071;
+			
+			// aapt resource value: 0x7f020238
+			public const int icon_switch01 = 2130838072;
+			
+			// aapt resource value: 0x7f020239
+			public const int icon_switch02 = 2130838073;
+			
+			// aapt resource value: 0x7f02023a
+			public const int icon_switch03 = 2130838074;
+			
+			// aapt resource value: 0x7f02023b
+			public const int icon_switch04 = 2130838075;
+			
+			// aapt resource value: 0x7f02023c
+			public const int icon_switch05 = 2130838076;
+			
+			// aapt resource value: 0x7f02023d
+			public const int icon_switch06 = 2130838077;
+			
+			// aapt resource value: 0x7f02023e
+			public const int icon_switch07 = 2130838078;
+			
+			// aapt resource value: 0x7f02023f
+			public const int icon_switch08 = 2130838079;
+			
+			// aapt resource value: 0x7f020240
+			public const int icon_switch09 = 2130838080;
+			
+			// aapt resource value: 0x7f020241
+			public const int icon_switch10 = 2130838081;
+			
+			// aapt resource value: 0x7f020242
+			public const int icon_switch11 = 2130838082;
+			
+			// aapt resource value: 0x7f020243
+			public const int icon_switch12 = 2130838083;
+			
+			// aapt resource value: 0x7f020244
+			public const int icon_switch13 = 2130838084;
+			
+			// aapt resource value: 0x7f020245
+			public const int icon_switch14 = 2130838085;
+			
+			// aapt resource value: 0x7f020246
+			public const int icon_switch15 = 2130838086;
+			
+			// aapt resource value: 0x7f020247
+			public const int icon_switch16 = 2130838087;
+			
+			// aapt resource value: 0x7f020248
+			public const int icon_switch17 = 2130838088;
+			
+			// aapt resource value: 0x7f020249
+			public const int icon_switch18 = 2130838089;
+			
+			// aapt resource value: 0x7f02024a
+			public const int icon_switch19 = 2130838090;
+			
+			// aapt resource value: 0x7f02024b
+			public const int icon_switch20 = 2130838091;
+			
+			// aapt resource value: 0x7f02024c
+			public const int icon_switch21 = 2130838092;
+			
+			// aapt resource value: 0x7f02024d
+			public const int icon_switch22 = 2130838093;
+			
+			// aapt resource value: 0x7f02024e
+			public const int icon_switch23 = 2130838094;
+			
+			// aapt resource value: 0x7f02024f
+			public const int icon_switch24 = 2130838095;
+			
+			// aapt resource value: 0x7f020250
+			public const int icon_switch25 = 2130838096;
+			
+			// aapt resource value: 0x7f020251
+			public const int icon_switch26 = 2130838097;
+			
+			// aapt resource value: 0x7f020252
+			public const int icon_switch27 = 2130838098;
+			
+			// aapt resource value: 0x7f020253
+			public const int icon_switch28 = 2130838099;
+			
+			// aapt resource value: 0x7f020254
+			public const int icon_switch29 = 2130838100;
+			
+			// aapt resource value: 0x7f020255
+			public const int icon_switch30 = 2130838101;
+			
+			// aapt resource value: 0x7f020256
+			public const int icon_switch31 = 2130838102;
+			
+			// aapt resource value: 0x7f020257
+			public const int icon_switch32 = 2130838103;
+			
+			// aapt resource value: 0x7f020258
+			public const int icon_switch33 = 2130838104;
+			
+			// aapt resource value: 0x7f020259
+			public const int icon_switch34 = 2130838105;
+			
+			// aapt resource value: 0x7f02025a
+			public const int icon_switch35 = 2130838106;
+			
+			// aapt resource value: 0x7f02025b
+			public const int icon_switch36 = 2130838107;
+			
+			// aapt resource value: 0x7f02025c
+			public const int icon_switch37 = 2130838108;
+			
+			// aapt resource value: 0x7f02025d
+			public const int icon_switch38 = 2130838109;
+			
+			// aapt resource value: 0x7f02025e
+			public const int icon_switch39 = 2130838110;
+			
+			// aapt resource value: 0x7f02025f
+			public const int icon_switch40 = 2130838111;
+			
+			// aapt resource value: 0x7f020260
+			public const int icon_switch41 = 2130838112;
+			
+			// aapt resource value: 0x7f020261
+			public const int icon_switch42 = 2130838113;
+			
+			// aapt resource value: 0x7f020262
+			public const int icon_switch43 = 2130838114;
+			
+			// aapt resource value: 0x7f020263
+			public const int icon_switch44 = 2130838115;
+			
+			// aapt resource value: 0x7f020264
+			public const int icon_switch45 = 2130838116;
+			
+			// aapt resource value: 0x7f020265
+			public const int icon_switch46 = 2130838117;
+			
+			// aapt resource value: 0x7f020266
+			public const int icon_switch47 = 2130838118;
+			
+			// aapt resource value: 0x7f020267
+			public const int icon_switch48 = 2130838119;
+			
+			// aapt resource value: 0x7f020268
+			public const int icon_switch49 = 2130838120;
+			
+			// aapt resource value: 0x7f020269
+			public const int icon_switch50 = 2130838121;
+			
+			// aapt resource value: 0x7f02026a
+			public const int icon_switch51 = 2130838122;
+			
+			// aapt resource value: 0x7f02026b
+			public const int DeviceIcons = 2130838123;
+			
+			// aapt resource value: 0x7f02026c
+			public const int DeviceIcons01 = 2130838124;
+			
+			// aapt resource value: 0x7f02026d
+			public const int DeviceIcons02 = 2130838125;
+			
+			// aapt resource value: 0x7f02026e
+			public const int DeviceIcons03 = 2130838126;
+			
+			// aapt resource value: 0x7f02026f
+			public const int DeviceIcons04 = 2130838127;
+			
+			// aapt resource value: 0x7f020270
+			public const int DeviceIcons05 = 2130838128;
+			
+			// aapt resource value: 0x7f020271
+			public const int DeviceIcons06 = 2130838129;
+			
+			// aapt resource value: 0x7f020272
+			public const int DeviceIcons07 = 2130838130;
+			
+			// aapt resource value: 0x7f020273
+			public const int DeviceIcons08 = 2130838131;
+			
+			// aapt resource value: 0x7f020274
+			public const int DeviceIcons09 = 2130838132;
+			
+			// aapt resource value: 0x7f020275
+			public const int DeviceIcons10 = 2130838133;
+			
+			// aapt resource value: 0x7f020276
+			public const int DeviceIcons11 = 2130838134;
+			
+			// aapt resource value: 0x7f020277
+			public const int DeviceIcons12 = 2130838135;
+			
+			// aapt resource value: 0x7f020278
+			public const int DeviceIcons13 = 2130838136;
+			
+			// aapt resource value: 0x7f020279
+			public const int DeviceIcons14 = 2130838137;
+			
+			// aapt resource value: 0x7f02027a
+			public const int DeviceIcons15 = 2130838138;
+			
+			// aapt resource value: 0x7f02027b
+			public const int DeviceIcons16 = 2130838139;
+			
+			// aapt resource value: 0x7f02027c
+			public const int DeviceIcons17 = 2130838140;
+			
+			// aapt resource value: 0x7f02027d
+			public const int DeviceIcons18 = 2130838141;
+			
+			// aapt resource value: 0x7f02027e
+			public const int DeviceIcons19 = 2130838142;
+			
+			// aapt resource value: 0x7f02027f
+			public const int DeviceIcons20 = 2130838143;
+			
+			// aapt resource value: 0x7f020280
+			public const int DeviceIcons21 = 2130838144;
+			
+			// aapt resource value: 0x7f020281
+			public const int DeviceIcons22 = 2130838145;
+			
+			// aapt resource value: 0x7f020282
+			public const int DeviceIcons23 = 2130838146;
+			
+			// aapt resource value: 0x7f020283
+			public const int DeviceIcons24 = 2130838147;
+			
+			// aapt resource value: 0x7f020284
+			public const int DeviceIcons25 = 2130838148;
+			
+			// aapt resource value: 0x7f020285
+			public const int DeviceIcons26 = 2130838149;
+			
+			// aapt resource value: 0x7f020286
+			public const int DeviceIcons27 = 2130838150;
+			
+			// aapt resource value: 0x7f020287
+			public const int DeviceIcons28 = 2130838151;
+			
+			// aapt resource value: 0x7f020288
+			public const int DeviceIcons29 = 2130838152;
+			
+			// aapt resource value: 0x7f020289
+			public const int DeviceIcons30 = 2130838153;
+			
+			// aapt resource value: 0x7f02028a
+			public const int DeviceIcons31 = 2130838154;
+			
+			// aapt resource value: 0x7f02028b
+			public const int DeviceIcons32 = 2130838155;
+			
+			// aapt resource value: 0x7f02028c
+			public const int DeviceIcons33 = 2130838156;
+			
+			// aapt resource value: 0x7f02028d
+			public const int DeviceIcons34 = 2130838157;
+			
+			// aapt resource value: 0x7f02028e
+			public const int DeviceIcons35 = 2130838158;
+			
+			// aapt resource value: 0x7f02028f
+			public const int DeviceIcons36 = 2130838159;
+			
+			// aapt resource value: 0x7f020290
+			public const int DeviceIcons37 = 2130838160;
+			
+			// aapt resource value: 0x7f020291
+			public const int DeviceIcons38 = 2130838161;
+			
+			// aapt resource value: 0x7f020292
+			public const int DeviceIcons39 = 2130838162;
+			
+			// aapt resource value: 0x7f020293
+			public const int DeviceIcons40 = 2130838163;
+			
+			// aapt resource value: 0x7f020294
+			public const int DeviceIcons41 = 2130838164;
+			
+			// aapt resource value: 0x7f020295
+			public const int DeviceIcons42 = 2130838165;
+			
+			// aapt resource value: 0x7f020296
+			public const int DeviceIcons43 = 2130838166;
+			
+			// aapt resource value: 0x7f020297
+			public const int DeviceIcons44 = 2130838167;
+			
+			// aapt resource value: 0x7f020298
+			public const int DeviceIcons45 = 2130838168;
+			
+			// aapt resource value: 0x7f020299
+			public const int DeviceIcons46 = 2130838169;
+			
+			// aapt resource value: 0x7f02029a
+			public const int DeviceIcons47 = 2130838170;
+			
+			// aapt resource value: 0x7f02029b
+			public const int DeviceIcons48 = 2130838171;
+			
+			// aapt resource value: 0x7f02029c
+			public const int DeviceIcons49 = 2130838172;
+			
+			// aapt resource value: 0x7f02029d
+			public const int DeviceIcons50 = 2130838173;
+			
+			// aapt resource value: 0x7f02029e
+			public const int DeviceIcons51 = 2130838174;
+			
+			// aapt resource value: 0x7f02029f
+			public const int device_icon000 = 2130838175;
+			
+			// aapt resource value: 0x7f0202a0
+			public const int device_icon001 = 2130838176;
+			
+			// aapt resource value: 0x7f0202a1
+			public const int device_icon002 = 2130838177;
+			
+			// aapt resource value: 0x7f0202a2
+			public const int device_icon003 = 2130838178;
+			
+			// aapt resource value: 0x7f0202a3
+			public const int device_icon004 = 2130838179;
+			
+			// aapt resource value: 0x7f0202a4
+			public const int device_icon005 = 2130838180;
+			
+			// aapt resource value: 0x7f0202a5
+			public const int device_icon006 = 2130838181;
+			
+			// aapt resource value: 0x7f0202a6
+			public const int device_icon007 = 2130838182;
+			
+			// aapt resource value: 0x7f0202a7
+			public const int device_icon008 = 2130838183;
+			
+			// aapt resource value: 0x7f0202a8
+			public const int device_icon009 = 2130838184;
+			
+			// aapt resource value: 0x7f0202a9
+			public const int device_icon010 = 2130838185;
+			
+			// aapt resource value: 0x7f0202aa
+			public const int device_icon011 = 2130838186;
+			
+			// aapt resource value: 0x7f0202ab
+			public const int device_icon012 = 2130838187;
+			
+			// aapt resource value: 0x7f0202ac
+			public const int device_icon013 = 2130838188;
+			
+			// aapt resource value: 0x7f0202ad
+			public const int device_icon014 = 2130838189;
+			
+			// aapt resource value: 0x7f0202ae
+			public const int device_icon015 = 2130838190;
+			
+			// aapt resource value: 0x7f0202af
+			public const int device_icon016 = 2130838191;
+			
+			// aapt resource value: 0x7f0202b0
+			public const int device_icon017 = 2130838192;
+			
+			// aapt resource value: 0x7f0202b1
+			public const int device_icon018 = 2130838193;
+			
+			// aapt resource value: 0x7f0202b2
+			public const int device_icon019 = 2130838194;
+			
+			// aapt resource value: 0x7f0202b3
+			public const int device_icon020 = 2130838195;
+			
+			// aapt resource value: 0x7f0202b4
+			public const int device_icon021 = 2130838196;
+			
+			// aapt resource value: 0x7f0202b5
+			public const int device_icon022 = 2130838197;
+			
+			// aapt resource value: 0x7f0202b6
+			public const int device_icon023 = 2130838198;
+			
+			// aapt resource value: 0x7f0202b7
+			public const int device_icon024 = 2130838199;
+			
+			// aapt resource value: 0x7f0202b8
+			public const int device_icon025 = 2130838200;
+			
+			// aapt resource value: 0x7f0202b9
+			public const int device_icon026 = 2130838201;
+			
+			// aapt resource value: 0x7f0202ba
+			public const int device_icon027 = 2130838202;
+			
+			// aapt resource value: 0x7f0202bb
+			public const int device_icon028 = 2130838203;
+			
+			// aapt resource value: 0x7f0202bc
+			public const int device_icon029 = 2130838204;
+			
+			// aapt resource value: 0x7f0202bd
+			public const int device_icon030 = 2130838205;
+			
+			// aapt resource value: 0x7f0202be
+			public const int device_icon031 = 2130838206;
+			
+			// aapt resource value: 0x7f0202bf
+			public const int device_icon032 = 2130838207;
+			
+			// aapt resource value: 0x7f0202c0
+			public const int device_icon033 = 2130838208;
+			
+			// aapt resource value: 0x7f0202c1
+			public const int device_icon034 = 2130838209;
+			
+			// aapt resource value: 0x7f0202c2
+			public const int device_icon035 = 2130838210;
+			
+			// aapt resource value: 0x7f0202c3
+			public const int device_icon036 = 2130838211;
+			
+			// aapt resource value: 0x7f0202c4
+			public const int device_icon037 = 2130838212;
+			
+			// aapt resource value: 0x7f0202c5
+			public const int device_icon038 = 2130838213;
+			
+			// aapt resource value: 0x7f0202c6
+			public const int device_icon039 = 2130838214;
+			
+			// aapt resource value: 0x7f0202c7
+			public const int device_icon040 = 2130838215;
+			
+			// aapt resource value: 0x7f0202c8
+			public const int device_icon041 = 2130838216;
+			
+			// aapt resource value: 0x7f0202c9
+			public const int device_icon042 = 2130838217;
+			
+			// aapt resource value: 0x7f0202ca
+			public const int device_icon043 = 2130838218;
+			
+			// aapt resource value: 0x7f0202cb
+			public const int device_icon044 = 2130838219;
+			
+			// aapt resource value: 0x7f0202cc
+			public const int device_icon045 = 2130838220;
+			
+			// aapt resource value: 0x7f0202cd
+			public const int device_icon046 = 2130838221;
+			
+			// aapt resource value: 0x7f0202ce
+			public const int device_icon047 = 2130838222;
+			
+			// aapt resource value: 0x7f0202cf
+			public const int device_icon048 = 2130838223;
+			
+			// aapt resource value: 0x7f0202d0
+			public const int device_icon049 = 2130838224;
+			
+			// aapt resource value: 0x7f0202d1
+			public const int device_icon050 = 2130838225;
+			
+			// aapt resource value: 0x7f0202d2
+			public const int device_icon051 = 2130838226;
+			
+			// aapt resource value: 0x7f0202d3
+			public const int ic_device_0 = 2130838227;
+			
+			// aapt resource value: 0x7f0202d4
+			public const int ic_device_1 = 2130838228;
+			
+			// aapt resource value: 0x7f0202d5
+			public const int ic_device_2 = 2130838229;
+			
+			// aapt resource value: 0x7f0202d6
+			public const int ic_device_3 = 2130838230;
+			
+			// aapt resource value: 0x7f0202d7
+			public const int ic_device_4 = 2130838231;
+			
+			// aapt resource value: 0x7f0202d8
+			public const int ic_device_5 = 2130838232;
+			
+			// aapt resource value: 0x7f0202d9
+			public const int ic_device_6 = 2130838233;
+			
+			// aapt resource value: 0x7f0202da
+			public const int ic_device_7 = 2130838234;
+			
+			// aapt resource value: 0x7f0202db
+			public const int ic_device_8 = 2130838235;
+			
+			// aapt resource value: 0x7f0202dc
+			public const int ic_device_9 = 2130838236;
+			
+			// aapt resource value: 0x7f0202dd
+			public const int ic_device_10 = 2130838237;
+			
+			// aapt resource value: 0x7f0202de
+			public const int ic_device_11 = 2130838238;
+			
+			// aapt resource value: 0x7f0202df
+			public const int ic_device_12 = 2130838239;
+			
+			// aapt resource value: 0x7f0202e0
+			public const int ic_device_13 = 2130838240;
+			
+			// aapt resource value: 0x7f0202e1
+			public const int ic_device_14 = 2130838241;
+			
+			// aapt resource value: 0x7f0202e2
+			public const int ic_device_15 = 2130838242;
+			
+			// aapt resource value: 0x7f0202e3
+			public const int ic_device_16 = 2130838243;
+			
+			// aapt resource value: 0x7f0202e4
+			public const int ic_device_17 = 2130838244;
+			
+			// aapt resource value: 0x7f0202e5
+			public const int ic_device_18 = 2130838245;
+			
+			// aapt resource value: 0x7f0202e6
+			public const int ic_device_19 = 2130838246;
+			
+			// aapt resource value: 0x7f0202e7
+			public const int ic_device_20 = 2130838247;
+			
+			// aapt resource value: 0x7f0202e8
+			public const int ic_device_21 = 2130838248;
+			
+			// aapt resource value: 0x7f0202e9
+			public const int ic_device_22 = 2130838249;
+			
+			// aapt resource value: 0x7f0202ea
+			public const int ic_device_23 = 2130838250;
+			
+			// aapt resource value: 0x7f0202eb
+			public const int ic_device_24 = 2130838251;
+			
+			// aapt resource value: 0x7f0202ec
+			public const int ic_device_25 = 2130838252;
+			
+			// aapt resource value: 0x7f0202ed
+			public const int ic_device_26 = 2130838253;
+			
+			// aapt resource value: 0x7f0202ee
+			public const int ic_device_27 = 2130838254;
+			
+			// aapt resource value: 0x7f0202ef
+			public const int ic_device_28 = 2130838255;
+			
+			// aapt resource value: 0x7f0202f0
+			public const int ic_device_29 = 2130838256;
+			
+			// aapt resource value: 0x7f0202f1
+			public const int ic_device_30 = 2130838257;
+			
+			// aapt resource value: 0x7f0202f2
+			public const int ic_device_31 = 2130838258;
+			
+			// aapt resource value: 0x7f0202f3
+			public const int ic_device_32 = 2130838259;
+			
+			// aapt resource value: 0x7f0202f4
+			public const int ic_device_33 = 2130838260;
+			
+			// aapt resource value: 0x7f0202f5
+			public const int ic_device_34 = 2130838261;
+			
+			// aapt resource value: 0x7f0202f6
+			public const int ic_device_35 = 2130838262;
+			
+			// aapt resource value: 0x7f0202f7
+			public const int ic_device_36 = 2130838263;
+			
+			// aapt resource value: 0x7f0202f8
+			public const int ic_device_37 = 2130838264;
+			
+			// aapt resource value: 0x7f0202f9
+			public const int ic_device_38 = 2130838265;
+			
+			// aapt resource value: 0x7f0202fa
+			public const int ic_device_39 = 2130838266;
+			
+			// aapt resource value: 0x7f0202fb
+			public const int ic_device_40 = 2130838267;
+			
+			// aapt resource value: 0x7f0202fc
+			public const int ic_device_41 = 2130838268;
+			
+			// aapt resource value: 0x7f0202fd
+			public const int ic_device_42 = 2130838269;
+			
+			// aapt resource value: 0x7f0202fe
+			public const int ic_device_43 = 2130838270;
+			
+			// aapt resource value: 0x7f0202ff
+			public const int ic_device_44 = 2130838271;
+			
+			// aapt resource value: 0x7f020300
+			public const int ic_device_45 = 2130838272;
+			
+			// aapt resource value: 0x7f020301
+			public const int ic_device_46 = 2130838273;
+			
+			// aapt resource value: 0x7f020302
+			public const int ic_device_47 = 2130838274;
+			
+			// aapt resource value: 0x7f020303
+			public const int ic_device_48 = 2130838275;
+			
+			// aapt resource value: 0x7f020304
+			public const int ic_device_49 = 2130838276;
+			
+			// aapt resource value: 0x7f020305
+			public const int ic_device_50 = 2130838277;
+			
+			// aapt resource value: 0x7f020306
+			public const int ic_device_51 = 2130838278;
+			
+			// aapt resource value: 0x7f020307
+			public const int devtype_0 = 2130838279;
+			
+			// aapt resource value: 0x7f020308
+			public const int devtype_1 = 2130838280;
+			
+			// aapt resource value: 0x7f020309
+			public const int devtype_2 = 2130838281;
+			
+			// aapt resource value: 0x7f02030a
+			public const int devtype_3 = 2130838282;
+			
+			// aapt resource value: 0x7f02030b
+			public const int devtype_4 = 2130838283;
+			
+			// aapt resource value: 0x7f02030c
+			public const int devtype_5 = 2130838284;
+			
+			// aapt resource value: 0x7f02030d
+			public const int devtype_6 = 2130838285;
+			
+			// aapt resource value: 0x7f02030e
+			public const int devtype_7 = 2130838286;
+			
+			// aapt resource value: 0x7f02030f
+			public const int devtype_8 = 2130838287;
+			
+			// aapt resource value: 0x7f020310
+			public const int devtype_9 = 2130838288;
+			
+			// aapt resource value: 0x7f020311
+			public const int devtype_10 = 2130838289;
+			
+			// aapt resource value: 0x7f020312
+			public const int devtype_11 = 2130838290;
+			
+			// aapt resource value: 0x7f020313
+			public const int devtype_12 = 2130838291;
+			
+			// aapt resource value: 0x7f020314
+			public const int devtype_13 = 2130838292;
+			
+			// aapt resource value: 0x7f020315
+			public const int devtype_14 = 2130838293;
+			
+			// aapt resource value: 0x7f020316
+			public const int devtype_15 = 2130838294;
+			
+			// aapt resource value: 0x7f020317
+			public const int devtype_16 = 2130838295;
+			
+			// aapt resource value: 0x7f020318
+			public const int devtype_17 = 2130838296;
+			
+			// aapt resource value: 0x7f020319
+			public const int devtype_18 = 2130838297;
+			
+			// aapt resource value: 0x7f02031a
+			public const int devtype_19 = 2130838298;
+			
+			// aapt resource value: 0x7f02031b
+			public const int devtype_20 = 2130838299;
+			
+			// aapt resource value: 0x7f02031c
+			public const int devtype_21 = 2130838300;
+			
+			// aapt resource value: 0x7f02031d
+			public const int devtype_22 = 2130838301;
+			
+			// aapt resource value: 0x7f02031e
+			public const int devtype_23 = 2130838302;
+			
+			// aapt resource value: 0x7f02031f
+			public const int devtype_24 = 2130838303;
+			
+			// aapt resource value: 0x7f020320
+			public const int devtype_25 = 2130838304;
+			
+			// aapt resource value: 0x7f020321
+			public const int devtype_26 = 2130838305;
+			
+			// aapt resource value: 0x7f020322
+			public const int devtype_27 = 2130838306;
+			
+			// aapt resource value: 0x7f020323
+			public const int devtype_28 = 2130838307;
+			
+			// aapt resource value: 0x7f020324
+			public const int devtype_29 = 2130838308;
+			
+			// aapt resource value: 0x7f020325
+			public const int devtype_30 = 2130838309;
+			
+			// aapt resource value: 0x7f020326
+			public const int devtype_31 = 2130838310;
+			
+			// aapt resource value: 0x7f020327
+			public const int devtype_32 = 2130838311;
+			
+			// aapt resource value: 0x7f020328
+			public const int devtype_33 = 2130838312;
+			
+			// aapt resource value: 0x7f020329
+			public const int devtype_34 = 2130838313;
+			
+			// aapt resource value: 0x7f02032a
+			public const int devtype_35 = 2130838314;
+			
+			// aapt resource value: 0x7f02032b
+			public const int devtype_36 = 2130838315;
+			
+			// aapt resource value: 0x7f02032c
+			public const int devtype_37 = 2130838316;
+			
+			// aapt resource value: 0x7f02032d
+			public const int devtype_38 = 2130838317;
+			
+			// aapt resource value: 0x7f02032e
+			public const int devtype_39 = 2130838318;
+			
+			// aapt resource value: 0x7f02032f
+			public const int devtype_40 = 2130838319;
+			
+			// aapt resource value: 0x7f020330
+			public const int devtype_41 = 2130838320;
+			
+			// aapt resource value: 0x7f020331
+			public const int devtype_42 = 2130838321;
+			
+			// aapt resource value: 0x7f020332
+			public const int devtype_43 = 2130838322;
+			
+			// aapt resource value: 0x7f020333
+			public const int devtype_44 = 2130838323;
+			
+			// aapt resource value: 0x7f020334
+			public const int devtype_45 = 2130838324;
+			
+			// aapt resource value: 0x7f020335
+			public const int devtype_46 = 2130838325;
+			
+			// aapt resource value: 0x7f020336
+			public const int devtype_47 = 2130838326;
+			
+			// aapt resource value: 0x7f020337
+			public const int devtype_48 = 2130838327;
+			
+			// aapt resource value: 0x7f020338
+			public const int devtype_49 = 2130838328;
+			
+			// aapt resource value: 0x7f020339
+			public const int devtype_50 = 2130838329;
+			
+			// aapt resource value: 0x7f02033a
+			public const int devtype_51 = 2130838330;
+			
+			// aapt resource value: 0x7f02033b
+			public const int icon0 = 2130838331;
+			
+			// aapt resource value: 0x7f02033c
+			public const int icon1 = 2130838332;
+			
+			// aapt resource value: 0x7f02033d
+			public const int icon2 = 2130838333;
+			
+			// aapt resource value: 0x7f02033e
+			public const int icon3 = 2130838334;
+			
+			// aapt resource value: 0x7f02033f
+			public const int icon4 = 2130838335;
+			
+			// aapt resource value: 0x7f020340
+			public const int icon5 = 2130838336;
+			
+			// aapt resource value: 0x7f020341
+			public const int icon6 = 2130838337;
+			
+			// aapt resource value: 0x7f020342
+			public const int icon7 = 2130838338;
+			
+			// aapt resource value: 0x7f020343
+			public const int icon8 = 2130838339;
+			
+			// aapt resource value: 0x7f020344
+			public const int icon9 = 2130838340;
+			
+			// aapt resource value: 0x7f020345
+			public const int icon10 = 2130838341;
+			
+			// aapt resource value: 0x7f020346
+			public const int icon11 = 2130838342;
+			
+			// aapt resource value: 0x7f020347
+			public const int icon12 = 2130838343;
+			
+			// aapt resource value: 0x7f020348
+			public const int icon13 = 2130838344;
+			
+			// aapt resource value: 0x7f020349
+			public const int icon14 = 2130838345;
+			
+			// aapt resource value: 0x7f02034a
+			public const int icon15 = 2130838346;
+			
+			// aapt resource value: 0x7f02034b
+			public const int icon16 = 2130838347;
+			
+			// aapt resource value: 0x7f02034c
+			public const int icon17 = 2130838348;
+			
+			// aapt resource value: 0x7f02034d
+			public const int icon18 = 2130838349;
+			
+			// aapt resource value: 0x7f02034e
+			public const int icon19 = 2130838350;
+			
+			// aapt resource value: 0x7f02034f
+			public const int icon20 = 2130838351;
+			
+			// aapt resource value: 0x7f020350
+			public const int icon21 = 2130838352;
+			
+			// aapt resource value: 0x7f020351
+			public const int icon22 = 2130838353;
+			
+			// aapt resource value: 0x7f020352
+			public const int icon23 = 2130838354;
+			
+			// aapt resource value: 0x7f020353
+			public const int icon24 = 2130838355;
+			
+			// aapt resource value: 0x7f020354
+			public const int icon25 = 2130838356;
+			
+			// aapt resource value: 0x7f020355
+			public const int icon26 = 2130838357;
+			
+			// aapt resource value: 0x7f020356
+			public const int icon27 = 2130838358;
+			
+			// aapt resource value: 0x7f020357
+			public const int icon28 = 2130838359;
+			
+			// aapt resource value: 0x7f020358
+			public const int icon29 = 2130838360;
+			
+			// aapt resource value: 0x7f020359
+			public const int icon30 = 2130838361;
+			
+			// aapt resource value: 0x7f02035a
+			public const int icon31 = 2130838362;
+			
+			// aapt resource value: 0x7f02035b
+			public const int icon32 = 2130838363;
+			
+			// aapt resource value: 0x7f02035c
+			public const int icon33 = 2130838364;
+			
+			// aapt resource value: 0x7f02035d
+			public const int icon34 = 2130838365;
+			
+			// aapt resource value: 0x7f02035e
+			public const int icon35 = 2130838366;
+			
+			// aapt resource value: 0x7f02035f
+			public const int icon36 = 2130838367;
+			
+			// aapt resource value: 0x7f020360
+			public const int icon37 = 2130838368;
+			
+			// aapt resource value: 0x7f020361
+			public const int icon38 = 2130838369;
+			
+			// aapt resource value: 0x7f020362
+			public const int icon39 = 2130838370;
+			
+			// aapt resource value: 0x7f020363
+			public const int icon40 = 2130838371;
+			
+			// aapt resource value: 0x7f020364
+			public const int icon41 = 2130838372;
+			
+			// aapt resource value: 0x7f020365
+			public const int icon42 = 2130838373;
+			
+			// aapt resource value: 0x7f020366
+			public const int icon43 = 2130838374;
+			
+			// aapt resource value: 0x7f020367
+			public const int icon44 = 2130838375;
+			
+			// aapt resource value: 0x7f020368
+			public const int icon45 = 2130838376;
+			
+			// aapt resource value: 0x7f020369
+			public const int icon46 = 2130838377;
+			
+			// aapt resource value: 0x7f02036a
+			public const int icon47 = 2130838378;
+			
+			// aapt resource value: 0x7f02036b
+			public const int icon48 = 2130838379;
+			
+			// aapt resource value: 0x7f02036c
+			public const int icon49 = 2130838380;
+			
+			// aapt resource value: 0x7f02036d
+			public const int icon50 = 2130838381;
+			
+			// aapt resource value: 0x7f02036e
+			public const int icon51 = 2130838382;
+			
+			// aapt resource value: 0x7f02036f
+			public const int trigger_scene = 2130838383;
+			
+			// aapt resource value: 0x7f020370
+			public const int trigger_scene01 = 2130838384;
+			
+			// aapt resource value: 0x7f020371
+			public const int trigger_scene02 = 2130838385;
+			
+			// aapt resource value: 0x7f020372
+			public const int trigger_scene03 = 2130838386;
+			
+			// aapt resource value: 0x7f020373
+			public const int trigger_scene04 = 2130838387;
+			
+			// aapt resource value: 0x7f020374
+			public const int trigger_scene05 = 2130838388;
+			
+			// aapt resource value: 0x7f020375
+			public const int trigger_scene06 = 2130838389;
+			
+			// aapt resource value: 0x7f020376
+			public const int trigger_scene07 = 2130838390;
+			
+			// aapt resource value: 0x7f020377
+			public const int trigger_scene08 = 2130838391;
+			
+			// aapt resource value: 0x7f020378
+			public const int trigger_scene09 = 2130838392;
+			
+			// aapt resource value: 0x7f020379
+			public const int trigger_scene10 = 2130838393;
+			
+			// aapt resource value: 0x7f02037a
+			public const int trigger_scene11 = 2130838394;
+			
+			// aapt resource value: 0x7f02037b
+			public const int trigger_scene12 = 2130838395;
+			
+			// aapt resource value: 0x7f02037c
+			public const int trigger_scene13 = 2130838396;
+			
+			// aapt resource value: 0x7f02037d
+			public const int trigger_scene14 = 2130838397;
+			
+			// aapt resource value: 0x7f02037e
+			public const int trigger_scene15 = 2130838398;
+			
+			// aapt resource value: 0x7f02037f
+			public const int trigger_scene16 = 2130838399;
+			
+			// aapt resource value: 0x7f020380
+			public const int trigger_scene17 = 2130838400;
+			
+			// aapt resource value: 0x7f020381
+			public const int trigger_scene18 = 2130838401;
+			
+			// aapt resource value: 0x7f020382
+			public const int trigger_scene19 = 2130838402;
+			
+			// aapt resource value: 0x7f020383
+			public const int trigger_scene20 = 2130838403;
+			
+			// aapt resource value: 0x7f020384
+			public const int trigger_scene21 = 2130838404;
+			
+			// aapt resource value: 0x7f020385
+			public const int trigger_scene22 = 2130838405;
+			
+			// aapt resource value: 0x7f020386
+			public const int trigger_scene23 = 2130838406;
+			
+			// aapt resource value: 0x7f020387
+			public const int trigger_scene24 = 2130838407;
+			
+			// aapt resource value: 0x7f020388
+			public const int trigger_scene25 = 2130838408;
+			
+			// aapt resource value: 0x7f020389
+			public const int trigger_scene26 = 2130838409;
+			
+			// aapt resource value: 0x7f02038a
+			public const int trigger_scene27 = 2130838410;
+			
+			// aapt resource value: 0x7f02038b
+			public const int trigger_scene28 = 2130838411;
+			
+			// aapt resource value: 0x7f02038c
+			public const int trigger_scene29 = 2130838412;
+			
+			// aapt resource value: 0x7f02038d
+			public const int trigger_scene30 = 2130838413;
+			
+			// aapt resource value: 0x7f02038e
+			public const int trigger_scene31 = 2130838414;
+			
+			// aapt resource value: 0x7f02038f
+			public const int trigger_scene32 = 2130838415;
+			
+			// aapt resource value: 0x7f020390
+			public const int trigger_scene33 = 2130838416;
+			
+			// aapt resource value: 0x7f020391
+			public const int trigger_scene34 = 2130838417;
+			
+			// aapt resource value: 0x7f020392
+			public const int trigger_scene35 = 2130838418;
+			
+			// aapt resource value: 0x7f020393
+			public const int trigger_scene36 = 2130838419;
+			
+			// aapt resource value: 0x7f020394
+			public const int trigger_scene37 = 2130838420;
+			
+			// aapt resource value: 0x7f020395
+			public const int trigger_scene38 = 2130838421;
+			
+			// aapt resource value: 0x7f020396
+			public const int trigger_scene39 = 2130838422;
+			
+			// aapt resource value: 0x7f020397
+			public const int trigger_scene40 = 2130838423;
+			
+			// aapt resource value: 0x7f020398
+			public const int trigger_scene41 = 2130838424;
+			
+			// aapt resource value: 0x7f020399
+			public const int trigger_scene42 = 2130838425;
+			
+			// aapt resource value: 0x7f02039a
+			public const int trigger_scene43 = 2130838426;
+			
+			// aapt resource value: 0x7f02039b
+			public const int trigger_scene44 = 2130838427;
+			
+			// aapt resource value: 0x7f02039c
+			public const int trigger_scene45 = 2130838428;
+			
+			// aapt resource value: 0x7f02039d
+			public const int trigger_scene46 = 2130838429;
+			
+			// aapt resource value: 0x7f02039e
+			public const int trigger_scene47 = 2130838430;
+			
+			// aapt resource value: 0x7f02039f
+			public const int trigger_scene48 = 2130838431;
+			
+			// aapt resource value: 0x7f0203a0
+			public const int trigger_scene49 = 2130838432;
+			
+			// aapt resource value: 0x7f0203a1
+			public const int trigger_scene50 = 2130838433;
+			
+			// aapt resource value: 0x7f0203a2
+			public const int trigger_scene51 = 2130838434;
+			
+			// aapt resource value: 0x7f0203a3
+			public const int action_holder_image_placeholder = 2130838435;
+			
+			// aapt resource value: 0x7f0203a4
+			public const int action_holder_image_placeholder01 = 2130838436;
+			
+			// aapt resource value: 0x7f0203a5
+			public const int action_holder_image_placeholder02 = 2130838437;
+			
+			// aapt resource value: 0x7f0203a6
+			public const int action_holder_image_placeholder03 = 2130838438;
+			
+			// aapt resource value: 0x7f0203a7
+			public const int action_holder_image_placeholder04 = 2130838439;
+			
+			// aapt resource value: 0x7f0203a8
+			public const int action_holder_image_placeholder05 = 2130838440;
+			
+			// aapt resource value: 0x7f0203a9
+			public const int action_holder_image_placeholder06 = 2130838441;
+			
+			// aapt resource value: 0x7f0203aa
+			public const int action_holder_image_placeholder07 = 2130838442;
+			
+			// aapt resource value: 0x7f0203ab
+			public const int action_holder_image_placeholder08 = 2130838443;
+			
+			// aapt resource value: 0x7f0203ac
+			public const int action_holder_image_placeholder09 = 2130838444;
+			
+			// aapt resource value: 0x7f0203ad
+			public const int action_holder_image_placeholder10 = 2130838445;
+			
+			// aapt resource value: 0x7f0203ae
+			public const int action_holder_image_placeholder11 = 2130838446;
+			
+			// aapt resource value: 0x7f0203af
+			public const int action_holder_image_placeholder12 = 2130838447;
+			
+			// aapt resource value: 0x7f0203b0
+			public const int action_holder_image_placeholder13 = 2130838448;
+			
+			// aapt resource value: 0x7f0203b1
+			public const int action_holder_image_placeholder14 = 2130838449;
+			
+			// aapt resource value: 0x7f0203b2
+			public const int action_holder_image_placeholder15 = 2130838450;
+			
+			// aapt resource value: 0x7f0203b3
+			public const int action_holder_image_placeholder16 = 2130838451;
+			
+			// aapt resource value: 0x7f0203b4
+			public const int action_holder_image_placeholder17 = 2130838452;
+			
+			// aapt resource value: 0x7f0203b5
+			public const int action_holder_image_placeholder18 = 2130838453;
+			
+			// aapt resource value: 0x7f0203b6
+			public const int action_holder_image_placeholder19 = 2130838454;
+			
+			// aapt resource value: 0x7f0203b7
+			public const int action_holder_image_placeholder20 = 2130838455;
+			
+			// aapt resource value: 0x7f0203b8
+			public const int action_holder_image_placeholder21 = 2130838456;
+			
+			// aapt resource value: 0x7f0203b9
+			public const int action_holder_image_placeholder22 = 2130838457;
+			
+			// aapt resource value: 0x7f0203ba
+			public const int action_holder_image_placeholder23 = 2130838458;
+			
+			// aapt resource value: 0x7f0203bb
+			public const int action_holder_image_placeholder24 = 2130838459;
+			
+			// aapt resource value: 0x7f0203bc
+			public const int action_holder_image_placeholder25 = 2130838460;
+			
+			// aapt resource value: 0x7f0203bd
+			public const int action_holder_image_placeholder26 = 2130838461;
+			
+			// aapt resource value: 0x7f0203be
+			public const int action_holder_image_placeholder27 = 2130838462;
+			
+			// aapt resource value: 0x7f0203bf
+			public const int action_holder_image_placeholder28 = 2130838463;
+			
+			// aapt resource value: 0x7f0203c0
+			public const int action_holder_image_placeholder29 = 2130838464;
+			
+			// aapt resource value: 0x7f0203c1
+			public const int action_holder_image_placeholder30 = 2130838465;
+			
+			// aapt resource value: 0x7f0203c2
+			public const int action_holder_image_placeholder31 = 2130838466;
+			
+			// aapt resource value: 0x7f0203c3
+			public const int action_holder_image_placeholder32 = 2130838467;
+			
+			// aapt resource value: 0x7f0203c4
+			public const int action_holder_image_placeholder33 = 2130838468;
+			
+			// aapt resource value: 0x7f0203c5
+			public const int action_holder_image_placeholder34 = 2130838469;
+			
+			// aapt resource value: 0x7f0203c6
+			public const int action_holder_image_placeholder35 = 2130838470;
+			
+			// aapt resource value: 0x7f0203c7
+			public const int action_holder_image_placeholder36 = 2130838471;
+			
+			// aapt resource value: 0x7f0203c8
+			public const int action_holder_image_placeholder37 = 2130838472;
+			
+			// aapt resource value: 0x7f0203c9
+			public const int action_holder_image_placeholder38 = 2130838473;
+			
+			// aapt resource value: 0x7f0203ca
+			public const int action_holder_image_placeholder39 = 2130838474;
+			
+			// aapt resource value: 0x7f0203cb
+			public const int action_holder_image_placeholder40 = 2130838475;
+			
+			// aapt resource value: 0x7f0203cc
+			public const int action_holder_image_placeholder41 = 2130838476;
+			
+			// aapt resource value: 0x7f0203cd
+			public const int action_holder_image_placeholder42 = 2130838477;
+			
+			// aapt resource value: 0x7f0203ce
+			public const int action_holder_image_placeholder43 = 2130838478;
+			
+			// aapt resource value: 0x7f0203cf
+			public const int action_holder_image_placeholder44 = 2130838479;
+			
+			// aapt resource value: 0x7f0203d0
+			public const int action_holder_image_placeholder45 = 2130838480;
+			
+			// aapt resource value: 0x7f0203d1
+			public const int action_holder_image_placeholder46 = 2130838481;
+			
+			// aapt resource value: 0x7f0203d2
+			public const int action_holder_image_placeholder47 = 2130838482;
+			
+			// aapt resource value: 0x7f0203d3
+			public const int action_holder_image_placeholder48 = 2130838483;
+			
+			// aapt resource value: 0x7f0203d4
+			public const int action_holder_image_placeholder49 = 2130838484;
+			
+			// aapt resource value: 0x7f0203d5
+			public const int action_holder_image_placeholder50 = 2130838485;
+			
+			// aapt resource value: 0x7f0203d6
+			public const int action_holder_image_placeholder51 = 2130838486;
+			
+			// aapt resource value: 0x7f0203d7
+			public const int DividerDeviceItemDelete = 2130838487;
+			
+			// aapt resource value: 0x7f0203d8
+			public const int discrete_seekbar_thumb_disabled_holo = 2130838488;
+			
+			// aapt resource value: 0x7f0203d9
+			public const int discrete_seekbar_thumb_normal_holo = 2130838489;
+			
+			// aapt resource value: 0x7f0203da
+			public const int discrete_seekbar_thumb_pressed_holo = 2130838490;
+			
+			// aapt resource value: 0x7f0203db
+			public const int fm_dot = 2130838491;
+			
+			// aapt resource value: 0x7f0203dc
+			public const int ic_action_add = 2130838492;
+			
+			// aapt resource value: 0x7f0203dd
+			public const int ic_action_remove = 2130838493;
+			
+			// aapt resource value: 0x7f0203de
+			public const int ic_changeinst = 2130838494;
+			
+			// aapt resource value: 0x7f0203df
+			public const int ic_drawer = 2130838495;
+			
+			// aapt resource value: 0x7f0203e0
+			public const int smart_rule_dimmer_on = 2130838496;
+			
+			// aapt resource value: 0x7f0203e1
+			public const int smart_rule_hue_on = 2130838497;
+			
+			// aapt resource value: 0x7f0203e2
+			public const int smart_rule_pushbutton_on = 2130838498;
+			
+			// aapt resource value: 0x7f0203e3
+			public const int smart_rule_shading_bg = 2130838499;
+			
+			// aapt resource value: 0x7f0203e4
+			public const int smart_rule_shading_l = 2130838500;
+			
+			// aapt resource value: 0x7f0203e5
+			public const int smart_rule_switch_off = 2130838501;
+			
+			// aapt resource value: 0x7f0203e6
+			public const int smart_rule_switch_on = 2130838502;
+			
+			// aapt resource value: 0x7f0203e7
+			public const int smart_rule_switch_toggle = 2130838503;
+			
+			// aapt resource value: 0x7f0203e8
+			public const int smart_rule_thermo_bg = 2130838504;
+			
+			// aapt resource value: 0x7f0203e9
+			public const int star_gray = 2130838505;
+			
+			// aapt resource value: 0x7f0203ea
+			public const int star_red = 2130838506;
+			
+			// aapt resource value: 0x7f0203eb
+			public const int torsarex_logo_no_text = 2130838507;
+			
+			// aapt resource value: 0x7f0203ec
+			public const int widget_icon00 = 2130838508;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
 			private Drawable() {
+			}
+		}
+		
+		public partial class Style {
+			
+			// aapt resource value: 0x7f0f0000
+			public const int ActionBar = 2131689472;
+			
+			// aapt resource value: 0x7f0f0001
+			public const int ActivityDialogTheme = 2131689473;
+			
+			// aapt resource value: 0x7f0f0002
+			public const int Design = 2131689474;
+			
+			// aapt resource value: 0x7f0f0003
+			public const int DialogTheme = 2131689475;
+			
+			// aapt resource value: 0x7f0f0004
+			public const int PlainTheme = 2131689476;
+			
+			// aapt resource value: 0x7f0f0005
+			public const int Theme_TorsaRex_Dialog_Alert_Action = 2131689477;
+			
+			// aapt resource value: 0x7f0f0006
+			public const int TorsaRex = 2131689478;
+			
+			// aapt resource value: 0x7f0f0007
+			public const int TorsaRexDialogTheme = 2131689479;
+			
+			// aapt resource value: 0x7f0f0008
+			public const int TorsaRexTheme = 2131689480;
+			
+			// aapt resource value: 0x7f0f0009
+			public const int TorsaRexTheme_NoActionBar = 2131689481;
+			
+			// aapt resource value: 0x7f0f000a
+			public const int TorsaRexTheme_SmartRule = 2131689482;
+			
+			// aapt resource value: 0x7f0f000b
+			public const int TorsaRexTheme_TH_Dialog_Confirm = 2131689483;
+			
+			// aapt resource value: 0x7f0f000c
+			public const int Widget_OperationModeTextView = 2131689484;
+			
+			// aapt resource value: 0x7f0f000d
+			public const int textViewSensorShowing = 2131689485;
+			
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
+			}
+		}
+		
+		public partial class Styleable {
+			
+			public static int[] OperationModeTextView = new int[] {
+					2130771969};
+			
+			// aapt resource value: 0
+			public const int OperationModeTextView_includeFontPadding = 0;
+			
+			public static int[] RangeSeekBar = new int[] {
+					2130771970};
+			
+			// aapt resource value: 0
+			public const int RangeSeekBar_max = 0;
+			
+			static Styleable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Styleable() {
+			}
+		}
+		
+		public partial class Xml {
+			
+			// aapt resource value: 0x7f040000
+			public const int preference_headers = 2130968576;
+			
+			// aapt resource value: 0x7f040001
+			public const int preferences_devices = 2130968577;
+			
+			// aapt resource value: 0x7f040002
+			public const int preferences_user = 2130968578;
+			
+			static Xml() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Xml() {
 			}
 		}
 	}

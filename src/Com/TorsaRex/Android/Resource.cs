@@ -510,6 +510,354 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0300a5
 			public const int WidgetThermostat = 2130903205;
 			
+			// aapt resource value: 0x7f0300a6
+			public const int AlarmPhaseEdit = 2130903206;
+			
+			// aapt resource value: 0x7f0300a7
+			public const int AllDevices = 2130903207;
+			
+			// aapt resource value: 0x7f0300a8
+			public const int ControlBinaryOutputs = 2130903208;
+			
+			// aapt resource value: 0x7f0300a9
+			public const int ControlDimmer = 2130903209;
+			
+			// aapt resource value: 0x7f0300aa
+			public const int ControlHueBulb = 2130903210;
+			
+			// aapt resource value: 0x7f0300ab
+			public const int ControlPushButton = 2130903211;
+			
+			// aapt resource value: 0x7f0300ac
+			public const int DashboardLayout = 2130903212;
+			
+			// aapt resource value: 0x7f0300ad
+			public const int DetailGroup = 2130903213;
+			
+			// aapt resource value: 0x7f0300ae
+			public const int Details = 2130903214;
+			
+			// aapt resource value: 0x7f0300af
+			public const int DetailsHeader = 2130903215;
+			
+			// aapt resource value: 0x7f0300b0
+			public const int DeviceListRow = 2130903216;
+			
+			// aapt resource value: 0x7f0300b1
+			public const int DeviceSettingsContent = 2130903217;
+			
+			// aapt resource value: 0x7f0300b2
+			public const int DurationDialog = 2130903218;
+			
+			// aapt resource value: 0x7f0300b3
+			public const int EditTextDialog = 2130903219;
+			
+			// aapt resource value: 0x7f0300b4
+			public const int GenericDialogRenameId = 2130903220;
+			
+			// aapt resource value: 0x7f0300b5
+			public const int LayoutSmartRuleDetailTimer = 2130903221;
+			
+			// aapt resource value: 0x7f0300b6
+			public const int LayoutSmartRuleGroupEditorItem = 2130903222;
+			
+			// aapt resource value: 0x7f0300b7
+			public const int ListViewFooter = 2130903223;
+			
+			// aapt resource value: 0x7f0300b8
+			public const int ListViewHeader = 2130903224;
+			
+			// aapt resource value: 0x7f0300b9
+			public const int ListViewItemDetailsSmartRules = 2130903225;
+			
+			// aapt resource value: 0x7f0300ba
+			public const int ManualOverrideEditor = 2130903226;
+			
+			// aapt resource value: 0x7f0300bb
+			public const int SensorShowing = 2130903227;
+			
+			// aapt resource value: 0x7f0300bc
+			public const int SmartRuleActionDeviceItem = 2130903228;
+			
+			// aapt resource value: 0x7f0300bd
+			public const int SmartRuleDetailAlarm = 2130903229;
+			
+			// aapt resource value: 0x7f0300be
+			public const int SmartRuleDetailAlarm_PasscodeDialog = 2130903230;
+			
+			// aapt resource value: 0x7f0300bf
+			public const int SmartRuleDetailBlindsAccordingToSun = 2130903231;
+			
+			// aapt resource value: 0x7f0300c0
+			public const int SmartRuleDetailDisableBoiler = 2130903232;
+			
+			// aapt resource value: 0x7f0300c1
+			public const int SmartRuleDetailHysteresisControl = 2130903233;
+			
+			// aapt resource value: 0x7f0300c2
+			public const int SmartRuleDetailLimitFloorTemperature = 2130903234;
+			
+			// aapt resource value: 0x7f0300c3
+			public const int SmartRuleDetailPresenceSimulationSettings = 2130903235;
+			
+			// aapt resource value: 0x7f0300c4
+			public const int SmartRuleDetailSimpleAlarm = 2130903236;
+			
+			// aapt resource value: 0x7f0300c5
+			public const int SmartRuleDetailSunEvent = 2130903237;
+			
+			// aapt resource value: 0x7f0300c6
+			public const int SmartRuleRangeSeekbar = 2130903238;
+			
+			// aapt resource value: 0x7f0300c7
+			public const int SmartRuleSeekBar = 2130903239;
+			
+			// aapt resource value: 0x7f0300c8
+			public const int SmartRuleTemperaturePID = 2130903240;
+			
+			// aapt resource value: 0x7f0300c9
+			public const int TorsaRexBusModuleConfigActivity = 2130903241;
+			
+			// aapt resource value: 0x7f0300ca
+			public const int activity_details = 2130903242;
+			
+			// aapt resource value: 0x7f0300cb
+			public const int activity_login = 2130903243;
+			
+			// aapt resource value: 0x7f0300cc
+			public const int activity_smart_rule = 2130903244;
+			
+			// aapt resource value: 0x7f0300cd
+			public const int add_device_dialog = 2130903245;
+			
+			// aapt resource value: 0x7f0300ce
+			public const int alert_text_entry = 2130903246;
+			
+			// aapt resource value: 0x7f0300cf
+			public const int blind_widget = 2130903247;
+			
+			// aapt resource value: 0x7f0300d0
+			public const int core_searching = 2130903248;
+			
+			// aapt resource value: 0x7f0300d1
+			public const int create_account = 2130903249;
+			
+			// aapt resource value: 0x7f0300d2
+			public const int create_installation = 2130903250;
+			
+			// aapt resource value: 0x7f0300d3
+			public const int detail_devicesettings = 2130903251;
+			
+			// aapt resource value: 0x7f0300d4
+			public const int detail_devicesettings_input = 2130903252;
+			
+			// aapt resource value: 0x7f0300d5
+			public const int detail_devicesettings_item_category = 2130903253;
+			
+			// aapt resource value: 0x7f0300d6
+			public const int detail_devicesettings_item_property = 2130903254;
+			
+			// aapt resource value: 0x7f0300d7
+			public const int detail_lightsceneseq = 2130903255;
+			
+			// aapt resource value: 0x7f0300d8
+			public const int detail_protect = 2130903256;
+			
+			// aapt resource value: 0x7f0300d9
+			public const int detailsFormula = 2130903257;
+			
+			// aapt resource value: 0x7f0300da
+			public const int device_list_item_multiple = 2130903258;
+			
+			// aapt resource value: 0x7f0300db
+			public const int dialogSmartRuleFormula = 2130903259;
+			
+			// aapt resource value: 0x7f0300dc
+			public const int dialog_admin = 2130903260;
+			
+			// aapt resource value: 0x7f0300dd
+			public const int dialog_alarm = 2130903261;
+			
+			// aapt resource value: 0x7f0300de
+			public const int dialog_txt_edit = 2130903262;
+			
+			// aapt resource value: 0x7f0300df
+			public const int dimmer_widget = 2130903263;
+			
+			// aapt resource value: 0x7f0300e0
+			public const int element_boolean = 2130903264;
+			
+			// aapt resource value: 0x7f0300e1
+			public const int exp_list_group = 2130903265;
+			
+			// aapt resource value: 0x7f0300e2
+			public const int fragment_detail_alarm = 2130903266;
+			
+			// aapt resource value: 0x7f0300e3
+			public const int fragment_detail_blind = 2130903267;
+			
+			// aapt resource value: 0x7f0300e4
+			public const int fragment_thermostat = 2130903268;
+			
+			// aapt resource value: 0x7f0300e5
+			public const int huebulb_widget = 2130903269;
+			
+			// aapt resource value: 0x7f0300e6
+			public const int install_mode = 2130903270;
+			
+			// aapt resource value: 0x7f0300e7
+			public const int intro = 2130903271;
+			
+			// aapt resource value: 0x7f0300e8
+			public const int intro_fragment1 = 2130903272;
+			
+			// aapt resource value: 0x7f0300e9
+			public const int intro_fragment2 = 2130903273;
+			
+			// aapt resource value: 0x7f0300ea
+			public const int intro_fragment3 = 2130903274;
+			
+			// aapt resource value: 0x7f0300eb
+			public const int intro_fragment4 = 2130903275;
+			
+			// aapt resource value: 0x7f0300ec
+			public const int item_alarm = 2130903276;
+			
+			// aapt resource value: 0x7f0300ed
+			public const int item_blind = 2130903277;
+			
+			// aapt resource value: 0x7f0300ee
+			public const int item_dimmer = 2130903278;
+			
+			// aapt resource value: 0x7f0300ef
+			public const int item_hue = 2130903279;
+			
+			// aapt resource value: 0x7f0300f0
+			public const int item_push_button = 2130903280;
+			
+			// aapt resource value: 0x7f0300f1
+			public const int item_sensor = 2130903281;
+			
+			// aapt resource value: 0x7f0300f2
+			public const int item_switch = 2130903282;
+			
+			// aapt resource value: 0x7f0300f3
+			public const int item_thermostat = 2130903283;
+			
+			// aapt resource value: 0x7f0300f4
+			public const int list = 2130903284;
+			
+			// aapt resource value: 0x7f0300f5
+			public const int list_item_add_icon = 2130903285;
+			
+			// aapt resource value: 0x7f0300f6
+			public const int listitem_onoff = 2130903286;
+			
+			// aapt resource value: 0x7f0300f7
+			public const int newdevice = 2130903287;
+			
+			// aapt resource value: 0x7f0300f8
+			public const int phasealarm_phase_activity = 2130903288;
+			
+			// aapt resource value: 0x7f0300f9
+			public const int phasealarm_phase_item = 2130903289;
+			
+			// aapt resource value: 0x7f0300fa
+			public const int pushbutton_widget = 2130903290;
+			
+			// aapt resource value: 0x7f0300fb
+			public const int root_radio_element = 2130903291;
+			
+			// aapt resource value: 0x7f0300fc
+			public const int sensor_widget = 2130903292;
+			
+			// aapt resource value: 0x7f0300fd
+			public const int smartRuleDetailEquithermicRegulation = 2130903293;
+			
+			// aapt resource value: 0x7f0300fe
+			public const int smartRuleDetailSensorsBlinds = 2130903294;
+			
+			// aapt resource value: 0x7f0300ff
+			public const int smart_rule_day_scheduler = 2130903295;
+			
+			// aapt resource value: 0x7f030100
+			public const int smart_rule_detail_device_status_notification = 2130903296;
+			
+			// aapt resource value: 0x7f030101
+			public const int smart_rule_detail_evaluation = 2130903297;
+			
+			// aapt resource value: 0x7f030102
+			public const int smart_rule_detail_evaluation_dlg = 2130903298;
+			
+			// aapt resource value: 0x7f030103
+			public const int smart_rule_detail_keep_default_values = 2130903299;
+			
+			// aapt resource value: 0x7f030104
+			public const int smart_rule_detail_one_push_button_blind_control = 2130903300;
+			
+			// aapt resource value: 0x7f030105
+			public const int smart_rule_lighting_timer = 2130903301;
+			
+			// aapt resource value: 0x7f030106
+			public const int smart_rule_reduce_heating = 2130903302;
+			
+			// aapt resource value: 0x7f030107
+			public const int smart_rule_section = 2130903303;
+			
+			// aapt resource value: 0x7f030108
+			public const int smart_rule_timer_detail = 2130903304;
+			
+			// aapt resource value: 0x7f030109
+			public const int smart_rule_update_setting_link = 2130903305;
+			
+			// aapt resource value: 0x7f03010a
+			public const int smartrule_detail_boiler_pid = 2130903306;
+			
+			// aapt resource value: 0x7f03010b
+			public const int smartrule_push_button_blind_control = 2130903307;
+			
+			// aapt resource value: 0x7f03010c
+			public const int smartrule_sensor_notification = 2130903308;
+			
+			// aapt resource value: 0x7f03010d
+			public const int sub_section_separator = 2130903309;
+			
+			// aapt resource value: 0x7f03010e
+			public const int txt_smartactiondialog_blinds = 2130903310;
+			
+			// aapt resource value: 0x7f03010f
+			public const int txt_smartactiondialog_button = 2130903311;
+			
+			// aapt resource value: 0x7f030110
+			public const int txt_smartactiondialog_dimmer = 2130903312;
+			
+			// aapt resource value: 0x7f030111
+			public const int txt_smartactiondialog_hue = 2130903313;
+			
+			// aapt resource value: 0x7f030112
+			public const int txt_smartactiondialog_switch = 2130903314;
+			
+			// aapt resource value: 0x7f030113
+			public const int txt_smartactiondialog_thermo = 2130903315;
+			
+			// aapt resource value: 0x7f030114
+			public const int view_widget_alarm = 2130903316;
+			
+			// aapt resource value: 0x7f030115
+			public const int view_widget_switch = 2130903317;
+			
+			// aapt resource value: 0x7f030116
+			public const int viewvariable_btnadd = 2130903318;
+			
+			// aapt resource value: 0x7f030117
+			public const int viewvariable_item = 2130903319;
+			
+			// aapt resource value: 0x7f030118
+			public const int widget_text_radiobutton = 2130903320;
+			
+			// aapt resource value: 0x7f030119
+			public const int widget_thermostat = 2130903321;
+			
 			/// <summary>
 			/// The static constructor runs only on first access to a static member that is not
 			/// const. Reading one of these const ids does not trigger it, because C# copies const
@@ -571,6 +919,24 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0e0008
 			public const int user_preferences = 2131623944;
 			
+			// aapt resource value: 0x7f0e0009
+			public const int DashboardOptions = 2131623945;
+			
+			// aapt resource value: 0x7f0e000a
+			public const int DeviceSettingsOptions = 2131623946;
+			
+			// aapt resource value: 0x7f0e000b
+			public const int activity_smart_rule = 2131623947;
+			
+			// aapt resource value: 0x7f0e000c
+			public const int all_devices = 2131623948;
+			
+			// aapt resource value: 0x7f0e000d
+			public const int device_list = 2131623949;
+			
+			// aapt resource value: 0x7f0e000e
+			public const int install_mode = 2131623950;
+			
 			/// <summary>
 			/// The private constructor keeps this as an id holder that is never instantiated.
 			/// </summary>
@@ -594,6 +960,18 @@ namespace Com.TorsaRex.Android {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
+			// aapt resource value: 0x7f0d0006
+			public const int Minutes = 2131558406;
+			
+			// aapt resource value: 0x7f0d0007
+			public const int action_dialog_head_device_plural = 2131558407;
+			
+			// aapt resource value: 0x7f0d0008
+			public const int alarmctive_dialog_message = 2131558408;
+			
+			// aapt resource value: 0x7f0d0009
+			public const int number_of_selections = 2131558409;
+			
 			// aapt resource value: 0x7f0d0002
 			public const int smartrule_alarm_delay_info = 2131558402;
 			
@@ -608,6 +986,9 @@ namespace Com.TorsaRex.Android {
 			
 			// aapt resource value: 0x7f0d0001
 			public const int smartrules_action_title_many = 2131558401;
+			
+			// aapt resource value: 0x7f0d000a
+			public const int smartrules_actions_text = 2131558410;
 			
 			// aapt resource value: 0x7f0d0000
 			public const int smartrules_devicelist_count = 2131558400;
