@@ -74,7 +74,7 @@ namespace TorsaRex.Cloud
                 users.Add(user);
             foreach (JObject inst in seed["Installations"])
             {
-                var installation = new Installation { Users = inst["Users"].ToObject<List<long>>() };
+                var installation = new Installation { Users = inst["Users"].ToObject<List<long>>(), RulesStamp = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture) };
                 foreach (JObject device in inst["Devices"])
                 {
                     var values = (JObject)device["Values"] ?? new JObject();
