@@ -1,6 +1,5 @@
 using System.Diagnostics.Contracts;
 using Newtonsoft.Json;
-using System.Web.Services.Description;
 using TorsaRex.Core.Lib.Model;
 
 namespace TorsaRex.Core.Lib

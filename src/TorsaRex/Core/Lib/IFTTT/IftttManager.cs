@@ -11,8 +11,8 @@ using System.Threading;
 using TorsaRex.Core.Lib.Astronomy;
 using TorsaRex.Core.Lib.IFTTT.Actions;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
-using TorsaRex.Core.Lib.Messaging;
 using TorsaRex.Core.Lib.Model;
+using Switch = TorsaRex.Core.Lib.Model.Switch;
 
 namespace TorsaRex.Core.Lib.IFTTT
 {
@@ -626,7 +626,7 @@ namespace TorsaRex.Core.Lib.IFTTT
             // one of its inputs. Otherwise the change is marked as made by a smart rule.
             var origin = deviceRule.IsPassingOriginThrough() && deviceRule.InputDeviceIDs.Contains(entry.Device.ID)
                 ? entry.Origin
-                : ChangeOrigin.BySmartRule;
+                : ChangeOrigin.SmartRule;
             var deviceActions = deviceRule.GetAction(deviceManager, entry.Device, entry.ValueLog.Type, entry.ValueLog.Value, affectedDevice);
             if (deviceActions == null || deviceActions.Count == 0)
                 return;
@@ -690,7 +690,7 @@ namespace TorsaRex.Core.Lib.IFTTT
                     else
                     {
                         logger.Log(LogLevel.Verbose, "IFTTT: Invoking trigger update action " + updateAction);
-                        updateAction.Invoke(null, null, trigger.IsPassingOriginThrough() ? entry.Origin : ChangeOrigin.BySmartRule);
+                        updateAction.Invoke(null, null, trigger.IsPassingOriginThrough() ? entry.Origin : ChangeOrigin.SmartRule);
                     }
                 }
             }

@@ -1,11 +1,200 @@
+using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
 
 namespace TorsaRex.Core.Lib.Model
 {
     /// <summary>
+    /// A device as the cloud sends it (JSON) and the base of the controller's device classes. A
+    /// plain Device answers IsInterface from its Interface name and GetValue from CurrentValues;
+    /// a subclass implements the Model interfaces itself and announces changes with OnValueChanged.
+    /// </summary>
+    public class Device
+    {
+        public const int TimeoutUntilNextEvent = (int)ManualChangeSetting.TillNextChange;
+
+        public static ILogger Logger { get; set; }
+
+        private readonly object valuesLock = new object();
+        private string currentValues;
+        private Dictionary<string, double> values;
+        private string iface;
+
+        public long ID { get; set; }
+        public string Name { get; set; }
+        public string SerialNumber { get; set; }
+        public string Model { get; set; }
+        public DeviceType Type { get; set; }
+        public DeviceIcon Icon { get; set; }
+        public DeviceStatus Status { get; set; }
+        public DeviceVisibility Visibility { get; set; }
+        public int ManualChangeTimeout { get; set; }
+        public string ZoneName { get; set; }
+        public Zone Zone { get; set; }
+        public Dictionary<string, string> Properties { get; set; }
+        public double CurrentValuesChanged2 { get; set; }
+
+        /// <summary>
+        /// Name of the Model interface the device is shown as; a device class that sets none
+        /// gives its first Model interface.
+        /// </summary>
+        public string Interface
+        {
+            get { return iface ?? GetType().GetInterfaces().Where(i => i.Namespace == typeof(Device).Namespace).Select(i => i.Name).FirstOrDefault(); }
+            set { iface = value; }
+        }
+
+        /// <summary>
+        /// JSON of a ValueLogType name to value dictionary, with "&lt;Name&gt;_LastUpdate" OADate stamps.
+        /// </summary>
+        public string CurrentValues
+        {
+            get { lock (valuesLock) return currentValues; }
+            set { lock (valuesLock) { currentValues = value; values = null; } }
+        }
+
+        [JsonIgnore]
+        public DeviceOperationMode OperationMode
+        {
+            get { return (DeviceOperationMode)(int)GetValue(ValueLogType.OperationMode, 0); }
+            set { OnValueChanged(ValueLogType.OperationMode, (int)value, ChangeOrigin.SmartRule); }
+        }
+
+        [JsonIgnore]
+        public DateTime ManualTimeout
+        {
+            get { return Utils.UtcFromOADate(GetValue(ValueLogType.ManualTimeout, 0)); }
+            set { OnValueChanged(ValueLogType.ManualTimeout, value.ToOADate(), ChangeOrigin.SmartRule); }
+        }
+
+        public event EventHandler<ValueLogEventArgs> ValueChanged;
+
+        private Dictionary<string, double> Values
+        {
+            get
+            {
+                if (values == null)
+                    values = (string.IsNullOrEmpty(currentValues) ? null : JsonConvert.DeserializeObject<Dictionary<string, double>>(currentValues)) ?? new Dictionary<string, double>();
+                return values;
+            }
+        }
+
+        public double GetValue(ValueLogType type, double defaultValue)
+        {
+            double value;
+            lock (valuesLock)
+                return Values.TryGetValue(type.ToString(), out value) ? value : defaultValue;
+        }
+
+        public DateTime? GetValueChanged(ValueLogType type)
+        {
+            double stamp;
+            lock (valuesLock)
+                return Values.TryGetValue(type + "_LastUpdate", out stamp) ? Utils.UtcFromOADate(stamp) : (DateTime?)null;
+        }
+
+        /// <summary>
+        /// Stores a value and its change time, as the cloud keeps it; raises no event.
+        /// </summary>
+        public void SetValue(ValueLogType type, double value)
+        {
+            lock (valuesLock)
+            {
+                var now = DateTime.UtcNow.ToOADate();
+                Values[type.ToString()] = value;
+                Values[type + "_LastUpdate"] = now;
+                currentValues = JsonConvert.SerializeObject(values);
+                CurrentValuesChanged2 = now;
+            }
+        }
+
+        public virtual void OnValueChanged(ValueLogType type, double value, ChangeOrigin origin)
+        {
+            SetValue(type, value);
+            var handler = ValueChanged;
+            if (handler != null)
+                handler(this, new ValueLogEventArgs { ValueLog = new ValueLog { Type = type, Time = DateTime.UtcNow, Value = value, Device = this }, Origin = origin });
+        }
+
+        /// <summary>
+        /// True when the device implements one of the types, or its Interface names one of them
+        /// or an interface derived from one.
+        /// </summary>
+        public bool IsInterface(params Type[] types)
+        {
+            var named = string.IsNullOrEmpty(Interface) ? null : typeof(Device).Assembly.GetType(typeof(Device).Namespace + "." + Interface);
+            return types.Any(t => t.IsInstanceOfType(this) || (named != null && t.IsAssignableFrom(named)));
+        }
+
+        public T GetProperty<T>(string name, T defaultValue)
+        {
+            string value;
+            if (Properties == null || !Properties.TryGetValue(name, out value))
+                return defaultValue;
+            try
+            {
+                return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+            }
+            catch (FormatException)
+            {
+                return defaultValue;
+            }
+        }
+
+        public IDictionary<string, string> GetProperties()
+        {
+            return Properties ?? (Properties = new Dictionary<string, string>());
+        }
+
+        /// <summary>
+        /// Takes the given properties; true when any of them differs from what the device had.
+        /// </summary>
+        public bool SetProperties(IDictionary<string, string> properties)
+        {
+            var old = GetProperties();
+            bool changed = properties.Count != old.Count || properties.Any(p => { string v; return !old.TryGetValue(p.Key, out v) || v != p.Value; });
+            Properties = new Dictionary<string, string>(properties);
+            return changed;
+        }
+
+        public void Log(LogLevel level, string msg)
+        {
+            var logger = Logger;
+            if (logger != null)
+                logger.Log(level, Name + ": " + msg);
+        }
+
+        public virtual bool Update()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the device's settings as attributes of its element and lists it under the zone.
+        /// </summary>
+        public virtual void Serialize(XmlElement device, XmlElement rootZone)
+        {
+            device.SetAttribute("ID", Utils.ToInvariantString(ID));
+            device.SetAttribute("SerialNumber", SerialNumber ?? "");
+            device.SetAttribute("Name", Name ?? "");
+            device.SetAttribute("Model", Model ?? "");
+            device.SetAttribute("Icon", Utils.ToInvariantString((int)Icon));
+            device.SetAttribute("Interface", Interface ?? "");
+            device.SetAttribute("Type", Utils.ToInvariantString((int)Type));
+            device.SetAttribute("Visibility", Utils.ToInvariantString((int)Visibility));
+            device.SetAttribute("ManualChangeTimeout", Utils.ToInvariantString(ManualChangeTimeout));
+            var zoneDevice = (XmlElement)rootZone.AppendChild(rootZone.OwnerDocument.CreateElement("Device"));
+            zoneDevice.SetAttribute("ID", Utils.ToInvariantString(ID));
+        }
+    }
+
+    /// <summary>
     /// Specifies an attribute that describes which device variable (value) a property represents.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, Inherited = false, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, Inherited = false, AllowMultiple = false)]
     public sealed class DeviceVariableAttribute : Attribute
     {
         public DeviceVariableName Name { get; private set; }

@@ -13,5 +13,12 @@ namespace TorsaRex.Core.Lib.Model
 		UnknownError = 5,
 		AuthorizationError = 6,
 		ConfigurationError = 7,
+		Pending = 8,
+		NotPaired = 9,
+		/// <summary>
+		/// Thresholds, not states: a status below them is a working device.
+		/// </summary>
+		Error = Damaged,
+		NotWorking = Damaged,
 	}
 }

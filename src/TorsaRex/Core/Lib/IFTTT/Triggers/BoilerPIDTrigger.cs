@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using Newtonsoft.Json;
 using TorsaRex.Core.Lib.Astronomy;
@@ -143,7 +142,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                 DimmerAction k = new DimmerAction();
                 k.OutputDeviceIDs.Add(affectedDevice.ID);
                 // Any output above zero turns the dimmer on; exactly zero turns it off.
-                k.ActionType = output > 0.0 ? SwitchAction.SwitchActionType.TurnOn : SwitchAction.SwitchActionType.TurnOff;
+                k.ActionType = output > 0.0 ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
                 k.DimLevel = output;
                 return new List<BaseAction>() { k };
             }
@@ -168,7 +167,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 
                 SwitchAction k = new SwitchAction();
                 k.OutputDeviceIDs.Add(affectedDevice.ID);
-                k.ActionType = setOn ? SwitchAction.SwitchActionType.TurnOn : SwitchAction.SwitchActionType.TurnOff;
+                k.ActionType = setOn ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
                 return new List<BaseAction>() { k };
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using Newtonsoft.Json;
 using TorsaRex.Core.Lib.Astronomy;
@@ -129,7 +128,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
             TimeSpan checkThreshold = Timeout.TotalSeconds > 2.0 ? TimeSpan.Zero : TimeSpan.FromMilliseconds(TorsaRexManager.UpdateIntervalClock.TotalMilliseconds / 2.0);
             if(timeoutStartTime.Add(Timeout - checkThreshold) > now)
             {
-                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.TurnOn : SwitchAction.SwitchActionType.TurnOff;
+                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
             }
             else if(timeoutStartTime != DateTime.MinValue)
             {
@@ -137,7 +136,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                 // delay.
                 timeoutStartTime = DateTime.MinValue; // stopping timeout since it's done
                 startupTime = DateTime.MinValue;
-                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.TurnOff : SwitchAction.SwitchActionType.TurnOn;
+                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.Off : SwitchAction.SwitchActionType.On;
             }
 
             if(action != SwitchAction.SwitchActionType.None)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using Newtonsoft.Json;
 using TorsaRex.Core.Lib.Astronomy;
@@ -142,12 +141,12 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
             // The target stays in the active state while a sensor is on or the run-on is pending.
             if(isOn || timeoutTime > now)
             {
-                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.TurnOn : SwitchAction.SwitchActionType.TurnOff;
+                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
             }
             else if(timeoutTime != DateTime.MinValue)
             {
                 timeoutTime = DateTime.MinValue; // stopping timeout since it's done
-                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.TurnOff : SwitchAction.SwitchActionType.TurnOn;
+                action = ActivatedSwitchState ? SwitchAction.SwitchActionType.Off : SwitchAction.SwitchActionType.On;
             }
 
             if(action != SwitchAction.SwitchActionType.None)

@@ -158,7 +158,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
             var triggeringElement = InputDeviceIDs.Select(id => deviceManager.GetDevice(id)).FirstOrDefault(d => d is Thermostat);
             var termostat = triggeringElement as Thermostat;
             // Statuses ordered at or after AuthenicationError count as unusable.
-            if (termostat == null || triggeringElement.Status >= DeviceStatus.AuthenicationError)
+            if (termostat == null || triggeringElement.Status >= DeviceStatus.AuthorizationError)
             {
                 return null;
             }
@@ -195,7 +195,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                     var action = new DimmerAction();
                     action.OutputDeviceIDs.Add(affectedDevice.ID);
                     // A zero output switches the dimmer off rather than leaving it on at level 0.
-                    action.ActionType = (output > 0) ? SwitchAction.SwitchActionType.SwitchOn : SwitchAction.SwitchActionType.SwitchOff;
+                    action.ActionType = (output > 0) ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
                     action.DimLevel = output;
                     return new List<BaseAction> { action };
                 }
@@ -222,7 +222,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                 
                 var action = new SwitchAction();
                 action.OutputDeviceIDs.Add(affectedDevice.ID);
-                action.ActionType = switchOn ? SwitchAction.SwitchActionType.SwitchOn : SwitchAction.SwitchActionType.SwitchOff;
+                action.ActionType = switchOn ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
                 return new List<BaseAction> { action };
             }
             else if (ThermostatMap.ContainsKey(affectedDevice.ID))

@@ -221,13 +221,13 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
             SwitchAction.SwitchActionType type = SwitchAction.SwitchActionType.None;
             if (sensorTrigger || timeoutTime > now)
             {
-                type = ActivatedSwitchState ? SwitchAction.SwitchActionType.TurnOn : SwitchAction.SwitchActionType.TurnOff;
+                type = ActivatedSwitchState ? SwitchAction.SwitchActionType.On : SwitchAction.SwitchActionType.Off;
             }
             else if (timeoutTime != DateTime.MinValue)
             {
                 // on sensor trigger but we need to work on opposite!
                 timeoutTime = DateTime.MinValue;
-                type = ActivatedSwitchState ? SwitchAction.SwitchActionType.TurnOff : SwitchAction.SwitchActionType.TurnOn;
+                type = ActivatedSwitchState ? SwitchAction.SwitchActionType.Off : SwitchAction.SwitchActionType.On;
             }
 
             if (type != SwitchAction.SwitchActionType.None)

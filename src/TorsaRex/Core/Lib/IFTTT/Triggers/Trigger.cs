@@ -269,6 +269,16 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 			OfferToAdd = false;
 		}
 
+		public TriggerIODeviceTypeAttribute(Type type) : this()
+		{
+			Type = type;
+		}
+
+		public TriggerIODeviceTypeAttribute(Type type, ValueLogType valueTypeOnInput) : this(type)
+		{
+			ValueTypeOnInput = valueTypeOnInput;
+		}
+
 		public Type Type { get; set; }
 		public ValueLogType ValueTypeOnInput { get; set; }
 		public bool OnInput { get; set; }

@@ -1,0 +1,9 @@
+namespace TorsaRex.Core.Watchdog
+{
+	public enum WatchdogAction
+	{
+		Start,
+		Stop,
+		Reset,
+	}
+}
