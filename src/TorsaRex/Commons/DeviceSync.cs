@@ -188,7 +188,7 @@ namespace TorsaRex.Commons
         var insta = JsonConvert.DeserializeObject<Installation>(response.Content);
 
         var devicesAdded = Storage.PutDevicesIncrementally(insta);
-        Storage.Set2CoreStatus(currentInstId, insta.CoreStatus);
+        Storage.SetCoreStatus(currentInstId, insta.CoreStatus);
 
         foreach(var device in insta.Devices)
         {

@@ -141,9 +141,8 @@ namespace TorsaRex.Commons
 
         public void RestoreLastState(string json)
         {
-            // The template types the fields: ids become int, so ids above int range fail to
-            // deserialize.
-            var anonTypeTemplate = new { LastInstId = 0, LastDeletedId = 0, LastUpdatedIds = (IEnumerable<long>)null };
+            // The template types the fields: ids are 64-bit.
+            var anonTypeTemplate = new { LastInstId = 0L, LastDeletedId = 0L, LastUpdatedIds = (IEnumerable<long>)null };
             var safeJson = JsonConvert.DeserializeAnonymousType(json, anonTypeTemplate);
             
             lastInstId = safeJson.LastInstId;
