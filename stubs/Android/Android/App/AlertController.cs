@@ -1,0 +1,174 @@
+// Stand-in for the Android platform as Xamarin exposes it: what an alert dialog holds (title,
+// message, items, custom view, buttons) and does when a button or item is pressed. The framework
+// AlertDialog and the support V7 one both keep their content here, so the host prints and presses
+// them alike.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.App
+{
+    public enum ChoiceMode
+    {
+        None = 0,
+        Single = 1,
+        Multiple = 2,
+    }
+
+    public class AlertController
+    {
+        readonly Dictionary<int, Button> buttons = new Dictionary<int, Button>();
+        readonly Dictionary<int, Action<IDialogInterface>> buttonActions = new Dictionary<int, Action<IDialogInterface>>();
+        Action<IDialogInterface, int> itemAction;
+        Action<IDialogInterface, int, bool> multiAction;
+
+        public AlertController(Context context) { Context = context; }
+
+        public Context Context { get; private set; }
+        public string Title { get; set; }
+        public string Message { get; set; }
+        public View View { get; set; }
+        public string[] Items { get; set; }
+        public ChoiceMode ChoiceMode { get; set; }
+        public int CheckedItem { get; set; } = -1;
+        public bool[] CheckedItems { get; set; }
+        public bool Cancelable { get; set; } = true;
+        public IDialogInterfaceOnDismissListener DismissListener { get; set; }
+        public IDialogInterfaceOnCancelListener CancelListener { get; set; }
+
+        public void SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            SetButton(which, text, handler == null ? null : (Action<IDialogInterface>)(d => handler(d, new DialogClickEventArgs((int)which))));
+        }
+
+        public void SetButton(DialogButtonType which, string text, IDialogInterfaceOnClickListener listener)
+        {
+            SetButton(which, text, listener == null ? null : (Action<IDialogInterface>)(d => listener.OnClick(d, (int)which)));
+        }
+
+        void SetButton(DialogButtonType which, string text, Action<IDialogInterface> action)
+        {
+            buttons[(int)which] = new Button(Context) { Text = text };
+            buttonActions[(int)which] = action;
+        }
+
+        public void SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
+        {
+            Items = items;
+            ChoiceMode = ChoiceMode.None;
+            itemAction = handler == null ? null : (Action<IDialogInterface, int>)((d, i) => handler(d, new DialogClickEventArgs(i)));
+        }
+
+        public void SetItems(string[] items, IDialogInterfaceOnClickListener listener)
+        {
+            Items = items;
+            ChoiceMode = ChoiceMode.None;
+            itemAction = listener == null ? null : (Action<IDialogInterface, int>)listener.OnClick;
+        }
+
+        public void SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+        {
+            SetItems(items, handler);
+            ChoiceMode = ChoiceMode.Single;
+            CheckedItem = checkedItem;
+        }
+
+        public void SetMultiChoiceItems(string[] items, bool[] checkedItems, EventHandler<DialogMultiChoiceClickEventArgs> handler)
+        {
+            Items = items;
+            ChoiceMode = ChoiceMode.Multiple;
+            CheckedItems = checkedItems ?? new bool[items.Length];
+            multiAction = handler == null ? null : (Action<IDialogInterface, int, bool>)((d, i, c) => handler(d, new DialogMultiChoiceClickEventArgs(i, c)));
+        }
+
+        /// <summary>The positive (-1), negative (-2) or neutral (-3) button, once the dialog is created.</summary>
+        public Button GetButton(int whichButton)
+        {
+            Button b;
+            return buttons.TryGetValue(whichButton, out b) ? b : null;
+        }
+
+        /// <summary>Puts the content into the dialog and wires the buttons (called when it is created).</summary>
+        public void Install(Dialog dialog)
+        {
+            dialog.SetCancelable(Cancelable);
+            if (DismissListener != null)
+                dialog.SetOnDismissListener(DismissListener);
+            if (CancelListener != null)
+                dialog.CancelEvent += (s, e) => CancelListener.OnCancel(dialog);
+            if (View != null && View.Parent == null)
+                dialog.ContentRoot.AddView(View);
+            foreach (var kv in buttons)
+            {
+                var action = buttonActions[kv.Key];
+                kv.Value.SetClickAction(() =>
+                {
+                    if (action != null)
+                        action(dialog);
+                    dialog.Dismiss();
+                });
+            }
+        }
+
+        /// <summary>Presses "positive", "negative", "neutral" or an item's index; returns an error text or null.</summary>
+        public string Press(Dialog dialog, string which)
+        {
+            int index;
+            if (int.TryParse(which, out index))
+            {
+                if (Items == null || index < 0 || index >= Items.Length)
+                    return "the dialog has no item " + which;
+                switch (ChoiceMode)
+                {
+                    case ChoiceMode.Multiple:
+                        CheckedItems[index] = !CheckedItems[index];
+                        if (multiAction != null)
+                            multiAction(dialog, index, CheckedItems[index]);
+                        break;
+                    case ChoiceMode.Single:
+                        CheckedItem = index;
+                        if (itemAction != null)
+                            itemAction(dialog, index);
+                        break;
+                    default:
+                        if (itemAction != null)
+                            itemAction(dialog, index);
+                        dialog.Dismiss();
+                        break;
+                }
+                return null;
+            }
+            DialogButtonType type;
+            if (!Enum.TryParse(which, true, out type))
+                return "no such dialog button: " + which;
+            var button = GetButton((int)type);
+            if (button == null || button.Visibility != ViewStates.Visible)
+                return "the dialog has no " + which.ToLowerInvariant() + " button";
+            if (!button.Enabled)
+                return "the dialog's " + which.ToLowerInvariant() + " button is disabled";
+            button.PerformClick();
+            return null;
+        }
+
+        /// <summary>Lines describing the title, message, items and buttons.</summary>
+        public IEnumerable<string> Describe()
+        {
+            if (!string.IsNullOrEmpty(Title))
+                yield return "title: " + Title;
+            if (!string.IsNullOrEmpty(Message))
+                yield return "message: " + Message;
+            for (int i = 0; Items != null && i < Items.Length; i++)
+            {
+                string mark = ChoiceMode == ChoiceMode.Single ? (i == CheckedItem ? "(*) " : "( ) ")
+                    : ChoiceMode == ChoiceMode.Multiple ? (CheckedItems[i] ? "[x] " : "[ ] ") : "";
+                yield return "item " + i + ": " + mark + Items[i];
+            }
+            foreach (var kv in buttons.OrderByDescending(k => k.Key))
+                if (kv.Value.Visibility == ViewStates.Visible)
+                    yield return "button " + ((DialogButtonType)kv.Key).ToString().ToLowerInvariant() + ": " + kv.Value.Text + (kv.Value.Enabled ? "" : " (disabled)");
+        }
+    }
+}
