@@ -29,8 +29,8 @@ namespace TorsaRex.Tests
     [Collection("Storage and Api")]
     public class StorageTests
     {
-        private const string Full = "{'ID':7,'CoreStatus':1,'Devices':[{'ID':1,'Name':'Lamp','CurrentValues':'{\"State\":0}'},{'ID':2,'Name':'Blind','CurrentValues':'{}'}]}";
-        private const string Changes = "{'ID':7,'CoreStatus':0,'Devices':[{'ID':1,'Name':'Lamp','CurrentValues':'{\"State\":1}'},{'ID':3,'Name':'Gate','CurrentValues':'{}'}]}";
+        private const string Full = "{'ID':7,'CoreStatus':1,'Devices':[{'ID':1,'Visibility':7,'CurrentValues':'{\"State\":0}'},{'ID':2,'Visibility':7},{'ID':4,'Visibility':1}]}";
+        private const string Changes = "{'ID':7,'Devices':[{'ID':1,'CurrentValues':'{\"State\":1}'},{'ID':3}]}";
 
         [Fact]
         public void DevicesFromInstallationJsonThenIncrementalMergeOfChangedAndRemoved()
@@ -55,7 +55,7 @@ namespace TorsaRex.Tests
             Storage.SetDeviceSyncTime(7, 46369.44412345678);
 
             Storage.Init(backend);
-            Assert.Equal(new long[] { 1, 3 }, Storage.GetDevicesById(7).Keys.OrderBy(id => id));
+            Assert.Equal(new long[] { 1, 3, 4 }, Storage.GetDevicesById(7).Keys.OrderBy(id => id));
             Assert.Equal(1, Storage.GetDevice(7, 1).GetValue(ValueLogType.State, -1));
             Assert.Equal(new long[] { 1 }, Storage.GetDashboardDevices(7));
             Assert.Equal(46369.44412345678, Storage.GetDeviceSyncTime(7));

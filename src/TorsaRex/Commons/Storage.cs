@@ -142,7 +142,7 @@ namespace TorsaRex.Commons
 
         /// <summary>
         /// Replaces the installation's devices with those of a full installation JSON. The first
-        /// load of an installation creates its dashboard with every device.
+        /// load with devices creates the dashboard from the devices flagged for it.
         /// </summary>
         public static void PutDevices(string json)
         {
@@ -152,9 +152,9 @@ namespace TorsaRex.Commons
                 devices[inst.ID] = inst.Devices.ToDictionary(d => d.ID);
                 PutDevices(inst.ID);
                 SetCoreStatus(inst.ID, inst.CoreStatus);
-                if (string.IsNullOrEmpty(storage.GetString(Key("Dashboard", inst.ID))))
+                if (inst.Devices.Count > 0 && string.IsNullOrEmpty(storage.GetString(Key("Dashboard", inst.ID))))
                 {
-                    dashboards[inst.ID] = inst.Devices.Select(d => d.ID).ToList();
+                    dashboards[inst.ID] = inst.Devices.Where(d => d.Visibility.HasFlag(DeviceVisibility.FlagInsertToDashboard)).Select(d => d.ID).ToList();
                     PutDashboardDevices(inst.ID);
                 }
             }
