@@ -195,7 +195,7 @@ namespace Com.TorsaRex.Android
             SetUIState(mode);
             ShowProgress = true;
 
-            new Api(Api.Command.Devices).PutAsync(Utils.ToInvariantString(Device.ID), delegate (Api.Response response)
+            new Api(Api.Command.Devices).PutAsync(global::TorsaRex.Core.Lib.Utils.ToInvariantString(Device.ID), delegate (Api.Response response)
             {
                 ShowProgress = false;
 

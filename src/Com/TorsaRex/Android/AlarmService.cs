@@ -14,6 +14,11 @@ using Thread = System.Threading.Thread;
 
 namespace Com.TorsaRex.Android
 {
+    public interface IAlarmService
+    {
+        bool IsActiveFor (long instId);
+    }
+
     public class AlarmSeriveBinder : Binder
     {
         public IAlarmService Service { get; private set; }
@@ -161,7 +166,7 @@ namespace Com.TorsaRex.Android
                 // A Stop message ends any running alarm for this installation and starts no new
                 // thread. The service stops only when no other installation still has an alarm
                 // running.
-                if (alarmMessage.Action == AlarmAction.Stop) {
+                if (alarmMessage.Action == AlarmMessageAction.Cancel) {
                          
                     DebugLog ("OnStartCommand: sending cancel broadcast for installationId = " + installationId);
                     SendAlarmBroadcast (ActionAlarmCancel, installationId);

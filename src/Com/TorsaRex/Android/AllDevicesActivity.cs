@@ -13,6 +13,7 @@ using Android.Widget;			// Toast.
 using System;
 using Android.Runtime;			// Allow creating child classes from Java.
 using TorsaRex.Core.Lib;
+using Switch = TorsaRex.Core.Lib.Model.Switch;
 
 namespace Com.TorsaRex.Android {
 	
@@ -326,7 +327,7 @@ namespace Com.TorsaRex.Android {
 						LoginActivity.ShowAdminDialog (activity, null);
 					else {
 						Intent i = new Intent(activity, typeof(TorsaRexBusModuleConfigActivity));
-						i.PutExtra(TorsaRexBusModuleConfigActivity.KEY_DEVICE_ID, device.ID);
+						i.PutExtra(TorsaRexBusModuleConfigActivity.DeviceIdExtraKey, device.ID);
 
 						activity.StartActivity(i);
 						return;

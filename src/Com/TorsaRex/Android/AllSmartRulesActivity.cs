@@ -199,7 +199,7 @@ namespace Com.TorsaRex.Android
                 var light = ((sender as View).Tag as Utils.JavaObjectWrapper<Trigger>).Value;
                 activity.StartActivityForResult(
                     new Intent(activity, typeof(SmartRuleActivity))
-                        .PutExtra(SmartRuleActivity.EXTRA_ID, light.ID),
+                        .PutExtra(SmartRuleActivity.ExtraID, light.ID),
                     RequestSmartRuleActivity);
             }
 

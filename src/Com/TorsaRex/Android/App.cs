@@ -1,7 +1,6 @@
 using System;
 using TorsaRex.Core.Lib;
 using TorsaRex.Core.Lib.Model;
-using TorsaRex.Core.Script;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -9,9 +8,6 @@ using Xamarin;
 using TorsaRex.Commons;
 using System.Linq;
 using System.Reflection;
-using TorsaRex.Commons.Helper;
-using TorsaRex.Devices;
-using TorsaRex.Commons.Persistence;
 using Android.Provider;
 using TorsaRex.Core.Watchdog;
 using TorsaRex.Core.Lib.IFTTT;
@@ -85,7 +81,7 @@ namespace Com.TorsaRex.Android
 
 		public static bool IsTablet(Context context)
 		{
-			return context.Resources.GetBoolean(Resource.Boolean.isTablet);
+			return context.Resources.GetBoolean(Resource.Bool.isTablet);
 		}
 
 		public static void SendBroadcastCoreStatus(Context context, long instId, string instName, int status)
@@ -109,7 +105,7 @@ namespace Com.TorsaRex.Android
 
 		public static void _Log(LogLevel level, string msg)
 		{
-			if (level == LogLevel.Debug)
+			if (level == LogLevel.Verbose)
 				global::Android.Util.Log.Verbose("TorsaRex", msg);
 			else if (level == LogLevel.Info)
 				global::Android.Util.Log.Info("TorsaRex", msg);

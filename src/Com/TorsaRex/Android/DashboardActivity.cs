@@ -15,7 +15,6 @@ using Com.TorsaRex.Android.Details;
 using Com.TorsaRex.Android.Utils;
 using Com.TorsaRex.Android.Views;
 using Com.TorsaRex.Android.Widgets;
-using Com.TorsaRex.Utils;
 using Java.Lang;
 using System;
 using System.Collections.Generic;
@@ -23,7 +22,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using TorsaRex.Core.Lib;
 using TorsaRex.Core.Lib.Model;
-using TorsaRex.Core.Lib.Rules;
 using TorsaRex.Commons;
 
 namespace Com.TorsaRex.Android {
@@ -109,7 +107,7 @@ namespace Com.TorsaRex.Android {
             adapter.NotifyDataSetInvalidated();
             layout.Adapter = adapter;
 
-            this.GetApp().IFTTT.FromJson(Storage.GetSmartRulesJson(Storage.InstallationID));
+            this.GetApp().IFTTT.FromJson(Storage.GetSmartRulesJson(Storage.InstallationID), false);
             CoreIsDown = Storage.GetCoreStatus(Storage.InstallationID) > CoreStatus.IsReady;
         }
 
@@ -340,7 +338,7 @@ namespace Com.TorsaRex.Android {
             // read Storage.InstallationID.
             Storage.InstallationID = instId;
             Storage.InstallationName = inst.Name;
-            this.GetApp().IFTTT.FromJson(Storage.GetSmartRulesJson(Storage.InstallationID));
+            this.GetApp().IFTTT.FromJson(Storage.GetSmartRulesJson(Storage.InstallationID), false);
             navigation.FindViewById<TextView>(Resource.Id.drawerInstallationName).Text = Storage.InstallationName;
 
             RefreshNavigationDrawer();
@@ -492,7 +490,7 @@ namespace Com.TorsaRex.Android {
                     // The rules engine is loaded only if this installation is still the current
                     // one, but the stored JSON is saved either way.
                     if (Storage.InstallationID == instId) {
-                        this.GetApp().IFTTT.FromJson(response.Content);
+                        this.GetApp().IFTTT.FromJson(response.Content, false);
                     }
                 }
             });

@@ -16,6 +16,7 @@ using TorsaRex.Core.Lib;
 using TorsaRex.Core.Lib.Model;
 using Android.Support.V4.Graphics.Drawable;
 using Android.Support.V7.App;
+using Log = Android.Util.Log;
 
 
 namespace Com.TorsaRex.Android
@@ -429,7 +430,7 @@ namespace Com.TorsaRex.Android
             }
             if (TextViewManualTimeout != null)
             {
-                var autoTime = Utils.UtcFromOADate(Device.GetValue(ValueLogType.ManualTimeout, 0d));
+                var autoTime = global::TorsaRex.Core.Lib.Utils.UtcFromOADate(Device.GetValue(ValueLogType.ManualTimeout, 0d));
                 // The timeout text shows only while the stored end time is still in the future; a
                 // past time falls through to the other cases.
                 if (opMode == DeviceOperationMode.Manual && Device.ManualChangeTimeout > 0 && autoTime > DateTime.UtcNow)

@@ -23,6 +23,7 @@ using TorsaRex.Core.Lib.IFTTT.Triggers;
 using Com.TorsaRex.Android.Utils;
 
 using AlertDialog = Android.Support.V7.App.AlertDialog;
+using Log = Android.Util.Log;
 
 namespace Com.TorsaRex.Android
 {

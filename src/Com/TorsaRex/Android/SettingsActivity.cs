@@ -281,7 +281,7 @@ namespace Com.TorsaRex.Android
                 // After a device is added, the task is cleared and the dashboard opens with that
                 // device's ID.
                 var dash = new Intent(context, typeof(DashboardActivity));
-                dash.PutExtra(DashboardActivity.EXTRA_DEVICEID, device.ID);
+                dash.PutExtra(DashboardActivity.ExtraDeviceID, device.ID);
                 dash.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                 StartActivity(dash);
                 context.Finish();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Android.App;
 using Android.Content;
 using Android.Util;
 using Com.TorsaRex.Android;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.OS;
-using TorsaRex.UtilsAndroid.Views;
 using TorsaRex.Core.Lib.Model;
 using Android.Content;
 using Android.Support.V7.App;
@@ -14,7 +13,6 @@ using ActionBar = Android.Support.V7.App.ActionBar;
 using TorsaRex.Commons;
 using Com.TorsaRex.Android.Utils;
 using Android.Util;
-using TorsaRex.UtilsAndroid;
 using Debug = System.Diagnostics.Debug;
 
 namespace Com.TorsaRex.Android.Views

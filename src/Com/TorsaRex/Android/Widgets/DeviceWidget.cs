@@ -321,9 +321,9 @@ namespace Com.TorsaRex.Android.Widgets
             // A 409 is reported as an API network error even when no message is shown; every other
             // code counts as ApiOk.
             if (statusCode == 409)
-                App.SendBroadcastCoreStatus(Context, Storage.InstallationID, string.Empty, DeviceConnectionStatus.ApiNetworkError);
+                App.SendBroadcastCoreStatus(Context, Storage.InstallationID, string.Empty, (int)DeviceConnectionStatus.ApiNetworkError);
             else
-                App.SendBroadcastCoreStatus(Context, Storage.InstallationID, string.Empty, DeviceConnectionStatus.ApiOk);
+                App.SendBroadcastCoreStatus(Context, Storage.InstallationID, string.Empty, (int)DeviceConnectionStatus.ApiOk);
         }
     }
 }

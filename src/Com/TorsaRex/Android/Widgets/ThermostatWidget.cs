@@ -6,7 +6,7 @@ namespace Com.TorsaRex.Android.Widgets
     using global::Android.Runtime;
     using global::Android.Util;
     using global::Android.Widget;
-    using TorsaRex.Core.Lib.Model;
+    using global::TorsaRex.Core.Lib.Model;
 
     /// <summary>
     /// <see cref="DeviceWidget"/> for displaying current and desired temperatures.
@@ -78,7 +78,7 @@ namespace Com.TorsaRex.Android.Widgets
 
                 // if we have current situation
                 if (!double.IsNaN(this.Device.GetValue(ValueLogType.DesiredTemperature, double.NaN))
-                    && this.Device.Status < Model.DeviceStatus.Pending)
+                    && this.Device.Status < DeviceStatus.Pending)
                 {
                     // Reached only when a desired temperature is logged and the status is ordered
                     // before Pending. NaN marks an absent value, so a 0.0 set point still counts.

@@ -130,9 +130,9 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			var dev = Storage.GetDevice(Storage.InstallationID, sensorDeviceId);
 			if (dev != null)
 			{
-				// The icon resource id is found by offsetting from DrawableExtension.IconStart by
+				// The icon resource id is found by offsetting from device_icon000 by
 				// the device's icon value, so icon values must line up with that drawable range.
-				var icon = Context.Resources.GetDrawable(DrawableExtension.IconStart + (int)dev.Icon);
+				var icon = Context.Resources.GetDrawable(Resource.Drawable.device_icon000 + (int)dev.Icon);
 				var compoundDrawables = sensorInfo.GetCompoundDrawables();
 				// Only the left drawable is replaced; the other three are kept as they are.
 				sensorInfo.SetCompoundDrawablesWithIntrinsicBounds(icon, compoundDrawables[1],

@@ -44,12 +44,18 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
+            return GetView(this[position], convertView, parent);
+        }
+
+        /// <summary>
+        /// Draws one action row; ActionListView draws its rows with it too.
+        /// </summary>
+        public static View GetView(BaseAction item, View convertView, ViewGroup parent)
+        {
             if (convertView == null)
             {
                 convertView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.LayoutSmartRuleGroupEditorItem, parent, false);
             }
-
-            var item = this[position];
 
             var tvImg = convertView.FindViewById<ImageView>(global::Android.Resource.Id.Icon);
             // Clears any image left over from a recycled row.

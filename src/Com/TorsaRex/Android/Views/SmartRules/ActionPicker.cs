@@ -14,6 +14,7 @@ using Newtonsoft.Json;
 using TorsaRex.Core.Lib.IFTTT.Actions;
 using TorsaRex.Core.Lib.Model;
 using AlertDialog = Android.Support.V7.App.AlertDialog;
+using Log = Android.Util.Log;
 
 namespace Com.TorsaRex.Android.Views.SmartRules
 {

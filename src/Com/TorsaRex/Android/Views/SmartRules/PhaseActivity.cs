@@ -7,7 +7,6 @@ using Android.Content;
 using Android.Views;
 using Android.OS;
 using Android.Widget;
-using Com.TorsaRex.Android.Adapters;
 using Com.TorsaRex.Android.Views;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.IFTTT;
@@ -16,10 +15,10 @@ using Android.Graphics;
 using Android.Content.PM;
 using Android.Support.V7.App;
 using Newtonsoft.Json;
-using TorsaRex.Core.Lib.IFTTT.Conditions;
 using Android.Views.InputMethods;
 using Android.Util;
 using Android.Text;
+using AlertDialog = Android.Support.V7.App.AlertDialog;
 
 namespace Com.TorsaRex.Android.Views.SmartRules
 {
@@ -187,7 +186,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             // The action list is inserted at the anchor's index in its parent, taking the anchor's
             // place in the layout, and it edits Phase.PhaseActions.
             actionList = new ActionListView(this, this.Phase.PhaseActions);
-            anchorParent.AddView(actionList, anchorParent.IndexOfChild(anchorView), new LinearLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent));
+            anchorParent.AddView(actionList, anchorParent.IndexOfChild(anchorView), new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent));
             actionList.ActionClick += actionList_ActionClick;
             actionList.AddClick += actionList_AddClick;
 

@@ -165,7 +165,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             // The current input IDs go to the picker, which lets it know which devices the rule
             // already uses.
             var intent = DeviceListActivity.NewInstance(Context, KeyAddSensor, DeviceListActivity.Behaviour.None, smartRule.InputDeviceIDs, SupportedSensorTypes.Select(t => t.Name).ToArray());
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.ReqDeviceActivity);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         private void phaseList_AddClick(object sender, EventArgs e)
@@ -173,13 +173,13 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             // The default name is numbered from the current count, e.g. with 2 phases the new one
             // gets number 3.
             var intent = PhaseActivity.NewInstance(Context, Context.GetString(Resource.String.AlarmPhase_NewName_Format, smartRule.AlarmPhases.Count + 1), Context.GetString(Resource.String.AlarmPhase_DefaultDescription), KeyPhaseAdd);
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.ReqDurationPicker);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeAlarmPhase);
         }
 
         void phaseList_ActionClick(object sender, AlarmPhaseListView.AlarmPhaseEventArgs e)
         {
             var intent = PhaseActivity.NewInstance(Context, e.Phase, KeyPhaseAction);
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.ReqDurationPicker);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeAlarmPhase);
         }
 
         void delayList_AddClick(object sender, EventArgs e)
@@ -187,7 +187,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             // Delay actions allow a single interface per pick; the chosen devices come back
             // through OnDeviceListResult under KeyDelayList.
             var intent = DeviceListActivity.NewInstance(Context, KeyDelayList, DeviceListActivity.Behaviour.PickSingleInterface, null, SmartRuleActivity.SupportedActionTypes.Select(t => t.Name).ToArray());
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.ReqDeviceActivity);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         void delayList_ActionClick(object sender, ActionListView.ActionEventArgs e)

@@ -136,7 +136,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 				case KeyArmedActions:
 				case KeyDisarmedActions:
 				{
-					var dlg = ActionPicker.GetActionEditDialog ((Type)e.Interface, e.SelectedDevices);
+					var dlg = ActionPicker.GetActionEditDialog (e.Interface, e.SelectedDevices);
 
 					if(dlg != null)
 					{

@@ -5,11 +5,6 @@ using Android.Views;
 using Android.Widget;
 using TorsaRex.Core.Lib.Model;
 using Device = TorsaRex.Core.Lib.Model.Device;
-using Enum = TorsaRex.Core.Lib.Model.Enum;
-using TorsaRex.Core.Lib.Rest.Paths;
-using TorsaRex.Core.Lib.Rest.Messages;
-using TorsaRex.Core.Lib.Rest.Requests;
-using TorsaRex.Core.Lib.Rest;
 using Commons = TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 

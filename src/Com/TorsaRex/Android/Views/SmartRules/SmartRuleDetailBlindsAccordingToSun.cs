@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using System;
 using System.Linq;
-using TorsaRex.Android.Views.SmartRules;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
@@ -246,7 +245,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
         private void selectThermostat_Click(object sender, EventArgs e)
         {
             Intent i = DeviceListActivity.NewInstance(Context, ThermostatSelectTag, DeviceListActivity.Behaviour.PickSingleDevice, smartRule.InputDeviceIDs, new[] { typeof(Thermostat).Name });
-            (Context as Activity).StartActivityForResult(i, DeviceListActivity.ActivityCode);
+            (Context as Activity).StartActivityForResult(i, SmartRuleActivity.RequestCodeDeviceList);
         }
         
         private void UpdateModeInfo(int type)
@@ -281,7 +280,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 		private void addBlind_Click(object sender, EventArgs e)
 		{
             Intent i = DeviceListActivity.NewInstance(Context, BlindSelectTag, DeviceListActivity.Behaviour.None, smartRule.BlindIDs, new String[] { typeof(AdvancedBlinds).Name, typeof(Blinds).Name });
-            (Context as Activity).StartActivityForResult(i, DeviceListActivity.ActivityCode);
+            (Context as Activity).StartActivityForResult(i, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         void UpdateTimeInterval(int min, int max)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using TorsaRex.Core.Lib.Rest;
 using Android.Graphics;
 using Android.Views;
 using TorsaRex.Core.Lib.Model;
@@ -235,7 +234,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             TextView textMin;
             TextView textMax;
             RangeSeekBar rangeSeek;
-            var v = ViewHelper.CreateSmartRuleRangeSeekbar(inflater, thermostatList, out textMin, out textMax, out rangeSeek);
+            var v = ViewHelper.CreateSmartRuleRangeSeekbar(inflater, thermostatList, out textMin, out textMax, out rangeSeek, 0);
 
             // The range is taken from device properties, then logged values, then 10 and 30 °C.
             var min = dev.GetProperty<double>("MinTemperature", dev.GetValue(ValueLogType.MinTemperature, 10));

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using System;
 using System.Linq;
-using TorsaRex.Android.Views.SmartRules;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
@@ -117,13 +116,13 @@ namespace Com.TorsaRex.Android.Views.SmartRules
         {
             // The picker allows one switch and is given no list of already chosen devices.
             Intent i = DeviceListActivity.NewInstance(Context, KeyTarget, DeviceListActivity.Behaviour.PickSingleDevice, null, SupportedTargetTypes.Select(t => t.Name).ToArray());
-            (Context as Activity).StartActivityForResult(i, DeviceListActivity.ActivityCode);
+            (Context as Activity).StartActivityForResult(i, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         private void addSensor_Click(object sender, EventArgs e)
         {
             Intent i = DeviceListActivity.NewInstance(Context, KeySensor, DeviceListActivity.Behaviour.None, smartRule.InputDeviceIDs, SupportedThermostatTypes.Select(t => t.Name).ToArray());
-            (Context as Activity).StartActivityForResult(i, DeviceListActivity.ActivityCode);
+            (Context as Activity).StartActivityForResult(i, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         private void AddSensor(LayoutInflater inflater, Device dev)

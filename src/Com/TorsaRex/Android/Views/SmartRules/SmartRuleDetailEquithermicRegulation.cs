@@ -3,8 +3,6 @@ using Android.Content;
 using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
-using Com.TorsaRex.Android.Controls;
-using Com.TorsaRex.Android.Dialogs;
 using Com.TorsaRex.Android.Views;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT;

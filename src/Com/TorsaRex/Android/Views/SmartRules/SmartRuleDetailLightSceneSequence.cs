@@ -5,10 +5,7 @@ using Android.Views;
 using Android.Widget;
 using System.Linq;
 using TorsaRex.Commons;
-using TorsaRex.Core.Lib.Functionality;
-using TorsaRex.Core.Lib.Functionality.InternalMessages;
 using TorsaRex.Core.Lib.IFTTT.Actions;
-using TorsaRex.Core.Lib.IFTTT.Conditions;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
 

@@ -12,10 +12,8 @@ using Android.Widget;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
-using TorsaRex.Interop;
 using System.Linq;
 using Android.Support.V7.App;
-using TorsaRex.Core.Lib.CloudClient;
 using Switch = TorsaRex.Core.Lib.Model.Switch;
 
 namespace Com.TorsaRex.Android.Views.SmartRules
@@ -176,7 +174,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			( (SmartRuleActivity)Context ).SmartRuleDirty = true;
 		}
 
-		public virtual void UpdateSmartRule (Core.Lib.IFTTT.Triggers.Trigger sr)
+		public virtual void UpdateSmartRule (Trigger sr)
 		{
 			// Adds or removes the away-mode input to match the checkbox, never adding a duplicate.
 			// With no away mode, the inputs are left unchanged.

@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 
-using TorsaRex.Android.Controls;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
 
@@ -76,8 +75,8 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             var currentValue = double.NaN;
             if (sensor != null)
             {
-                // Dedicated wind sensors give gust speed; weather sources give average wind speed.
-                var type = sensor.IsInterface(typeof(WindSpeedSensor)) ? ValueLogType.CurrentGustSpeed : ValueLogType.WindSpeed;
+                // Dedicated wind sensors log their speed as State; weather sources as WindSpeed.
+                var type = sensor.IsInterface(typeof(WindSpeedSensor)) ? ValueLogType.State : ValueLogType.WindSpeed;
                 currentValue = sensor.GetValue(type, double.NaN);
             }
 

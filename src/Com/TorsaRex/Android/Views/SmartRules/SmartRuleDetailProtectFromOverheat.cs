@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 
-using TorsaRex.Android.Controls;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
@@ -92,9 +91,9 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             var currentValue = double.NaN;
             if (sensor != null)
             {
-                // Brightness sensors report brightness; every other supported type is read as
-                // temperature.
-                var type = sensor.IsInterface(typeof(BrightnessSensor)) ? ValueLogType.BrightnessValue : ValueLogType.CurrentTemperature;
+                // Brightness sensors log their brightness as State; the other supported types
+                // (motion and weather sensors) as Brightness.
+                var type = sensor.IsInterface(typeof(BrightnessSensor)) ? ValueLogType.State : ValueLogType.Brightness;
                 currentValue = sensor.GetValue(type, double.NaN);
             }
 

@@ -7,8 +7,6 @@ using Android.Widget;
 
 using Com.TorsaRex.Android.Views;
 
-using TorsaRex.Android.Activities;
-using TorsaRex.Android.Utilities;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
@@ -134,7 +132,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                 this.smartRule.BlindIDs,
                 typeof(AdvancedBlinds).Name);
 
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, (int)ActivityRequest.Settings);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         private void addButton_Click(object sender, EventArgs e)
@@ -162,7 +160,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                     typeof(PushButton).Name);
             }
 
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, (int)ActivityRequest.Settings);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         /// <summary>

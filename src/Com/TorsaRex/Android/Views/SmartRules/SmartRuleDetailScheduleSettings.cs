@@ -9,10 +9,8 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
 using TorsaRex.Commons;
-using TorsaRex.Core.Lib.CloudClient;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
-using TorsaRex.Interop;
 using System;
 using System.Linq;
 using Android.Support.V7.App;
@@ -160,7 +158,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 		/// Left empty because the radio handlers and device callbacks already write to the rule as
 		/// changes happen.
 		/// </summary>
-		public void UpdateSmartRule (Core.Lib.IFTTT.Triggers.Trigger smartRule)
+		public void UpdateSmartRule (Trigger smartRule)
 		{
 		}
 

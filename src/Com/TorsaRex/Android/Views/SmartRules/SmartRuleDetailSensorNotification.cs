@@ -6,8 +6,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 
-using TorsaRex.Android.Activities;
-using TorsaRex.Android.Utilities;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
@@ -104,7 +102,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                 this.smartRule.InputDeviceIDs.ToList(),
                     SupportedSensorTypes.Select(t => t.Name).ToArray());
 
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, (int)ActivityRequest.Settings);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         private void AddSensor(LayoutInflater inflater, Device dev)

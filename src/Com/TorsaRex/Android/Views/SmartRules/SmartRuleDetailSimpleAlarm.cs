@@ -113,7 +113,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
         private void add_Click(object sender, EventArgs e)
         {
             var intent = DeviceListActivity.NewInstance(Context, KeyAddDevice, DeviceListActivity.Behaviour.None, smartRule.InputDeviceIDs, SupportedSensorTypes.Select(t => t.Name).ToArray());
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.ReqDeviceActivity);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         private void AddSensor(LayoutInflater inflater, Device dev)

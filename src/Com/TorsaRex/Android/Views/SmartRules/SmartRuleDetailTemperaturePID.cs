@@ -10,7 +10,6 @@ using Android.Widget;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
 using Android.Support.V7.App;
-using TorsaRex.Core.Lib.Helpers;
 using TorsaRex.Commons;
 
 using Android.Animation;

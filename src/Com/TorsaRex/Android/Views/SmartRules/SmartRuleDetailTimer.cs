@@ -3,7 +3,6 @@ using Android.Widget;
 using System;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
-using TorsaRex.Core.Lib.IFTTT.Measurements;
 using Android.Views;
 using Android.Graphics;
 using System.Linq;
@@ -233,7 +232,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                 DeviceListActivity.Behaviour.PickSingleDevice, smartRule.InputDeviceIDs.Except(new[] { smartRule.TargetDeviceID }).ToList(),
                     Trigger.GetDeviceTypesOfferingToAdd(smartRule.GetType()).Select(t => t.Name).ToArray());
 
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, ActivityRequestCodes.SelectDeviceList);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         void add_Click(object sender, EventArgs e)
@@ -241,7 +240,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             var intent = DeviceListActivity.NewInstance(Context, KeyAddSensor, DeviceListActivity.Behaviour.None, smartRule.InputDeviceIDs,
                 SupportedSensorTypes.Select(t => t.Name).ToArray());
 
-            ((global::Android.App.Activity)Context).StartActivityForResult(intent, ActivityRequestCodes.SelectDeviceList);
+            ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
         void AddSensor(LayoutInflater inflater, Device dev)
