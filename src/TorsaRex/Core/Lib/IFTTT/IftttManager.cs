@@ -69,7 +69,7 @@ namespace TorsaRex.Core.Lib.IFTTT
             /// <summary>
             /// Accepts arrays and closed generics only when every element or argument type passes
             /// too. Beyond those it accepts types from this assembly, plus core-library value
-            /// types, string, object and the generic collections in List&lt;&gt;'s namespace. For
+            /// types, string, object, the generic collections in List&lt;&gt;'s namespace and Tuple&lt;,&gt;. For
             /// example, List&lt;Trigger&gt; passes and an array of Thread fails.
             /// </summary>
             private static bool IsBindableType(Type type)
@@ -81,7 +81,7 @@ namespace TorsaRex.Core.Lib.IFTTT
                 if (type.Assembly == typeof(IftttManager).Assembly)
                     return true;
                 return type.Assembly == typeof(object).Assembly
-                    && (type.IsValueType || type == typeof(string) || type == typeof(object) || type.Namespace == typeof(List<>).Namespace);
+                    && (type.IsValueType || type == typeof(string) || type == typeof(object) || type.Namespace == typeof(List<>).Namespace || type == typeof(Tuple<,>));
             }
         }
 

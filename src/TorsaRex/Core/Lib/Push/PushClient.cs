@@ -12,6 +12,8 @@ namespace TorsaRex.Core.Lib.Push
 {
 	public class PushClient : IDisposable
 	{
+		public static ILogger Logger { get { return PushConnection.Logger; } set { PushConnection.Logger = value; } }
+
 		public event EventHandler<CommandReceivedEventArgs> CommandReceived;
 		public event EventHandler ConnectedChanged;
 

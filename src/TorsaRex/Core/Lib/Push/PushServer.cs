@@ -14,6 +14,8 @@ namespace TorsaRex.Core.Lib.Push
 {
     public class PushServer : IDisposable
     {
+        public static ILogger Logger { get { return PushConnection.Logger; } set { PushConnection.Logger = value; } }
+
         public PushServer(IPEndPoint localEndpoint, CommandQueue queue)
         {
             started = false;
@@ -126,7 +128,7 @@ namespace TorsaRex.Core.Lib.Push
                     context.Write(Builder.Build(new[] {"response", "disconnect"},
                         new object[]
                         {
-                            new object[] {cmd, "error", "was expecting identify"},
+                            new {cmd = cmd, status = "error", error = "was expecting identify"},
                             null
                         }));
                     // Close(500) gives the error response up to 500 ms to be sent before the
@@ -145,7 +147,7 @@ namespace TorsaRex.Core.Lib.Push
                     context.Write(Builder.Build(new[] {"response", "disconnect"},
                         new object[]
                         {
-                            new object[] {cmd, "error", args.Error},
+                            new {cmd = cmd, status = "error", error = args.Error},
                             null
                         }));
                     client.GetStream().Close(500);
@@ -170,7 +172,7 @@ namespace TorsaRex.Core.Lib.Push
                     context.Write(Builder.Build(new[] {"response", "disconnect"},
                         new object[]
                         {
-                            new object[] {cmd, "error", "server error: message not handled"},
+                            new {cmd = cmd, status = "error", error = "server error: message not handled"},
                             null
                         }));
                     client.GetStream().Close(500);
@@ -178,7 +180,7 @@ namespace TorsaRex.Core.Lib.Push
                     return true;
                 }
 
-                context.Write(Builder.Build("response", new object[] {cmd, "ok", null}));
+                context.Write(Builder.Build("response", new {cmd = cmd, status = "ok", error = (string) null}));
             }
 
             PushConnection prevConn;

@@ -59,10 +59,9 @@ namespace TorsaRex.Core.Lib.IFTTT.Actions
                 return false;
             }
 
-            // Child order is ignored, which matches the order-independent hash below. Contains
-            // relies on the children's own Equals.
+            // Child order is ignored, which matches the order-independent hash below.
             return ChildActions.Count == otherGroup.ChildActions.Count &&
-                   ChildActions.All(a => otherGroup.ChildActions.Contains(a));
+                   ChildActions.All(a => otherGroup.ChildActions.Any(b => b.ActionEquals(a)));
         }
 
         public override int ActionGetHashCode()

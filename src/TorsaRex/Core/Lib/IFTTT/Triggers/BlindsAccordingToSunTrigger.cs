@@ -9,8 +9,8 @@ using TorsaRex.Core.Lib.Astronomy;
 namespace TorsaRex.Core.Lib.IFTTT.Triggers
 {
     /// <summary>
-    /// Blinds rule that reacts at most once per clock minute. It produces no actions of its own;
-    /// all positioning is left to BlindsAccordingToSunControl.
+    /// Blinds rule that reacts at most once per clock minute. BlindsAccordingToSunControl decides
+    /// the slope from the sun, the rule's hours and the thermostat; the rule sends it to the blinds.
     /// </summary>
     [Trigger]
     [TriggerIODeviceType(Type = typeof(Clock), ValueTypeOnInput = ValueLogType.State, OnInput = true, OnOutput = false)]
@@ -89,13 +89,32 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
             this.lastMinute = curMinute;
 
             this.control.Update(location);
+            var coolingSwitch = CoolingModeId.HasValue ? deviceManager.GetDevice(CoolingModeId.Value) as Switch : null;
+            this.control.UpdateAndCheck(new BlindsAccordingToSunControl.BasicSettings { startTime = TimeBegin, endTime = TimeEnd, changeInterval = ChangeInterval,
+                coolingMode = coolingSwitch != null ? coolingSwitch.GetSwitchState() : CoolingMode == Mode.Cooling });
 
             return null;
         }
 
         public override List<BaseAction> GetAction(IDeviceManager deviceManager, Device triggerDevice, ValueLogType valueType, double value, Device affectedDevice)
         {
-            return null;
+            var blinds = affectedDevice as Blinds;
+            var thermostat = ThermostatId.HasValue ? deviceManager.GetDevice(ThermostatId.Value) as Model.Thermostat : null;
+            if (blinds == null || !BlindIDs.Contains(affectedDevice.ID))
+                return null;
+            if (thermostat != null)
+            {
+                room.realTemp = thermostat.GetTemperature();
+                room.reqTemp = thermostat.GetDesiredTemperature() + TemperatureOffset;
+            }
+            room.currentHysteresis = Hysteresis;
+            // The rule keeps no window direction, so the window is taken to face south (180).
+            var slope = control.GetSlope(new BlindsAccordingToSunControl.Blind { currentAngle = blinds.GetSlopeLevel(), windowHorizontalAngle = 180 }, room);
+            if (!slope.HasValue)
+                return null;
+            var action = new BlindsAction { LevelAction = BlindsAction.LevelActionType.NoAction, SlopeAction = BlindsAction.SlopeActionType.Set, Slope = slope.Value };
+            action.OutputDeviceIDs.Add(affectedDevice.ID);
+            return new List<BaseAction> { action };
         }
 
         private bool checkTime()
@@ -112,6 +131,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
         bool positionToMax;
 
         BlindsAccordingToSunControl control;
+        readonly BlindsAccordingToSunControl.Thermostat room = new BlindsAccordingToSunControl.Thermostat { temperatureOK = true };
 
         public override Dictionary<string, object> SaveState()
         {

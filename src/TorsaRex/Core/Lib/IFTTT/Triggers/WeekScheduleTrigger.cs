@@ -145,7 +145,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 			int singleActionMinute = -1;
 			// Walks backwards with wrap-around, at most one full week, stopping at the first entry
 			// that is valid and targets the affected device.
-			for (var index = minuteIndex; singleAction == null && index + MinutesInWeek > minuteIndex; index = (index - 1 + MinutesInWeek) % MinutesInWeek)
+			for (int index = minuteIndex, steps = 0; singleAction == null && steps < MinutesInWeek; index = (index - 1 + MinutesInWeek) % MinutesInWeek, steps++)
 			{
 				singleAction = Minutes.ContainsKey(index) && Minutes[index] != -1 && Minutes[index] < Actions.ChildActions.Count ? Actions.ChildActions[Minutes[index]] : null;
 				if (singleAction != null && !singleAction.OutputDeviceIDs.Contains(affectedDevice.ID))
