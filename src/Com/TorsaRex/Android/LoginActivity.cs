@@ -39,6 +39,10 @@ namespace Com.TorsaRex.Android
             // Underline sign up text
             FindViewById<TextView>(Resource.Id.textViewSignUp).PaintFlags |= PaintFlags.UnderlineText;
 
+            // The intro is shown over the login once, on the first start.
+            if (!Storage.IntroShowed)
+                StartActivity(typeof(IntroActivity));
+
             TrySessionLogin();
         }
 

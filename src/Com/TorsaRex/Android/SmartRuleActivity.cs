@@ -96,10 +96,10 @@ namespace Com.TorsaRex.Android
                 smartRule.Name = Trigger.GetName(smartRule.GetType(), this.GetApp(), ActiveDevice);                
                 // This maps the device interface name to a model type in the same namespace as
                 // Switch. When no such type exists, GetType returns null.
-                var type = Type.GetType(typeof (Switch).Namespace + "." + ActiveDevice.Interface);
+                var type = typeof (Switch).Assembly.GetType(typeof (Switch).Namespace + "." + ActiveDevice.Interface);
                 // The device only becomes the rule's input when this trigger type accepts its
                 // value type.
-                if (Trigger.IsDeviceValueTypeSupported(smartRule.GetType(), type, ValueLogType.NA, true, false)) {
+                if (Trigger.IsDeviceValueTypeSupported(smartRule.GetType(), type, ValueLogType.Unknown, true, false)) {
                     smartRule.InputDeviceIDs.Add(ActiveDevice.ID);
                 }
                 SmartRuleDirty = true;                

@@ -41,6 +41,13 @@ namespace Com.TorsaRex.Android
 			knob.MinValue = (int)min * 2;
 			knob.MaxValue = (int)max * 2;
 
+			// The fan handlers live on this fragment, which a layout onClick does not reach.
+			ContentView.FindViewById (Resource.Id.buttonFanOff).Click += (s, e) => onFanOffClick ((View)s);
+			ContentView.FindViewById (Resource.Id.buttonFanLow).Click += (s, e) => onFan1Click ((View)s);
+			ContentView.FindViewById (Resource.Id.buttonFanMedium).Click += (s, e) => onFan2Click ((View)s);
+			ContentView.FindViewById (Resource.Id.buttonFanHightLow).Click += (s, e) => onFan3Click ((View)s);
+			ContentView.FindViewById (Resource.Id.buttonFanAuto).Click += (s, e) => onFanAutoClick ((View)s);
+
 			return view;
 		}
 

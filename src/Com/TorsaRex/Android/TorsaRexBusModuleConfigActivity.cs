@@ -725,9 +725,8 @@ namespace Com.TorsaRex.Android
 				// Dividing by 100 accepts any 2xx status. For example, 204 / 100 == 2.
 				if (response.Code / 100 == 2)
 				{
-					// On success this runs back-navigation again, which re-exports the
-					// configuration and compares it with the snapshot taken at creation.
-					OnBackPressed();
+					// The saved configuration becomes the snapshot later changes are compared with.
+					config = str;
 				}
 				else
 				{
@@ -801,6 +800,8 @@ namespace Com.TorsaRex.Android
 				// An unassigned terminal is written as "DO0", which OnCreate parses back to 0.
 				devInf.ExtraAttributes.Add("TerminalUp", "DO" + blind.TerminalUp);
 				devInf.ExtraAttributes.Add("TerminalDown", "DO" + blind.TerminalDown);
+				if (!String.IsNullOrEmpty(configuration.BlindConfigurationsNames[i]))
+					devInf.ExtraAttributes["DeviceName"] = configuration.BlindConfigurationsNames[i];
 				config.Devices.Add(devInf);
 			}
 

@@ -205,9 +205,11 @@ namespace Com.TorsaRex.Android.Details
             if (SetGeneralProperties() |
                 Device.SetProperties(DeviceProperties))
             {
-                // The callback shows a toast; a 409 conflict and any other code it is given get
-                // different texts.
+                // The callback shows a toast for a failed save (204 is success); a 409 conflict
+                // and any other code get different texts.
                 new Api(Api.Command.Devices).PatchAsync(null, r => {
+                        if (r.Code == 204)
+                            return;
                         toast.SetText(r.Code == (int)System.Net.HttpStatusCode.Conflict ? Resource.String.StorageConflict : Resource.String.ServerError);
                         toast.Show();
                     }, Device);

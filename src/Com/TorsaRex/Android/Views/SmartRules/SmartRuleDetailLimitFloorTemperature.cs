@@ -322,10 +322,9 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
 			}
 
-			// The divider goes in at count - 1, before the last existing child, so each device row
-			// ends up preceded by a divider; with an empty parent this index is -1, which appends
-			// at the end.
-			parent.AddView(CreateDivider(layout.Context), count - 1, new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, ComputeDeviderHeight(layout.Context)));
+			// The divider goes right after the row (and its settings view), where the delete
+			// handler above removes it.
+			parent.AddView(CreateDivider(layout.Context), parent.IndexOfChild(layout) + (settingsView != null ? 2 : 1), new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, ComputeDeviderHeight(layout.Context)));
 		}
 
 		public static void SetDeviceToTextView(TextView deviceItem, Device dev)
