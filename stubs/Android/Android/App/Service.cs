@@ -136,6 +136,8 @@ namespace Android.App
             return s;
         }
 
+        public static void Reset() { running.Clear(); }
+
         public static ComponentName Start(Intent intent)
         {
             var t = ServiceType(intent);

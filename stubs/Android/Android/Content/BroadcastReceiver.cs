@@ -19,6 +19,12 @@ namespace Android.Content
 
         public abstract void OnReceive(Context context, Intent intent);
 
+        internal static void Reset()
+        {
+            lock (registered)
+                registered.Clear();
+        }
+
         internal static void Register(Context context, BroadcastReceiver receiver, IntentFilter filter)
         {
             lock (registered)

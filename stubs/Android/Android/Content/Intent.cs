@@ -57,6 +57,8 @@ namespace Android.Content
 
         public virtual Intent PutExtras(Android.OS.Bundle b) { Bundle.PutAll(b); return this; }
 
+        public virtual Intent PutExtras(Intent src) { if (src.extras != null) Bundle.PutAll(src.extras); return this; }
+
         public virtual Intent PutExtra(string name, bool value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, int value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, long value) { Bundle.Put(name, value); return this; }

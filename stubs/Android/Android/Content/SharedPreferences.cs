@@ -56,6 +56,12 @@ namespace Android.Content
             }
         }
 
+        internal static void Reset()
+        {
+            lock (open)
+                open.Clear();
+        }
+
         SharedPreferences(string path)
         {
             this.path = path;

@@ -6,6 +6,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("AndroidHost")]
 
 namespace Android.Runtime
 {
@@ -73,6 +76,21 @@ namespace Android.Runtime
                 output.Clear();
                 return r;
             }
+        }
+
+        /// <summary>Forgets the running app (as when its process dies): activities, dialogs, services,
+        /// registered receivers and cached preferences; alarms, notifications and stored files stay.</summary>
+        public static void Reset()
+        {
+            Activities.Clear();
+            Dialogs.Clear();
+            Application = null;
+            TakeOutput();
+            UiQueue.Clear();
+            Android.Content.BroadcastReceiver.Reset();
+            Android.App.ServiceManager.Reset();
+            Android.Content.SharedPreferences.Reset();
+            Android.Content.Res.Resources.Reset();
         }
 
         public static IEnumerable<Type> AppTypes(Assembly a)

@@ -41,6 +41,16 @@ namespace Android.Runtime
             }
         }
 
+        /// <summary>Drops everything queued except alarms (which outlive the app's process).</summary>
+        internal static void Clear()
+        {
+            lock (gate)
+            {
+                items.RemoveAll(i => !(i.Token is Android.App.PendingIntent));
+                operations = 0;
+            }
+        }
+
         public static void Remove(object token)
         {
             lock (gate)

@@ -60,11 +60,19 @@ namespace Android.Views
         /// by the framework, e.g. a dialog button's or android:onClick's).</summary>
         public event EventHandler Click
         {
-            add { click += value; clickListener = () => { var h = click; if (h != null) h(this, EventArgs.Empty); }; }
+            add { click += value; Clickable = true; clickListener = () => { var h = click; if (h != null) h(this, EventArgs.Empty); }; }
             remove { click -= value; if (click == null) clickListener = null; }
         }
 
-        public event EventHandler<LongClickEventArgs> LongClick;
+        EventHandler<LongClickEventArgs> longClick;
+        bool longPressed;
+
+        public event EventHandler<LongClickEventArgs> LongClick
+        {
+            add { longClick += value; LongClickable = true; }
+            remove { longClick -= value; }
+        }
+
         public event EventHandler<TouchEventArgs> Touch;
 
         public Context Context { get { return context; } }
@@ -145,6 +153,7 @@ namespace Android.Views
         {
             click = null;
             clickListener = action;
+            Clickable = true;
         }
 
         public virtual bool PerformClick()
@@ -158,7 +167,7 @@ namespace Android.Views
 
         public virtual bool PerformLongClick()
         {
-            var h = LongClick;
+            var h = longClick;
             if (h == null)
                 return false;
             var e = new LongClickEventArgs(true);
@@ -167,8 +176,6 @@ namespace Android.Views
         }
 
         public bool HasClickHandler { get { return clickListener != null; } }
-
-        public bool HasTouchHandler { get { return Touch != null; } }
 
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
@@ -183,9 +190,23 @@ namespace Android.Views
             return OnTouchEvent(e);
         }
 
+        /// <summary>As Android's: a release on an enabled clickable view is a click, unless a long press took it.</summary>
         public virtual bool OnTouchEvent(MotionEvent e)
         {
-            return Clickable;
+            bool clickable = Clickable || LongClickable;
+            if (Enabled && clickable && e.Action == MotionEventActions.Up && !longPressed)
+                PerformClick();
+            return clickable;
+        }
+
+        /// <summary>A finger's tap (or long press) on the view: down, the long press, up.</summary>
+        internal void Tap(bool longPress)
+        {
+            float x = Width / 2f, y = Height / 2f;
+            DispatchTouchEvent(MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, MotionEventActions.Down, x, y, 0));
+            longPressed = longPress && Enabled && PerformLongClick();
+            DispatchTouchEvent(MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, MotionEventActions.Up, x, y, 0));
+            longPressed = false;
         }
 
         public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant)

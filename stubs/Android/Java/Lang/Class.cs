@@ -47,6 +47,11 @@ namespace Java.Lang
             return null;
         }
 
+        public bool IsInstance(Object obj)
+        {
+            return Type.IsInstanceOfType(obj);
+        }
+
         public Reflect.Field GetDeclaredField(string name)
         {
             var f = Type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);

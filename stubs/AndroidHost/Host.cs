@@ -1,0 +1,379 @@
+// The host: starts an app on the Android stand-in as Android would (the [Application] class, then
+// the [Activity(MainLauncher = true)] activity) and carries out the commands of a person or a test
+// (DESIGN.md, "Starting the app"). After each command it runs the UI queue until it is idle and
+// returns the lines the stand-in printed, then the screen. Tests drive it in-process through
+// Start/Execute/Screen; the thread calling them is the app's UI thread.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidHost
+{
+    public class Host
+    {
+        readonly Assembly app;
+
+        public Host(Assembly app)
+        {
+            this.app = app;
+        }
+
+        /// <summary>The app's private data folder (shared preferences live there).</summary>
+        public static string DataDirectory
+        {
+            get { return StandIn.DataDirectory; }
+            set { StandIn.DataDirectory = value; }
+        }
+
+        /// <summary>How long, at most, a command waits for outstanding REST calls.</summary>
+        public int IdleTimeoutMillis { get; set; } = 5000;
+
+        /// <summary>True after `quit`.</summary>
+        public bool Ended { get; private set; }
+
+        /// <summary>Starts the app afresh (as a new process would) and returns what it printed and its first screen.</summary>
+        public string Start()
+        {
+            UiQueue.AttachUiThread();
+            StandIn.Reset();
+            StandIn.AppAssembly = app;
+            var types = StandIn.AppTypes(app).ToArray();
+            var appType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false));
+            var launcher = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>(false)?.MainLauncher == true);
+            var errors = new List<string>();
+            Guard(errors, () =>
+            {
+                var application = appType == null ? new Application()
+                    : appType.GetConstructor(Type.EmptyTypes) != null ? (Application)Activator.CreateInstance(appType)
+                    : (Application)Activator.CreateInstance(appType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+                StandIn.Application = application;
+                application.OnCreate();
+                if (launcher == null)
+                    throw new InvalidOperationException("the app has no [Activity(MainLauncher = true)]");
+                var intent = new Intent(application, launcher).SetAction("android.intent.action.MAIN");
+                UiQueue.Post(() => ActivityManager.Launch(null, intent, -1));
+            });
+            return Finish(errors);
+        }
+
+        /// <summary>Carries out one command line; returns the printed lines and the screen.</summary>
+        public string Execute(string commandLine)
+        {
+            UiQueue.AttachUiThread();
+            var errors = new List<string>();
+            var parts = commandLine.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+                return Screen();
+            string command = parts[0].ToLowerInvariant();
+            if (command == "quit")
+            {
+                Ended = true;
+                return "";
+            }
+            Guard(errors, () =>
+            {
+                var error = Run(command, parts.Skip(1).ToArray());
+                if (error != null)
+                    errors.Add("error: " + error);
+            });
+            return Finish(errors);
+        }
+
+        string Finish(List<string> errors)
+        {
+            Guard(errors, () => UiQueue.RunUntilIdle(IdleTimeoutMillis));
+            var sb = new StringBuilder();
+            foreach (var line in errors.Concat(StandIn.TakeOutput()))
+                sb.Append(line).Append('\n');
+            return sb.Append(Screen()).ToString();
+        }
+
+        static void Guard(List<string> errors, Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null)
+                    e = e.InnerException;
+                errors.Add("exception: " + e.GetType().FullName + ": " + e.Message);
+                Console.Error.WriteLine(e);
+            }
+        }
+
+        string Run(string command, string[] args)
+        {
+            string id = args.Length > 0 ? args[0] : null;
+            string rest = args.Length > 1 ? args[1] : "";
+            switch (command)
+            {
+                case "screen":
+                    return null;
+                case "back":
+                    if (StandIn.TopDialog != null)
+                        StandIn.TopDialog.OnBackPressed();
+                    else
+                        ActivityManager.Back();
+                    return null;
+                case "wait":
+                    double seconds;
+                    if (!double.TryParse(id, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
+                        return "usage: wait <seconds>";
+                    UiQueue.Advance((long)(seconds * 1000));
+                    return null;
+                case "menu":
+                    return id == null ? "usage: menu <id>" : Menu(id);
+                case "dialog":
+                    return id == null ? "usage: dialog <positive|negative|neutral|index>" : Dialog(id);
+                case "push":
+                    return Push(args.Length == 0 ? "" : string.Join(" ", args));
+                case "type":
+                case "click":
+                case "longclick":
+                case "check":
+                case "seek":
+                case "item":
+                case "longitem":
+                    if (id == null)
+                        return "usage: " + command + " <id>" + (command == "click" || command == "longclick" ? "" : " <value>");
+                    string error;
+                    var view = Find(id, out error);
+                    return view == null ? error : Act(command, id, view, rest);
+                default:
+                    return "unknown command " + command + " (screen, type, click, longclick, check, seek, item, longitem, menu, dialog, back, push, wait, quit)";
+            }
+        }
+
+        string Act(string command, string id, View view, string value)
+        {
+            if (!view.IsShown)
+                return id + " is not visible";
+            if (!view.Enabled)
+                return id + " is disabled";
+            int number;
+            bool isNumber = int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number);
+            switch (command)
+            {
+                case "type":
+                    var edit = view as EditText;
+                    if (edit == null)
+                        return id + " is a " + view.GetType().Name + ", not an EditText";
+                    edit.Text = value;
+                    return null;
+                case "click":
+                    view.Tap(false);
+                    return null;
+                case "longclick":
+                    view.Tap(true);
+                    return null;
+                case "check":
+                    var compound = view as CompoundButton;
+                    if (compound == null)
+                        return id + " is a " + view.GetType().Name + ", not a CompoundButton";
+                    if (value != "true" && value != "false")
+                        return "usage: check <id> <true|false>";
+                    if (compound.Checked != (value == "true"))
+                        view.Tap(false);
+                    return null;
+                case "seek":
+                    if (!isNumber)
+                        return "usage: seek <id> <value>";
+                    var seekBar = view as SeekBar;
+                    if (seekBar != null)
+                        return seekBar.Seek(number) ? null : id + " did not move";
+                    var valueProperty = view.GetType().GetProperty("Value", BindingFlags.Instance | BindingFlags.Public);
+                    if (valueProperty == null || !valueProperty.CanWrite)
+                        return id + " is a " + view.GetType().Name + ", not a seek bar";
+                    valueProperty.SetValue(view, Convert.ChangeType(number, valueProperty.PropertyType, CultureInfo.InvariantCulture));
+                    return null;
+                default:
+                    var list = view as AdapterView;
+                    if (list == null)
+                        return id + " is a " + view.GetType().Name + ", not a list";
+                    if (!isNumber || number < 0 || number >= list.ChildCount)
+                        return id + " has no row " + value + " (rows 0.." + (list.ChildCount - 1) + ")";
+                    bool taken = command == "item" ? list.PerformItemClick(number) : list.PerformItemLongClick(number);
+                    return taken ? null : "row " + number + " of " + id + " did not respond";
+            }
+        }
+
+        /// <summary>The view with that Resource.Id name in the open dialogs (topmost first), else in the activity.</summary>
+        View Find(string name, out string error)
+        {
+            error = null;
+            int id = Resources.App.GetIdentifier(name, "id", null);
+            if (id == 0)
+            {
+                error = "unknown id " + name;
+                return null;
+            }
+            for (int i = StandIn.Dialogs.Count - 1; i >= 0; i--)
+            {
+                var v = StandIn.Dialogs[i].ContentRoot.FindViewById(id);
+                if (v != null)
+                    return v;
+            }
+            var top = StandIn.TopActivity;
+            var view = top == null ? null : top.Decor.FindViewById(id);
+            if (view == null)
+                error = "no view " + name + " on the screen";
+            return view;
+        }
+
+        static string Menu(string name)
+        {
+            var activity = StandIn.TopActivity;
+            if (activity == null)
+                return "no activity is shown";
+            IMenuItem item;
+            if (name == "home")
+                item = new MenuItemImpl(activity, 0, global::Android.Resource.Id.Home, "home");
+            else
+            {
+                int id = Resources.App.GetIdentifier(name, "id", null);
+                if (id == 0)
+                    return "unknown id " + name;
+                item = activity.GetOptionsMenu().FindItem(id);
+                if (item == null || !item.IsVisible)
+                    return "the options menu has no item " + name;
+                if (!item.IsEnabled)
+                    return "menu item " + name + " is disabled";
+            }
+            activity.OnOptionsItemSelected(item);
+            return null;
+        }
+
+        static string Dialog(string which)
+        {
+            var dialog = StandIn.TopDialog;
+            if (dialog == null)
+                return "no dialog is open";
+            if (dialog.Alert == null)
+                return "the dialog has no buttons or items";
+            return dialog.Alert.Press(dialog, which.ToLowerInvariant());
+        }
+
+        static string Push(string pairs)
+        {
+            var data = new Dictionary<string, string>();
+            foreach (var pair in pairs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq <= 0)
+                    return "usage: push <key>=<value> ...";
+                data[pair.Substring(0, eq)] = pair.Substring(eq + 1);
+            }
+            return PushSharp.Client.PushClient.DeliverMessage(StandIn.Application, data) ? null : "the app is not registered for pushes";
+        }
+
+        /// <summary>The current screen: the activity's name and title, its visible views, its options menu, then the open dialogs.</summary>
+        public string Screen()
+        {
+            var sb = new StringBuilder();
+            var activity = StandIn.TopActivity;
+            if (activity == null)
+                return "(no activity)\n";
+            sb.Append("activity ").Append(activity.GetType().Name).Append(" \"").Append(ActionBarTitle(activity)).Append("\"\n");
+            Print(sb, activity.Decor, 1);
+            var menu = activity.OptionsMenu;
+            if (menu != null && menu.HasVisibleItems)
+                sb.Append("  menu: ").Append(string.Join(", ", menu.Items.Where(i => i.IsVisible).Select(i => IdName(i.ItemId) + " \"" + i.Title + "\"" + (i.IsEnabled ? "" : " (disabled)")))).Append('\n');
+            foreach (var dialog in StandIn.Dialogs)
+            {
+                sb.Append("dialog ").Append(TypeName(dialog.GetType())).Append('\n');
+                if (dialog.Alert != null)
+                {
+                    if (dialog.Alert.Title == null && dialog.Title != null)
+                        sb.Append("  title: ").Append(dialog.Title).Append('\n');
+                    foreach (var line in dialog.Alert.Describe())
+                        sb.Append("  ").Append(line).Append('\n');
+                }
+                else if (dialog.Title != null)
+                    sb.Append("  title: ").Append(dialog.Title).Append('\n');
+                Print(sb, dialog.ContentRoot, 1);
+            }
+            return sb.ToString();
+        }
+
+        static string ActionBarTitle(Activity activity)
+        {
+            // An AppCompat activity shows its support action bar's title and subtitle.
+            var bar = activity.GetType().GetProperty("SupportActionBar", BindingFlags.Instance | BindingFlags.Public)?.GetValue(activity);
+            var title = bar?.GetType().GetProperty("Title")?.GetValue(bar) as string ?? activity.Title;
+            var subtitle = bar?.GetType().GetProperty("Subtitle")?.GetValue(bar) as string;
+            return string.IsNullOrEmpty(subtitle) ? title : title + " / " + subtitle;
+        }
+
+        /// <summary>Prints the visible views below <paramref name="parent"/>: those with an id, and texts without one.</summary>
+        static void Print(StringBuilder sb, ViewGroup parent, int depth)
+        {
+            bool rows = parent is AdapterView;
+            for (int i = 0; i < parent.ChildCount; i++)
+            {
+                var v = parent.GetChildAt(i);
+                if (v == null || v.Visibility != ViewStates.Visible)
+                    continue;
+                int childDepth = depth;
+                if (rows)
+                {
+                    sb.Append(' ', depth * 2).Append("row ").Append(i).Append(':').Append('\n');
+                    childDepth++;
+                }
+                string line = Describe(v);
+                if (line != null)
+                {
+                    sb.Append(' ', childDepth * 2).Append(line).Append('\n');
+                    childDepth++;
+                }
+                var group = v as ViewGroup;
+                if (group != null)
+                    Print(sb, group, childDepth);
+            }
+        }
+
+        static string Describe(View v)
+        {
+            var text = v as TextView;
+            if (v.Id == -1 && (text == null || string.IsNullOrEmpty(text.Text)))
+                return null;
+            var sb = new StringBuilder(v.Id == -1 ? "-" : IdName(v.Id)).Append(' ').Append(TypeName(v.GetType()));
+            if (text != null)
+            {
+                sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
+                if (text.Text.Length == 0 && !string.IsNullOrEmpty(text.Hint))
+                    sb.Append(" hint \"").Append(text.Hint).Append('"');
+            }
+            var compound = v as CompoundButton;
+            if (compound != null)
+                sb.Append(compound.Checked ? " [x]" : " [ ]");
+            var progress = v as ProgressBar;
+            if (progress != null)
+                sb.Append(' ').Append(progress.Progress).Append('/').Append(progress.Max);
+            if (!v.Enabled)
+                sb.Append(" (disabled)");
+            return sb.ToString();
+        }
+
+        static string IdName(int id)
+        {
+            return Resources.App.NameOf(id) ?? id.ToString(CultureInfo.InvariantCulture);
+        }
+
+        static string TypeName(Type t)
+        {
+            int tick = t.Name.IndexOf('`');
+            return tick < 0 ? t.Name : t.Name.Substring(0, tick);
+        }
+    }
+}
