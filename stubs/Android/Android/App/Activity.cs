@@ -121,20 +121,17 @@ namespace Android.App
 
         public virtual void SetContentView(int layoutResID)
         {
-            Decor.RemoveAllViews();
-            LayoutInflater.Inflate(layoutResID, Decor, true);
+            Decor.SetContent(layoutResID);
         }
 
         public virtual void SetContentView(View view)
         {
-            Decor.RemoveAllViews();
-            Decor.AddView(view);
+            Decor.SetContent(view);
         }
 
         public virtual void SetContentView(View view, ViewGroup.LayoutParams @params)
         {
-            Decor.RemoveAllViews();
-            Decor.AddView(view, @params);
+            Decor.SetContent(view, @params);
         }
 
         public virtual void AddContentView(View view, ViewGroup.LayoutParams @params)

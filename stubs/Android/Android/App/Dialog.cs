@@ -63,14 +63,12 @@ namespace Android.App
 
         public virtual void SetContentView(int layoutResID)
         {
-            Decor.RemoveAllViews();
-            LayoutInflater.Inflate(layoutResID, Decor, true);
+            Decor.SetContent(layoutResID);
         }
 
         public virtual void SetContentView(View view)
         {
-            Decor.RemoveAllViews();
-            Decor.AddView(view);
+            Decor.SetContent(view);
         }
 
         public virtual View FindViewById(int id) { return Decor.FindViewById(id); }

@@ -191,5 +191,21 @@ namespace Android.Views
         {
             DispatchAttached(true);
         }
+
+        /// <summary>Replaces the content with the layout inflated from that resource.</summary>
+        public void SetContent(int layoutResID)
+        {
+            RemoveAllViews();
+            LayoutInflater.From(Context).Inflate(layoutResID, this, true);
+        }
+
+        public void SetContent(View view, LayoutParams @params = null)
+        {
+            RemoveAllViews();
+            if (@params == null)
+                AddView(view);
+            else
+                AddView(view, @params);
+        }
     }
 }

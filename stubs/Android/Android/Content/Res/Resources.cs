@@ -11,7 +11,6 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Android.Graphics;
-using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Util;
 
@@ -345,21 +344,6 @@ namespace Android.Content.Res
                 case "mm": return n * metrics.Xdpi / 25.4f;
                 default: return n;
             }
-        }
-
-        /// <summary>A color resource as a ColorDrawable, any other drawable id as a drawable that remembers it (nothing is drawn).</summary>
-        public virtual Drawable GetDrawable(int id)
-        {
-            KeyValuePair<string, string> n;
-            if (!names.TryGetValue(id, out n))
-                throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
-            if (n.Key == "color")
-                return new ColorDrawable(GetColor(id)) { ResourceId = id };
-            return new ResourceDrawable { ResourceId = id };
-        }
-
-        sealed class ResourceDrawable : Drawable
-        {
         }
 
         public virtual bool GetBoolean(int id)
