@@ -148,7 +148,8 @@ namespace Com.TorsaRex.Android.Views
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            MeasureChildren(widthMeasureSpec, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
+            for (int i = 0; i < ChildCount; i++)
+                GetChildAt(i).Measure(widthMeasureSpec, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
         }
 

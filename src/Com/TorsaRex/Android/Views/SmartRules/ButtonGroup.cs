@@ -8,7 +8,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 {
     /// <summary>
     /// Single-choice row of ButtonGroupButtons: a tap checks the tapped button, unchecks the others
-    /// and calls the button's android:onClick handler on the context with that button.
+    /// and runs the tapped button's android:onClick handler with that button.
     /// </summary>
     public class ButtonGroup : LinearLayout
     {
@@ -24,25 +24,21 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             for (int i = 0; i < ChildCount; i++)
             {
                 var child = GetChildAt(i) as ButtonGroupButton;
-                if (child != null)
-                    child.Checked = child == button;
+                if (child != null && child != button)
+                    child.Checked = false;
             }
-            ((ButtonGroupButton)button).CallOnClick();
+            ((ButtonGroupButton)button).Select();
         }
     }
 
     public class ButtonGroupButton : RadioButton
     {
-        private readonly string onClick;
-
         public ButtonGroupButton(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-            onClick = attrs.GetAttributeValue("http://schemas.android.com/apk/res/android", "onClick");
-        }
+        { }
 
         /// <summary>
-        /// A tap goes to the group, which checks this button and calls the handler once.
+        /// A tap goes through the group, which unchecks the other buttons.
         /// </summary>
         public override bool PerformClick()
         {
@@ -50,10 +46,12 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             return true;
         }
 
-        internal void CallOnClick()
+        /// <summary>
+        /// Checks the button and calls its click listener (the layout's onClick handler).
+        /// </summary>
+        internal void Select()
         {
-            if (onClick != null)
-                Context.GetType().GetMethod(onClick).Invoke(Context, new object[] { this });
+            base.PerformClick();
         }
     }
 }
