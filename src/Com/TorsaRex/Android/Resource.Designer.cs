@@ -3179,6 +3179,9 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0203ec
 			public const int widget_icon00 = 2130838508;
 			
+			// aapt resource value: 0x7f0203ed
+			public const int color_box = 2130838509;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
