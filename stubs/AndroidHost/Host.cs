@@ -189,14 +189,11 @@ namespace AndroidHost
                 case "seek":
                     if (!isNumber)
                         return "usage: seek <id> <value>";
-                    var seekBar = view as SeekBar;
-                    if (seekBar != null)
-                        return seekBar.Seek(number) ? null : id + " did not move";
-                    var valueProperty = view.GetType().GetProperty("Value", BindingFlags.Instance | BindingFlags.Public);
-                    if (valueProperty == null || !valueProperty.CanWrite)
+                    // SeekBar.Seek and the app's own drag views' Seek(int) move as a finger would.
+                    var seek = view.GetType().GetMethod("Seek", new[] { typeof(int) });
+                    if (seek == null)
                         return id + " is a " + view.GetType().Name + ", not a seek bar";
-                    valueProperty.SetValue(view, Convert.ChangeType(number, valueProperty.PropertyType, CultureInfo.InvariantCulture));
-                    return null;
+                    return false.Equals(seek.Invoke(view, new object[] { number })) ? id + " did not move" : null;
                 default:
                     var list = view as AdapterView;
                     if (list == null)
