@@ -27,6 +27,26 @@ namespace Android.Graphics
             return (A << 24) | (R << 16) | (G << 8) | B;
         }
 
+        public static Color Gray { get { return new Color(0x88, 0x88, 0x88); } }
+
+        public static Color White { get { return new Color(255, 255, 255); } }
+
+        // "#RRGGBB" or "#AARRGGBB", as Android parses it.
+        public static Color ParseColor(string colorString)
+        {
+            if (colorString == null || !colorString.StartsWith("#") || (colorString.Length != 7 && colorString.Length != 9))
+                throw new System.ArgumentException("Unknown color");
+            var v = System.Convert.ToUInt32(colorString.Substring(1), 16);
+            if (colorString.Length == 7)
+                v |= 0xff000000;
+            return new Color(unchecked((int)v));
+        }
+
+        public override string ToString()
+        {
+            return "#" + ToArgb().ToString("x8");
+        }
+
         public static implicit operator int(Color color)
         {
             return color.ToArgb();

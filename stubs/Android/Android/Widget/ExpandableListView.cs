@@ -1,0 +1,197 @@
+// Stand-in for the Android platform as Xamarin exposes it: Android.Widget.ExpandableListView. Its
+// rows are the groups, each followed by its children while expanded (GetGroupView/GetChildView);
+// a tap on a group row raises GroupClick and, unless handled, expands or collapses it; a tap on a
+// child row raises ChildClick.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Database;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public class ExpandableListView : ListView
+    {
+        const int GroupType = -2, ChildType = -3;
+
+        IExpandableListAdapter expandableAdapter;
+        DataSetObserver observer;
+        readonly HashSet<int> expanded = new HashSet<int>();
+        // (group, child) of each item row in order; child -1 for a group row.
+        readonly List<KeyValuePair<int, int>> flat = new List<KeyValuePair<int, int>>();
+
+        public ExpandableListView(Context context) : base(context) { }
+
+        public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public ExpandableListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+
+        public event EventHandler<GroupClickEventArgs> GroupClick;
+
+        public event EventHandler<ChildClickEventArgs> ChildClick;
+
+        public IExpandableListAdapter ExpandableListAdapter { get { return expandableAdapter; } }
+
+        public virtual void SetAdapter(IExpandableListAdapter adapter)
+        {
+            if (expandableAdapter != null && observer != null)
+                expandableAdapter.UnregisterDataSetObserver(observer);
+            expandableAdapter = adapter;
+            expanded.Clear();
+            if (adapter != null)
+                adapter.RegisterDataSetObserver(observer ?? (observer = new Observer(this)));
+            RefreshRows();
+        }
+
+        public virtual bool ExpandGroup(int groupPos)
+        {
+            if (!expanded.Add(groupPos))
+                return false;
+            RefreshRows();
+            return true;
+        }
+
+        public virtual bool CollapseGroup(int groupPos)
+        {
+            if (!expanded.Remove(groupPos))
+                return false;
+            RefreshRows();
+            return true;
+        }
+
+        public bool IsGroupExpanded(int groupPosition)
+        {
+            return expanded.Contains(groupPosition);
+        }
+
+        internal override int ItemCount { get { return expandableAdapter == null ? 0 : flat.Count; } }
+
+        internal override void MakeRows(Action<int, Func<View, View>> add)
+        {
+            flat.Clear();
+            if (expandableAdapter == null)
+                return;
+            var a = expandableAdapter;
+            expanded.RemoveWhere(g => g >= a.GroupCount);
+            for (int g = 0; g < a.GroupCount; g++)
+            {
+                int group = g;
+                bool isExpanded = expanded.Contains(g);
+                flat.Add(new KeyValuePair<int, int>(g, -1));
+                add(GroupType, convert => a.GetGroupView(group, isExpanded, convert, this));
+                if (!isExpanded)
+                    continue;
+                int count = a.GetChildrenCount(g);
+                for (int c = 0; c < count; c++)
+                {
+                    int child = c;
+                    flat.Add(new KeyValuePair<int, int>(g, c));
+                    add(ChildType, convert => a.GetChildView(group, child, child == count - 1, convert, this));
+                }
+            }
+        }
+
+        public override long GetItemIdAtPosition(int position)
+        {
+            int item = position - HeaderViewsCount;
+            if (expandableAdapter == null || item < 0 || item >= flat.Count)
+                return long.MinValue;
+            var p = flat[item];
+            return p.Value < 0 ? expandableAdapter.GetGroupId(p.Key) : expandableAdapter.GetChildId(p.Key, p.Value);
+        }
+
+        public override Java.Lang.Object GetItemAtPosition(int position)
+        {
+            int item = position - HeaderViewsCount;
+            if (expandableAdapter == null || item < 0 || item >= flat.Count)
+                return null;
+            var p = flat[item];
+            return p.Value < 0 ? expandableAdapter.GetGroup(p.Key) : expandableAdapter.GetChild(p.Key, p.Value);
+        }
+
+        internal override bool IsItemEnabled(int position)
+        {
+            int item = position - HeaderViewsCount;
+            if (item < 0 || item >= flat.Count)
+                return base.IsItemEnabled(position);
+            var p = flat[item];
+            return p.Value < 0 || expandableAdapter.IsChildSelectable(p.Key, p.Value);
+        }
+
+        public override bool PerformItemClick(View view, int position, long id)
+        {
+            int item = position - HeaderViewsCount;
+            if (expandableAdapter == null || item < 0 || item >= flat.Count)
+                return base.PerformItemClick(view, position, id);
+            var p = flat[item];
+            if (p.Value >= 0)
+            {
+                var ch = ChildClick;
+                if (ch == null)
+                    return false;
+                var ce = new ChildClickEventArgs(true, this, view, p.Key, p.Value, id);
+                ch(this, ce);
+                return ce.Handled;
+            }
+            var gh = GroupClick;
+            if (gh != null)
+            {
+                var ge = new GroupClickEventArgs(true, this, view, p.Key, id);
+                gh(this, ge);
+                if (ge.Handled)
+                    return true;
+            }
+            if (!CollapseGroup(p.Key))
+                ExpandGroup(p.Key);
+            return true;
+        }
+
+        public class GroupClickEventArgs : EventArgs
+        {
+            public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id)
+            {
+                Handled = handled;
+                Parent = parent;
+                ClickedView = clickedView;
+                GroupPosition = groupPosition;
+                Id = id;
+            }
+
+            public bool Handled { get; set; }
+
+            public ExpandableListView Parent { get; private set; }
+
+            public View ClickedView { get; private set; }
+
+            public int GroupPosition { get; private set; }
+
+            public long Id { get; private set; }
+        }
+
+        public class ChildClickEventArgs : EventArgs
+        {
+            public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
+            {
+                Handled = handled;
+                Parent = parent;
+                ClickedView = clickedView;
+                GroupPosition = groupPosition;
+                ChildPosition = childPosition;
+                Id = id;
+            }
+
+            public bool Handled { get; set; }
+
+            public ExpandableListView Parent { get; private set; }
+
+            public View ClickedView { get; private set; }
+
+            public int GroupPosition { get; private set; }
+
+            public int ChildPosition { get; private set; }
+
+            public long Id { get; private set; }
+        }
+    }
+}
