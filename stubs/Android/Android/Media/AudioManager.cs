@@ -100,7 +100,7 @@ namespace Android.Media
         {
             if (!prepared || released)
                 throw new InvalidOperationException("MediaPlayer not prepared");
-            Console.WriteLine("[sound] media player plays on the " + stream.ToString().ToLowerInvariant() + " stream");
+            Android.Runtime.StandIn.Print("[sound] media player plays on the " + stream.ToString().ToLowerInvariant() + " stream");
         }
 
         public virtual void Release()

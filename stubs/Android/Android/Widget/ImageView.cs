@@ -16,9 +16,15 @@ namespace Android.Widget
 
         public ImageView(Context context) : base(context) { }
 
-        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ImageView(Context context, IAttributeSet attrs) : this(context, attrs, 0) { }
 
-        public ImageView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+        // android:src from the layout.
+        public ImageView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
+        {
+            int src = attrs == null ? 0 : attrs.GetAttributeResourceValue(XmlAttributeSet.AndroidNs, "src", 0);
+            if (src != 0)
+                SetImageResource(src);
+        }
 
         protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
@@ -62,10 +68,7 @@ namespace Android.Widget
             Clickable = true;
         }
 
-        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-            Clickable = true;
-        }
+        public ImageButton(Context context, IAttributeSet attrs) : this(context, attrs, 0) { }
 
         public ImageButton(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
