@@ -2,7 +2,8 @@
 // ListView and GridView. A list asks its adapter for its rows (GetView, reusing old rows of the same
 // view type as convertView) whenever the adapter or its data changes, and keeps them as its child
 // views after any header views and before any footer views, so child index = item position.
-// PerformItemClick(int)/PerformItemLongClick(int) are the taps the host makes on a row.
+// PerformItemClick(int)/PerformItemLongClick(int) are the taps the host makes on a row (the row
+// gets the touch first, as on Android).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -69,29 +70,63 @@ namespace Android.Widget
         }
 
         /// <summary>
-        /// A tap on the row at child position <paramref name="position"/>: a row with its own click
-        /// handler takes the tap itself; otherwise an enabled row raises ItemClick. False when
-        /// nothing took it.
+        /// A tap on the row at child position <paramref name="position"/>, as a finger makes it: a
+        /// row that takes the touch itself (a click handler, its own touch handling) handles it;
+        /// otherwise an enabled row raises ItemClick. False when nothing took it.
         /// </summary>
         public bool PerformItemClick(int position)
         {
             var row = GetChildAt(position);
             if (row == null)
                 return false;
-            if (row.HasClickHandler)
-                return row.PerformClick();
+            if (TouchRow(row, false))
+                return true;
             return IsItemEnabled(position) && PerformItemClick(row, position, GetItemIdAtPosition(position));
         }
 
-        /// <summary>A long press on the row at child position <paramref name="position"/>.</summary>
+        /// <summary>A long press on the row at child position <paramref name="position"/> (ItemLongClick unless the row takes the touch).</summary>
         public bool PerformItemLongClick(int position)
         {
             var row = GetChildAt(position);
             if (row == null)
                 return false;
-            if (row.PerformLongClick())
+            if (TouchRow(row, true))
                 return true;
             return IsItemEnabled(position) && PerformItemLongClick(row, position, GetItemIdAtPosition(position));
+        }
+
+        // Presses and releases the row where a finger lands on its middle: on the topmost child
+        // that covers it whole (match_parent both ways), else on the row, the press going up to
+        // the first view that takes it. False when none does (the press then goes to the list).
+        static bool TouchRow(View row, bool longPress)
+        {
+            var target = row;
+            for (var g = row as ViewGroup; g != null; g = target as ViewGroup)
+            {
+                View cover = null;
+                for (int i = g.ChildCount - 1; i >= 0 && cover == null; i--)
+                {
+                    var c = g.GetChildAt(i);
+                    var lp = c.LayoutParameters;
+                    if (c.Visibility == ViewStates.Visible && lp != null && lp.Width == ViewGroup.LayoutParams.MatchParent && lp.Height == ViewGroup.LayoutParams.MatchParent)
+                        cover = c;
+                }
+                if (cover == null)
+                    break;
+                target = cover;
+            }
+            for (var v = target; ; v = (View)v.Parent)
+            {
+                float x = v.Width / 2f, y = v.Height / 2f;
+                if (v.DispatchTouchEvent(MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, MotionEventActions.Down, x, y, 0)))
+                {
+                    bool longClicked = longPress && v.Enabled && v.PerformLongClick();
+                    v.DispatchTouchEvent(MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, longClicked ? MotionEventActions.Cancel : MotionEventActions.Up, x, y, 0));
+                    return true;
+                }
+                if (v == row)
+                    return false;
+            }
         }
 
         public class ItemClickEventArgs : EventArgs
