@@ -13,6 +13,8 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.Runtime;
+using Android.Support.Design.Widget;
+using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
 
@@ -195,9 +197,25 @@ namespace AndroidHost
                         return id + " is a " + view.GetType().Name + ", not a seek bar";
                     return false.Equals(seek.Invoke(view, new object[] { number })) ? id + " did not move" : null;
                 default:
+                    var tabs = view as TabLayout;
+                    if (tabs != null && command == "item")
+                    {
+                        if (!isNumber || number < 0 || number >= tabs.TabCount)
+                            return id + " has no tab " + value;
+                        tabs.GetTabAt(number).Select();
+                        return null;
+                    }
+                    var pager = view as ViewPager;
+                    if (pager != null && command == "item")
+                    {
+                        if (!isNumber || pager.Adapter == null || number < 0 || number >= pager.Adapter.Count)
+                            return id + " has no page " + value;
+                        pager.CurrentItem = number;
+                        return null;
+                    }
                     var list = view as AdapterView;
                     if (list == null)
-                        return id + " is a " + view.GetType().Name + ", not a list";
+                        return id + " is a " + view.GetType().Name + ", not a list, tab bar or pager";
                     if (!isNumber || number < 0 || number >= list.ChildCount)
                         return id + " has no row " + value + " (rows 0.." + (list.ChildCount - 1) + ")";
                     bool taken = command == "item" ? list.PerformItemClick(number) : list.PerformItemLongClick(number);
@@ -243,7 +261,13 @@ namespace AndroidHost
                     return "unknown id " + name;
                 item = activity.GetOptionsMenu().FindItem(id);
                 if (item == null || !item.IsVisible)
+                {
+                    // Not in the options menu: an item of the activity's navigation drawer.
+                    var navigation = Views(activity.Decor).OfType<NavigationView>().FirstOrDefault(n => n.Menu.FindItem(id) != null);
+                    if (navigation != null)
+                        return navigation.SelectItem(id) ? null : "menu item " + name + " is hidden or disabled";
                     return "the options menu has no item " + name;
+                }
                 if (!item.IsEnabled)
                     return "menu item " + name + " is disabled";
             }
@@ -283,9 +307,9 @@ namespace AndroidHost
                 return "(no activity)\n";
             sb.Append("activity ").Append(activity.GetType().Name).Append(" \"").Append(ActionBarTitle(activity)).Append("\"\n");
             Print(sb, activity.Decor, 1);
-            var menu = activity.OptionsMenu;
-            if (menu != null && menu.HasVisibleItems)
-                sb.Append("  menu: ").Append(string.Join(", ", menu.Items.Where(i => i.IsVisible).Select(i => IdName(i.ItemId) + " \"" + i.Title + "\"" + (i.IsEnabled ? "" : " (disabled)")))).Append('\n');
+            PrintMenu(sb, "menu", activity.OptionsMenu);
+            foreach (var navigation in Views(activity.Decor).OfType<NavigationView>())
+                PrintMenu(sb, "navigation", navigation.Menu as MenuBuilder);
             foreach (var dialog in StandIn.Dialogs)
             {
                 sb.Append("dialog ").Append(TypeName(dialog.GetType())).Append('\n');
@@ -301,6 +325,24 @@ namespace AndroidHost
                 Print(sb, dialog.ContentRoot, 1);
             }
             return sb.ToString();
+        }
+
+        static void PrintMenu(StringBuilder sb, string what, MenuBuilder menu)
+        {
+            var items = menu == null ? new MenuItemImpl[0] : menu.Items.SelectMany(i => i.HasSubMenu ? new[] { i }.Concat(((MenuBuilder)i.SubMenu).Items) : new[] { i })
+                .Where(i => i.IsVisible).ToArray();
+            if (items.Length > 0)
+                sb.Append("  ").Append(what).Append(": ").Append(string.Join(", ", items.Select(i => IdName(i.ItemId) + " \"" + i.Title + "\""
+                    + (i.IsChecked ? " (checked)" : "") + (i.IsEnabled ? "" : " (disabled)")))).Append('\n');
+        }
+
+        static IEnumerable<View> Views(View root)
+        {
+            yield return root;
+            var group = root as ViewGroup;
+            for (int i = 0; group != null && i < group.ChildCount; i++)
+                foreach (var v in Views(group.GetChildAt(i)))
+                    yield return v;
         }
 
         static string ActionBarTitle(Activity activity)
@@ -357,6 +399,12 @@ namespace AndroidHost
             var progress = v as ProgressBar;
             if (progress != null)
                 sb.Append(' ').Append(progress.Progress).Append('/').Append(progress.Max);
+            var tabs = v as TabLayout;
+            for (int i = 0; tabs != null && i < tabs.TabCount; i++)
+                sb.Append(i == 0 ? " tabs: " : " | ").Append(tabs.GetTabAt(i).Text).Append(tabs.GetTabAt(i).IsSelected ? " *" : "");
+            var pager = v as ViewPager;
+            if (pager != null && pager.Adapter != null)
+                sb.Append(" page ").Append(pager.CurrentItem).Append(" of ").Append(pager.Adapter.Count);
             if (!v.Enabled)
                 sb.Append(" (disabled)");
             return sb.ToString();

@@ -34,7 +34,7 @@ namespace Android.App
         internal int RequestCode = -1;
         internal Result ResultCode = Result.Canceled;
         internal Intent ResultData;
-        internal bool Created, Resumed, Destroyed;
+        internal bool Created, Started, Resumed, Stopped, Destroyed;
 
         public Activity() : base(StandIn.Application, 0)
         {
@@ -74,6 +74,8 @@ namespace Android.App
         public void SetTitle(int titleId) { Title = GetString(titleId); }
 
         public virtual ScreenOrientation RequestedOrientation { get; set; }
+
+        public Android.Media.Stream VolumeControlStream { get; set; }
 
         public virtual Window Window { get { return window ?? (window = new PhoneWindow()); } }
 
@@ -199,21 +201,32 @@ namespace Android.App
         protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnTitleChanged(ICharSequence title, Color color) { }
 
+        /// <summary>The activity a context is or wraps, or null.</summary>
+        internal static Activity Of(Context context)
+        {
+            while (context is ContextWrapper && !(context is Activity))
+                context = ((ContextWrapper)context).BaseContext;
+            return context as Activity;
+        }
+
         // The lifecycle entry points the ActivityManager calls, in Android's order.
         internal void PerformCreate(Bundle state)
         {
             OnCreate(state);
             Created = true;
+            if (IsFinishing)
+                return;
             OnStart();
+            Started = true;
             if (state != null)
                 OnRestoreInstanceState(state);
             OnPostCreate(state);
         }
 
-        internal void PerformRestart() { OnRestart(); OnStart(); }
+        internal void PerformRestart() { OnRestart(); OnStart(); Stopped = false; }
         internal void PerformResume() { OnResume(); OnPostResume(); Resumed = true; }
         internal void PerformPause() { Resumed = false; OnPause(); }
-        internal void PerformStop() { OnStop(); }
+        internal void PerformStop() { Stopped = true; OnStop(); }
         internal void PerformDestroy() { Destroyed = true; OnDestroy(); }
         internal void PerformSaveInstanceState(Bundle b) { OnSaveInstanceState(b); }
         internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) { OnActivityResult(requestCode, resultCode, data); }

@@ -25,6 +25,8 @@ namespace Android.App
             var stack = StandIn.Activities;
             if ((intent.Flags & ActivityFlags.ClearTask) != 0)
             {
+                foreach (var a in stack)
+                    a.IsFinishing = true;
                 foreach (var a in stack.ToArray().Reverse())
                     Remove(a);
             }
@@ -44,7 +46,7 @@ namespace Android.App
                 return activity;
             }
             activity.PerformResume();
-            if (top != null && stack.Contains(top))
+            if (top != null && stack.Contains(top) && !top.Stopped)
             {
                 var state = new Bundle();
                 top.PerformSaveInstanceState(state);
@@ -74,17 +76,17 @@ namespace Android.App
             if (activity.Resumed)
                 activity.PerformPause();
             stack.RemoveAt(index);
-            foreach (var d in StandIn.Dialogs.Where(d => d.Context == activity).ToArray())
+            foreach (var d in StandIn.Dialogs.Where(d => Activity.Of(d.Context) == activity).ToArray())
                 StandIn.Dialogs.Remove(d);
             var below = StandIn.TopActivity;
             bool bringBack = wasTop && below != null && !below.IsFinishing;
-            if (bringBack)
+            if (bringBack && below.Stopped)
                 below.PerformRestart();
             if (activity.Caller != null && !activity.Caller.Destroyed)
                 activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
             if (bringBack)
                 below.PerformResume();
-            if (activity.Created)
+            if (activity.Started && !activity.Stopped)
                 activity.PerformStop();
             activity.PerformDestroy();
             StandIn.Print("finished " + activity.GetType().Name);

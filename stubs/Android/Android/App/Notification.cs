@@ -34,6 +34,7 @@ namespace Android.App
         public string ContentText { get; private set; }
         public PendingIntent ContentIntent { get; set; }
         public NotificationFlags Flags { get; set; }
+        public Android.Net.Uri Sound { get; set; }
 
         public void SetLatestEventInfo(Context context, string contentTitle, string contentText, PendingIntent contentIntent)
         {
@@ -67,6 +68,8 @@ namespace Android.App
             lock (active)
                 active[tag + ":" + id] = notification;
             StandIn.Print("notification " + (tag != null ? tag + ":" : "") + id + ": " + notification.Describe());
+            if (notification.Sound != null)
+                StandIn.Print("sound: " + notification.Sound);
         }
 
         public virtual void Cancel(int id) { Cancel(null, id); }

@@ -112,6 +112,8 @@ namespace Android.App
     internal static class ServiceManager
     {
         static readonly Dictionary<Type, Service> running = new Dictionary<Type, Service>();
+        // Bindings made without Bind.AutoCreate wait for their service to be started.
+        static readonly List<KeyValuePair<Intent, IServiceConnection>> waiting = new List<KeyValuePair<Intent, IServiceConnection>>();
 
         static Type ServiceType(Intent intent)
         {
@@ -132,11 +134,28 @@ namespace Android.App
                 s = (Service)Activator.CreateInstance(t, true);
                 running[t] = s;
                 s.OnCreate();
+                foreach (var w in waiting.Where(w => w.Key.Component == t).ToArray())
+                {
+                    waiting.Remove(w);
+                    Connect(s, w.Key, w.Value);
+                }
             }
             return s;
         }
 
-        public static void Reset() { running.Clear(); }
+        static void Connect(Service s, Intent intent, IServiceConnection conn)
+        {
+            s.Connections.Add(conn);
+            var binder = s.OnBind(intent);
+            if (binder != null)
+                conn.OnServiceConnected(new ComponentName(null, s.GetType()), binder);
+        }
+
+        public static void Reset()
+        {
+            running.Clear();
+            waiting.Clear();
+        }
 
         public static ComponentName Start(Intent intent)
         {
@@ -170,23 +189,22 @@ namespace Android.App
             s.OnDestroy();
         }
 
-        public static bool Bind(Intent intent, IServiceConnection conn)
+        public static bool Bind(Intent intent, IServiceConnection conn, Bind flags)
         {
-            var t = ServiceType(intent);
-            var copy = new Intent(intent);
+            var copy = new Intent(intent) { Component = ServiceType(intent) };
             UiQueue.Post(() =>
             {
-                var s = Get(t);
-                s.Connections.Add(conn);
-                var binder = s.OnBind(copy);
-                if (binder != null)
-                    conn.OnServiceConnected(new ComponentName(null, t), binder);
+                if ((flags & Android.Content.Bind.AutoCreate) != 0 || running.ContainsKey(copy.Component))
+                    Connect(Get(copy.Component), copy, conn);
+                else
+                    waiting.Add(new KeyValuePair<Intent, IServiceConnection>(copy, conn));
             });
             return true;
         }
 
         public static void Unbind(IServiceConnection conn)
         {
+            waiting.RemoveAll(w => w.Value == conn);
             foreach (var kv in running.ToArray())
             {
                 if (!kv.Value.Connections.Remove(conn))

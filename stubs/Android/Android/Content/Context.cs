@@ -86,6 +86,11 @@ namespace Android.Content
             ActivityManager.Start(this as Activity, intent, -1);
         }
 
+        public void StartActivity(System.Type type)
+        {
+            StartActivity(new Intent(this, type));
+        }
+
         public virtual ComponentName StartService(Intent service)
         {
             return ServiceManager.Start(service);
@@ -98,7 +103,7 @@ namespace Android.Content
 
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags)
         {
-            return ServiceManager.Bind(service, conn);
+            return ServiceManager.Bind(service, conn, flags);
         }
 
         public virtual void UnbindService(IServiceConnection conn)

@@ -210,9 +210,7 @@ namespace Android.Views
         /// <summary>Calls the [Export] method that android:onClick names on the view's activity.</summary>
         static void CallExport(View view, string name)
         {
-            object target = view.Context;
-            while (target is ContextWrapper && !(target is Activity) && ((ContextWrapper)target).BaseContext != null)
-                target = ((ContextWrapper)target).BaseContext;
+            object target = (object)Activity.Of(view.Context) ?? view.Context;
             var method = target == null ? null : target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => (m.GetCustomAttribute<ExportAttribute>()?.Name ?? (m.IsDefined(typeof(ExportAttribute)) ? m.Name : null)) == name
                     && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(view));

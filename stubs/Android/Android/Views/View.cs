@@ -131,12 +131,17 @@ namespace Android.Views
             }
         }
 
-        /// <summary>The background color last set (ARGB), for the stand-in's own use.</summary>
-        internal int BackgroundColor;
+        public virtual Android.Graphics.Drawables.Drawable Background { get; set; }
 
-        public virtual void SetBackgroundColor(Color color) { BackgroundColor = color.ToArgb(); }
+        public virtual void SetBackgroundColor(Color color) { Background = new Android.Graphics.Drawables.ColorDrawable(color); }
 
-        public virtual void SetBackgroundResource(int resid) { }
+        public virtual void SetBackgroundResource(int resid) { Background = resid == 0 ? null : Resources.GetDrawable(resid); }
+
+        public virtual void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable background) { Background = background; }
+
+        public virtual void Draw(Canvas canvas) { OnDraw(canvas); }
+
+        protected virtual void OnDraw(Canvas canvas) { }
 
         public virtual void SetPadding(int left, int top, int right, int bottom)
         {

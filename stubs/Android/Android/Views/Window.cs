@@ -68,6 +68,8 @@ namespace Android.Views
 
         public virtual void SetSoftInputMode(SoftInput mode) { SoftInputMode = mode; }
 
+        public virtual void SetFormat(Android.Graphics.Format format) { }
+
         public virtual void SetLayout(int width, int height) { }
 
         public virtual void SetBackgroundDrawableResource(int resId) { }

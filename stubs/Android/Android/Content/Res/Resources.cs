@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Android.Graphics;
+using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Util;
 
@@ -23,9 +24,7 @@ namespace Android.Content.Res
         readonly Dictionary<int, KeyValuePair<string, string>> names = new Dictionary<int, KeyValuePair<string, string>>();
         readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         readonly Dictionary<string, XElement> values = new Dictionary<string, XElement>();
-        readonly Dictionary<string, int[]> styleables = new Dictionary<string, int[]>();
         readonly DisplayMetrics metrics = new DisplayMetrics { Density = 2f, ScaledDensity = 2f, WidthPixels = 720, HeightPixels = 1280, DensityDpi = 320 };
-        readonly Configuration configuration = new Configuration();
 
         static readonly Dictionary<string, string> Kinds = new Dictionary<string, string>
         {
@@ -43,8 +42,6 @@ namespace Android.Content.Res
 
         /// <summary>Forgets the loaded tables (the host calls it when it starts another app).</summary>
         public static void Reset() { app = null; }
-
-        public static Resources System { get { return App; } }
 
         /// <summary>The folder holding layout/, values/, menu/, xml/.</summary>
         public string Directory { get; private set; }
@@ -78,7 +75,7 @@ namespace Android.Content.Res
                     kind = nested.Name.ToLowerInvariant();
                 foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static))
                 {
-                    if (f.FieldType == typeof(int))
+                    if (f.FieldType == typeof(int) && kind != "styleable")
                     {
                         int id = (int)f.GetValue(null);
                         string key = package + kind + "/" + f.Name;
@@ -86,8 +83,6 @@ namespace Android.Content.Res
                         if (!names.ContainsKey(id))
                             names[id] = new KeyValuePair<string, string>(kind, package + f.Name);
                     }
-                    else if (f.FieldType == typeof(int[]))
-                        styleables[f.Name] = (int[])f.GetValue(null);
                 }
             }
         }
@@ -102,32 +97,11 @@ namespace Android.Content.Res
             {
                 case "string-array": case "integer-array": kind = "array"; break;
                 case "item": kind = (string)e.Attribute("type") ?? "item"; break;
-                case "declare-styleable":
-                    foreach (var a in e.Elements("attr"))
-                        AddValue(a);
-                    break;
             }
             values[kind + "/" + name.Replace('.', '_')] = e;
         }
 
         // ---- id and name mapping ----
-
-        /// <summary>The kind and name an id stands for, or null.</summary>
-        public string GetResourceEntryName(int resid)
-        {
-            KeyValuePair<string, string> n;
-            if (!names.TryGetValue(resid, out n))
-                throw new NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
-            return n.Value.StartsWith("android:") ? n.Value.Substring(8) : n.Value;
-        }
-
-        public string GetResourceTypeName(int resid)
-        {
-            KeyValuePair<string, string> n;
-            if (!names.TryGetValue(resid, out n))
-                throw new NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
-            return n.Key;
-        }
 
         /// <summary>The id's name as the code knows it (app names bare, framework ones "android:..."), or null.</summary>
         public string NameOf(int resid)
@@ -235,11 +209,6 @@ namespace Android.Content.Res
             return Value(id, "array").Elements("item").Select(Text).ToArray();
         }
 
-        public virtual int[] GetIntArray(int id)
-        {
-            return Value(id, "array").Elements("item").Select(i => int.Parse(Text(i), CultureInfo.InvariantCulture)).ToArray();
-        }
-
         /// <summary>An XML attribute's text: a literal, or "@string/x" looked up.</summary>
         public string ResolveText(string value)
         {
@@ -321,11 +290,6 @@ namespace Android.Content.Res
             return (int)Math.Round(GetDimension(id));
         }
 
-        public virtual int GetDimensionPixelOffset(int id)
-        {
-            return (int)GetDimension(id);
-        }
-
         /// <summary>"16dp", "12sp", "3px" or "@dimen/x" in pixels.</summary>
         public float ResolveDimension(string v)
         {
@@ -346,6 +310,21 @@ namespace Android.Content.Res
             }
         }
 
+        /// <summary>A color resource as a ColorDrawable, any other drawable id as a drawable that remembers it (nothing is drawn).</summary>
+        public virtual Drawable GetDrawable(int id)
+        {
+            KeyValuePair<string, string> n;
+            if (!names.TryGetValue(id, out n))
+                throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
+            if (n.Key == "color")
+                return new ColorDrawable(GetColor(id)) { ResourceId = id };
+            return new ResourceDrawable { ResourceId = id };
+        }
+
+        sealed class ResourceDrawable : Drawable
+        {
+        }
+
         public virtual bool GetBoolean(int id)
         {
             return bool.Parse(Value(id, "bool").Value.Trim());
@@ -358,8 +337,6 @@ namespace Android.Content.Res
         }
 
         public virtual DisplayMetrics DisplayMetrics { get { return metrics; } }
-
-        public virtual Configuration Configuration { get { return configuration; } }
 
         /// <summary>The path of an XML resource file (layout, menu, xml) for its id.</summary>
         public string FilePath(int id, string kind)
@@ -376,13 +353,6 @@ namespace Android.Content.Res
             return file;
         }
 
-        /// <summary>The attr ids of a declare-styleable array, by its Resource.Styleable name.</summary>
-        internal int[] Styleable(string name)
-        {
-            int[] a;
-            return styleables.TryGetValue(name, out a) ? a : null;
-        }
-
         public class NotFoundException : Android.Util.AndroidRuntimeException
         {
             public NotFoundException(string message) : base(message) { }
@@ -391,13 +361,5 @@ namespace Android.Content.Res
 
     public sealed class Configuration : Java.Lang.Object
     {
-        public Orientation Orientation { get; set; } = Orientation.Portrait;
-    }
-
-    public enum Orientation
-    {
-        Undefined = 0,
-        Portrait = 1,
-        Landscape = 2,
     }
 }
