@@ -1,4 +1,5 @@
-// Stand-in for the Android platform as Xamarin exposes it: Android.App.AlertDialog and its Builder.
+// Stand-in for the Android platform as Xamarin exposes it: Android.App.AlertDialog and its Builder,
+// and ProgressDialog.
 using System;
 using Android.Content;
 using Android.OS;
@@ -83,5 +84,18 @@ namespace Android.App
                 return d;
             }
         }
+    }
+}
+
+namespace Android.App
+{
+    /// <summary>An alert dialog with a spinner (the host shows its title and message).</summary>
+    public class ProgressDialog : AlertDialog
+    {
+        public ProgressDialog(Context context) : base(context) { }
+
+        public ProgressDialog(Context context, int theme) : base(context, theme) { }
+
+        public bool Indeterminate { get; set; }
     }
 }

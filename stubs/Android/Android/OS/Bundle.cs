@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Android.OS
 {
-    public sealed class Bundle : Java.Lang.Object
+    public sealed class Bundle : Java.Lang.Object, IParcelable
     {
         readonly Dictionary<string, object> map = new Dictionary<string, object>();
 

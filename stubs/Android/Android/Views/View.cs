@@ -114,6 +114,8 @@ namespace Android.Views
         public int Height { get { return height; } }
         public int Left { get; private set; }
         public int Top { get; private set; }
+        public int Right { get { return Left + width; } }
+        public int Bottom { get { return Top + height; } }
         public int MeasuredWidth { get { return measuredWidth; } }
         public int MeasuredHeight { get { return measuredHeight; } }
 
