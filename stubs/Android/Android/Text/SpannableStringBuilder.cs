@@ -102,12 +102,14 @@ namespace Android.Text
             return span == null ? -1 : span.End;
         }
 
-        // Spans that overlap [start, end] (or touch it when empty), of the given class, in
-        // insertion order.
+        // Spans of the given class that overlap [start, end], in the order they were set; as on
+        // Android, a span that only touches the range is left out unless the span or the range is
+        // empty.
         public Java.Lang.Object[] GetSpans(int start, int end, Class type)
         {
             return spans.Where(s => s.Start <= end && s.End >= start
-                                    && (type == null || type.IsInstance(s.What)))
+                                    && !(s.Start != s.End && start != end && (s.Start == end || s.End == start))
+                                    && (type == null || type.Type.IsInstanceOfType(s.What)))
                 .Select(s => s.What).ToArray();
         }
     }

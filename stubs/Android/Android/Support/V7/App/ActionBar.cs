@@ -101,7 +101,7 @@ namespace Android.Support.V7.App
                 Toolbar.AddView(view);
         }
 
-        public new class LayoutParams : ViewGroup.MarginLayoutParams
+        public class LayoutParams : ViewGroup.MarginLayoutParams
         {
             public LayoutParams(int gravity) : this(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent, gravity) { }
 
