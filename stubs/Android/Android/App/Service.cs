@@ -97,7 +97,8 @@ namespace Android.App
                 }
                 catch (Exception e)
                 {
-                    StandIn.Print("exception in " + GetType().Name + ": " + e);
+                    StandIn.Print("exception: " + e.GetType().FullName + ": " + e.Message);
+                    Console.Error.WriteLine(e);
                 }
                 finally
                 {

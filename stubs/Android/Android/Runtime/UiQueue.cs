@@ -129,7 +129,9 @@ namespace Android.Runtime
             }
             catch (Exception e)
             {
-                StandIn.Print("exception on the UI thread: " + e);
+                // Android would end the app here; the stand-in says so and goes on (the trace goes to standard error).
+                StandIn.Print("exception: " + e.GetType().FullName + ": " + e.Message);
+                Console.Error.WriteLine(e);
             }
         }
     }
