@@ -51,20 +51,17 @@ namespace Android.Support.V7.App
         // SetContentView may call these).
         public virtual void SetContentView(int resId)
         {
-            activity.Decor.RemoveAllViews();
-            activity.LayoutInflater.Inflate(resId, activity.Decor, true);
+            activity.Decor.SetContent(resId);
         }
 
         public virtual void SetContentView(View v)
         {
-            activity.Decor.RemoveAllViews();
-            activity.Decor.AddView(v);
+            activity.Decor.SetContent(v);
         }
 
         public virtual void SetContentView(View v, ViewGroup.LayoutParams lp)
         {
-            activity.Decor.RemoveAllViews();
-            activity.Decor.AddView(v, lp);
+            activity.Decor.SetContent(v, lp);
         }
 
         public virtual void AddContentView(View v, ViewGroup.LayoutParams lp)
