@@ -134,8 +134,8 @@ namespace Com.TorsaRex.Android
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
             DebugLog ($"OnStartCommand: intent = {intent}, flags = {flags}, startId = {startId}");
-            var installationId = intent.GetLongExtra (AlarmService.ExtraId, 0);
-            var jsonAlarmMessage = intent.GetStringExtra (AlarmService.ExtraMessage);
+            var installationId = intent.GetLongExtra (ExtraId, 0);
+            var jsonAlarmMessage = intent.GetStringExtra (ExtraMessage);
             // Intents that lack either extra are ignored. RedeliverIntent asks the system to
             // deliver the last intent again if the process is killed.
             if (installationId == 0 || String.IsNullOrEmpty (jsonAlarmMessage))
@@ -298,9 +298,9 @@ namespace Com.TorsaRex.Android
             // always set, and is empty when no text is given.
             SendBroadcast (
                 new Intent (action)
-                    .PutExtra (AlarmService.ExtraId, id)
-                    .PutExtra (AlarmService.ExtraMessage, message ?? String.Empty),
-                AlarmService.PermissionAlarm
+                    .PutExtra (ExtraId, id)
+                    .PutExtra (ExtraMessage, message ?? String.Empty),
+                PermissionAlarm
             );
         }
 

@@ -111,7 +111,7 @@ namespace Com.TorsaRex.Android.Utils
                     {
                         var alarmId = long.Parse(intent.GetStringExtra(PushService.KeyId), CultureInfo.InvariantCulture);
                         var alarmData = intent.GetStringExtra(PushService.KeyData);
-                        AlarmService.HandleMessage(context, alarmId, alarmData);
+                        global::Com.TorsaRex.Android.AlarmService.HandleMessage(context, alarmId, alarmData);
                         return;
                     }
 

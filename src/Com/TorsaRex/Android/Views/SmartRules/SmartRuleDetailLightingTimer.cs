@@ -17,6 +17,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
     using global::Android.Views;
     using global::Android.Widget;
     using global::TorsaRex.Commons;
+    using global::TorsaRex.Core.Lib;
     using global::TorsaRex.Core.Lib.Model;
     using global::TorsaRex.Core.Lib.IFTTT.Triggers;
     using global::TorsaRex.Core.Lib.IFTTT.Actions;

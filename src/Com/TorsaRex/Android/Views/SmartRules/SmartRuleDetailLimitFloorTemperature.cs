@@ -164,7 +164,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 				// A device that is not a temperature sensor shows 0 as its current value.
 				Double value = 0;
 				if (dev.IsInterface(typeof(TemperatureSensor)))
-					value = dev.GetValue(ValueLogType.State);
+					value = dev.GetValue(ValueLogType.State, 0);
 				this.textTemperatureValue.Text = this.Context.GetString(Resource.String.TemperatureCurrentValue, value);
 
 				ViewHelper.SetDeviceToTextView(this.textTemperatureItem, dev);
