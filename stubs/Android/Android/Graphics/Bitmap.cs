@@ -16,12 +16,7 @@ namespace Android.Graphics
 
         public int Height { get; private set; }
 
-        public bool IsRecycled { get; private set; }
-
-        public void Recycle()
-        {
-            IsRecycled = true;
-        }
+        public void Recycle() { }
     }
 
     public class BitmapFactory : Java.Lang.Object
@@ -35,12 +30,6 @@ namespace Android.Graphics
 
     public enum Format
     {
-        Rgba8888 = 1,
-        Rgbx8888 = 2,
-        Rgb888 = 3,
-        Rgb565 = 4,
-        Translucent = -3,
-        Transparent = -2,
-        Opaque = -1
+        Rgba8888 = 1
     }
 }

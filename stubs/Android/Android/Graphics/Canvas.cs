@@ -17,23 +17,14 @@ namespace Android.Graphics
     public enum PaintFlags
     {
         AntiAlias = 1,
-        FilterBitmap = 2,
-        Dither = 4,
-        UnderlineText = 8,
-        StrikeThruText = 16,
-        FakeBoldText = 32
+        UnderlineText = 8
     }
 
     public class Paint : Java.Lang.Object
     {
         public Paint() { }
 
-        public Paint(PaintFlags flags)
-        {
-            Flags = flags;
-        }
-
-        public virtual PaintFlags Flags { get; set; }
+        public Paint(PaintFlags flags) { }
 
         public virtual Color Color { get; set; }
 
@@ -41,12 +32,7 @@ namespace Android.Graphics
 
         public virtual float TextSize { get; set; } = 12;
 
-        public Style CurrentStyle { get; private set; } = Style.Fill;
-
-        public virtual void SetStyle(Style style)
-        {
-            CurrentStyle = style;
-        }
+        public virtual void SetStyle(Style style) { }
 
         public virtual float MeasureText(string text)
         {
@@ -90,9 +76,7 @@ namespace Android.Graphics
     public enum TypefaceStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3
+        Bold = 1
     }
 
     public class Typeface : Java.Lang.Object
@@ -103,8 +87,6 @@ namespace Android.Graphics
         }
 
         public TypefaceStyle Style { get; private set; }
-
-        public bool IsBold { get { return (Style & TypefaceStyle.Bold) != 0; } }
 
         public static Typeface Default { get; } = new Typeface(TypefaceStyle.Normal);
 

@@ -8,25 +8,18 @@ namespace Android.Media
 {
     public enum Stream
     {
-        VoiceCall = 0,
-        System = 1,
-        Ring = 2,
         Music = 3,
-        Alarm = 4,
-        Notification = 5
+        Alarm = 4
     }
 
     public enum AudioFocus
     {
         Gain = 1,
-        GainTransient = 2,
-        Loss = -1,
-        LossTransient = -2
+        Loss = -1
     }
 
     public enum AudioFocusRequest
     {
-        Failed = 0,
         Granted = 1
     }
 

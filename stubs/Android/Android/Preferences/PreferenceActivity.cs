@@ -20,7 +20,6 @@ namespace Android.Preferences
     {
         public const string ExtraShowFragment = ":android:show_fragment";
         public const string ExtraShowFragmentTitle = ":android:show_fragment_title";
-        public const string ExtraNoHeaders = ":android:no_headers";
         public const long HeaderIdUndefined = -1;
 
         readonly List<Header> headers = new List<Header>();
@@ -96,7 +95,6 @@ namespace Android.Preferences
             var intent = new Intent(this, GetType());
             intent.PutExtra(ExtraShowFragment, header.Fragment);
             intent.PutExtra(ExtraShowFragmentTitle, header.Title);
-            intent.PutExtra(ExtraNoHeaders, true);
             StartActivity(intent);
         }
 

@@ -59,26 +59,16 @@ namespace Android.Text
     [Flags]
     public enum SpanTypes
     {
-        InclusiveExclusive = 17,
-        InclusiveInclusive = 18,
-        ExclusiveExclusive = 33,
-        ExclusiveInclusive = 34
+        InclusiveExclusive = 17
     }
 
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
         ClassText = 1,
         ClassNumber = 2,
-        ClassPhone = 3,
-        TextVariationEmailAddress = 0x20,
         TextVariationShortMessage = 0x40,
-        TextVariationPassword = 0x80,
-        NumberFlagSigned = 0x1000,
-        NumberFlagDecimal = 0x2000,
-        TextFlagCapSentences = 0x4000,
-        TextFlagMultiLine = 0x20000
+        TextFlagCapSentences = 0x4000
     }
 
     public class TextChangedEventArgs : EventArgs

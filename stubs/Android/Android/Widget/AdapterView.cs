@@ -38,12 +38,6 @@ namespace Android.Widget
             return a == null || position < 0 || position >= a.Count ? long.MinValue : a.GetItemId(position);
         }
 
-        public virtual Java.Lang.Object GetItemAtPosition(int position)
-        {
-            var a = RawAdapter;
-            return a == null || position < 0 || position >= a.Count ? null : a.GetItem(position);
-        }
-
         public virtual bool PerformItemClick(View view, int position, long id)
         {
             var h = ItemClick;
@@ -255,11 +249,6 @@ namespace Android.Widget
             return base.GetItemIdAtPosition(position - Headers.Count);
         }
 
-        public override Java.Lang.Object GetItemAtPosition(int position)
-        {
-            return base.GetItemAtPosition(position - Headers.Count);
-        }
-
         internal override bool IsItemEnabled(int position)
         {
             var row = GetChildAt(position);
@@ -388,18 +377,8 @@ namespace Android.Widget
 
         protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public int NumColumns { get; private set; } = 1;
+        public virtual void SetNumColumns(int numColumns) { }
 
-        public int ColumnWidth { get; private set; }
-
-        public virtual void SetNumColumns(int numColumns)
-        {
-            NumColumns = numColumns;
-        }
-
-        public virtual void SetColumnWidth(int columnWidth)
-        {
-            ColumnWidth = columnWidth;
-        }
+        public virtual void SetColumnWidth(int columnWidth) { }
     }
 }

@@ -31,8 +31,6 @@ namespace Android.Widget
 
         public event EventHandler<ChildClickEventArgs> ChildClick;
 
-        public IExpandableListAdapter ExpandableListAdapter { get { return expandableAdapter; } }
-
         public virtual void SetAdapter(IExpandableListAdapter adapter)
         {
             if (expandableAdapter != null && observer != null)
@@ -58,11 +56,6 @@ namespace Android.Widget
                 return false;
             RefreshRows();
             return true;
-        }
-
-        public bool IsGroupExpanded(int groupPosition)
-        {
-            return expanded.Contains(groupPosition);
         }
 
         internal override int ItemCount { get { return expandableAdapter == null ? 0 : flat.Count; } }
@@ -99,15 +92,6 @@ namespace Android.Widget
                 return long.MinValue;
             var p = flat[item];
             return p.Value < 0 ? expandableAdapter.GetGroupId(p.Key) : expandableAdapter.GetChildId(p.Key, p.Value);
-        }
-
-        public override Java.Lang.Object GetItemAtPosition(int position)
-        {
-            int item = position - HeaderViewsCount;
-            if (expandableAdapter == null || item < 0 || item >= flat.Count)
-                return null;
-            var p = flat[item];
-            return p.Value < 0 ? expandableAdapter.GetGroup(p.Key) : expandableAdapter.GetChild(p.Key, p.Value);
         }
 
         internal override bool IsItemEnabled(int position)

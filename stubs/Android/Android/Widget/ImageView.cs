@@ -30,10 +30,6 @@ namespace Android.Widget
 
         public virtual Drawable Drawable { get { return drawable; } }
 
-        public int ImageAlpha { get; private set; } = 255;
-
-        public Color? ColorFilter { get; private set; }
-
         public virtual void SetImageResource(int resId)
         {
             SetImageDrawable(resId == 0 ? null : Resources.GetDrawable(resId));
@@ -50,15 +46,9 @@ namespace Android.Widget
                 drawable.SetLevel(level);
         }
 
-        public virtual void SetAlpha(int alpha)
-        {
-            ImageAlpha = alpha;
-        }
+        public virtual void SetAlpha(int alpha) { }
 
-        public void SetColorFilter(Color color)
-        {
-            ColorFilter = color;
-        }
+        public void SetColorFilter(Color color) { }
     }
 
     public class ImageButton : ImageView

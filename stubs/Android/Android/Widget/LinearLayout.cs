@@ -112,14 +112,7 @@ namespace Android.Widget
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
         AlignParentRight = 11,
-        AlignParentBottom = 12,
         CenterInParent = 13
     }
 
@@ -148,42 +141,17 @@ namespace Android.Widget
             return new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
         }
 
-        // Rules as Android keeps them: verb -> subject (-1 for true, 0 for none).
         public new class LayoutParams : MarginLayoutParams
         {
-            readonly Dictionary<LayoutRules, int> rules = new Dictionary<LayoutRules, int>();
-
             public LayoutParams(int width, int height) : base(width, height) { }
 
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
 
-            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
-            {
-                if (attrs == null)
-                    return;
-                foreach (LayoutRules rule in Enum.GetValues(typeof(LayoutRules)))
-                {
-                    var name = "layout_" + char.ToLowerInvariant(rule.ToString()[0]) + rule.ToString().Substring(1);
-                    if (attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, name) == "true")
-                        AddRule(rule);
-                }
-            }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
 
-            public virtual void AddRule(LayoutRules verb)
-            {
-                AddRule(verb, -1);
-            }
+            public virtual void AddRule(LayoutRules verb) { }
 
-            public virtual void AddRule(LayoutRules verb, int subject)
-            {
-                rules[verb] = subject;
-            }
-
-            public int GetRule(LayoutRules verb)
-            {
-                int subject;
-                return rules.TryGetValue(verb, out subject) ? subject : 0;
-            }
+            public virtual void AddRule(LayoutRules verb, int subject) { }
         }
     }
 
@@ -204,11 +172,6 @@ namespace Android.Widget
 
         public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 
-        public int ScrollX { get; private set; }
-
-        public virtual void SmoothScrollTo(int x, int y)
-        {
-            ScrollX = Math.Max(0, x);
-        }
+        public virtual void SmoothScrollTo(int x, int y) { }
     }
 }

@@ -21,12 +21,7 @@ namespace Android.Widget
 
         public virtual string Query { get { return query; } }
 
-        public ImeAction ImeOptions { get; private set; }
-
-        public virtual void SetImeOptions(ImeAction imeOptions)
-        {
-            ImeOptions = imeOptions;
-        }
+        public virtual void SetImeOptions(ImeAction imeOptions) { }
 
         public virtual void SetQuery(string query, bool submit)
         {

@@ -14,8 +14,6 @@ namespace Android.Graphics.Drawables
 
         public int? Tint { get; internal set; }
 
-        public int Alpha { get; set; } = 255;
-
         public virtual Drawable Current { get { return this; } }
 
         public virtual int IntrinsicWidth { get { return -1; } }
@@ -33,11 +31,6 @@ namespace Android.Graphics.Drawables
                 return false;
             Level = level;
             return true;
-        }
-
-        public virtual void SetAlpha(int alpha)
-        {
-            Alpha = alpha;
         }
     }
 

@@ -22,8 +22,6 @@ namespace Android.Support.Design.Widget
 
         public virtual int TabCount { get { return tabs.Count; } }
 
-        public virtual int SelectedTabPosition { get { return selected == null ? -1 : tabs.IndexOf(selected); } }
-
         public virtual Tab NewTab()
         {
             return new Tab(this);

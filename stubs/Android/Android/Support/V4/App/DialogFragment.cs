@@ -50,8 +50,6 @@ namespace Android.Support.V4.App
             Dismiss();
         }
 
-        public virtual void OnCancel(IDialogInterface dialog) { }
-
         internal override void CreateView()
         {
             if (!ShowsDialog)
@@ -63,7 +61,6 @@ namespace Android.Support.V4.App
             View = OnCreateView(LayoutInflater.From(Activity), null, null);
             if (View != null)
                 Dialog.SetContentView(View);
-            Dialog.CancelEvent += (s, e) => OnCancel(Dialog);
             Dialog.DismissEvent += (s, e) => OnDismiss(Dialog);
         }
 

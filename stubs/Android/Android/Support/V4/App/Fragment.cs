@@ -34,8 +34,6 @@ namespace Android.Support.V4.App
 
         public FragmentManager FragmentManager { get; internal set; }
 
-        public bool IsAdded { get { return Activity != null; } }
-
         public Resources Resources { get { return RequireActivity().Resources; } }
 
         FragmentActivity RequireActivity()
@@ -80,15 +78,12 @@ namespace Android.Support.V4.App
         public virtual void OnAttach(Android.App.Activity activity) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) { return null; }
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
-        public virtual void OnActivityCreated(Bundle savedInstanceState) { }
         public virtual void OnViewStateRestored(Bundle savedInstanceState) { }
         public virtual void OnStart() { }
         public virtual void OnResume() { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual void OnPause() { }
         public virtual void OnStop() { }
-        public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
 
@@ -103,7 +98,6 @@ namespace Android.Support.V4.App
                         OnAttach(Activity);
                         OnCreate(null);
                         CreateView();
-                        OnActivityCreated(null);
                         OnViewStateRestored(null);
                         break;
                     case Created:
@@ -148,16 +142,12 @@ namespace Android.Support.V4.App
         internal virtual void CreateView()
         {
             View = OnCreateView(LayoutInflater.From(Activity), Container, null);
-            if (View == null)
-                return;
-            if (Container != null)
+            if (View != null && Container != null)
                 Container.AddView(View);
-            OnViewCreated(View, null);
         }
 
         internal virtual void DestroyView()
         {
-            OnDestroyView();
             if (View != null && View.Parent is ViewGroup)
                 ((ViewGroup)View.Parent).RemoveView(View);
             View = null;

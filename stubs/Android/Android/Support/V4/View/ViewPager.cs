@@ -1,6 +1,6 @@
 // Stand-in for the Android Support v4 library as Xamarin exposes it: Android.Support.V4.View.
 // PagerAdapter and ViewPager. The pager shows its current page (the adapter's item), which
-// CurrentItem changes, raising PageScrolled and PageSelected.
+// CurrentItem changes, raising PageScrolled.
 using System;
 using Android.Content;
 using Android.Util;
@@ -29,8 +29,6 @@ namespace Android.Support.V4.View
 
         public event EventHandler<PageScrolledEventArgs> PageScrolled;
 
-        public event EventHandler<PageSelectedEventArgs> PageSelected;
-
         public virtual PagerAdapter Adapter
         {
             get { return adapter; }
@@ -53,7 +51,6 @@ namespace Android.Support.V4.View
                 ShowPage(value);
                 currentItem = value;
                 PageScrolled?.Invoke(this, new PageScrolledEventArgs(value, 0, 0));
-                PageSelected?.Invoke(this, new PageSelectedEventArgs(value));
             }
         }
 
@@ -80,16 +77,6 @@ namespace Android.Support.V4.View
             public float PositionOffset { get; private set; }
 
             public int PositionOffsetPixels { get; private set; }
-        }
-
-        public class PageSelectedEventArgs : EventArgs
-        {
-            public PageSelectedEventArgs(int position)
-            {
-                Position = position;
-            }
-
-            public int Position { get; private set; }
         }
     }
 }

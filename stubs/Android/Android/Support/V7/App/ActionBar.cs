@@ -40,10 +40,6 @@ namespace Android.Support.V7.App
 
         public virtual int DisplayOptions { get; set; } = DisplayShowHome | DisplayShowTitle;
 
-        public Drawable Icon { get; private set; }
-
-        public int HomeAsUpIndicator { get; private set; }
-
         public virtual View CustomView
         {
             get { return customView; }
@@ -55,15 +51,9 @@ namespace Android.Support.V7.App
             Title = activity.GetString(resId);
         }
 
-        public virtual void SetIcon(Drawable icon)
-        {
-            Icon = icon;
-        }
+        public virtual void SetIcon(Drawable icon) { }
 
-        public virtual void SetHomeAsUpIndicator(int resId)
-        {
-            HomeAsUpIndicator = resId;
-        }
+        public virtual void SetHomeAsUpIndicator(int resId) { }
 
         public virtual void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
         {
