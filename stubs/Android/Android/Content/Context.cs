@@ -131,5 +131,11 @@ namespace Android.Content
         {
             BroadcastReceiver.Send(this, intent);
         }
+
+        /// <summary>The permission is the app's own, so its receivers all hold it.</summary>
+        public virtual void SendBroadcast(Intent intent, string receiverPermission)
+        {
+            BroadcastReceiver.Send(this, intent);
+        }
     }
 }
