@@ -89,10 +89,10 @@ namespace Com.TorsaRex.Android
                 if (ActiveDevice == null) {
                     throw new Exception("SmartRuleActivity was started without ExtraID and ExtraDeviceID extras");
                 }
-                // ExtraType must hold a type name that Type.GetType can resolve, and that type
-                // must have a public parameterless constructor deriving from Trigger. Otherwise
+                // ExtraType must hold the full name of a trigger type in the core assembly, and that
+                // type must have a public parameterless constructor deriving from Trigger. Otherwise
                 // creation throws.
-                smartRule = (Trigger)Activator.CreateInstance(Type.GetType(Intent.GetStringExtra(ExtraType)));
+                smartRule = (Trigger)Activator.CreateInstance(typeof(Trigger).Assembly.GetType(Intent.GetStringExtra(ExtraType)));
                 smartRule.Name = Trigger.GetName(smartRule.GetType(), this.GetApp(), ActiveDevice);                
                 // This maps the device interface name to a model type in the same namespace as
                 // Switch. When no such type exists, GetType returns null.
