@@ -39,6 +39,10 @@ namespace AndroidHost
         /// <summary>How long, at most, a command waits for outstanding REST calls.</summary>
         public int IdleTimeoutMillis { get; set; } = 5000;
 
+        /// <summary>The app time each command takes (a person's pace), so short delayed posts
+        /// (a drawer closing before the next screen starts) run before the screen is shown.</summary>
+        public int SettleMillis { get; set; } = 500;
+
         /// <summary>True after `quit`.</summary>
         public bool Ended { get; private set; }
 
@@ -92,7 +96,11 @@ namespace AndroidHost
 
         string Finish(List<string> errors)
         {
-            Guard(errors, () => UiQueue.RunUntilIdle(IdleTimeoutMillis));
+            Guard(errors, () =>
+            {
+                UiQueue.RunUntilIdle(IdleTimeoutMillis);
+                UiQueue.Advance(SettleMillis, IdleTimeoutMillis);
+            });
             var sb = new StringBuilder();
             foreach (var line in errors.Concat(StandIn.TakeOutput()))
                 sb.Append(line).Append('\n');
@@ -132,7 +140,7 @@ namespace AndroidHost
                     double seconds;
                     if (!double.TryParse(id, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
                         return "usage: wait <seconds>";
-                    UiQueue.Advance((long)(seconds * 1000));
+                    UiQueue.Advance((long)(seconds * 1000), IdleTimeoutMillis);
                     return null;
                 case "menu":
                     return id == null ? "usage: menu <id>" : Menu(id);
@@ -233,9 +241,10 @@ namespace AndroidHost
                 error = "unknown id " + name;
                 return null;
             }
-            for (int i = StandIn.Dialogs.Count - 1; i >= 0; i--)
+            var dialogs = StandIn.VisibleDialogs;
+            for (int i = dialogs.Count - 1; i >= 0; i--)
             {
-                var v = StandIn.Dialogs[i].ContentRoot.FindViewById(id);
+                var v = dialogs[i].ContentRoot.FindViewById(id);
                 if (v != null)
                     return v;
             }
@@ -310,7 +319,7 @@ namespace AndroidHost
             PrintMenu(sb, "menu", activity.OptionsMenu);
             foreach (var navigation in Views(activity.Decor).OfType<NavigationView>())
                 PrintMenu(sb, "navigation", navigation.Menu as MenuBuilder);
-            foreach (var dialog in StandIn.Dialogs)
+            foreach (var dialog in StandIn.VisibleDialogs)
             {
                 sb.Append("dialog ").Append(TypeName(dialog.GetType())).Append('\n');
                 if (dialog.Alert != null)

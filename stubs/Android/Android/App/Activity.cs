@@ -59,8 +59,10 @@ namespace Android.App
             {
                 if (title == null)
                 {
-                    var a = GetType().GetCustomAttribute<ActivityAttribute>(false);
-                    title = a != null && a.Label != null ? Resources.ResolveText(a.Label) : GetType().Name;
+                    // The activity's label, else the application's (as the manifest gives them).
+                    var label = GetType().GetCustomAttribute<ActivityAttribute>(false)?.Label
+                        ?? StandIn.Application?.GetType().GetCustomAttribute<ApplicationAttribute>(false)?.Label;
+                    title = label != null ? Resources.ResolveText(label) : GetType().Name;
                 }
                 return title;
             }

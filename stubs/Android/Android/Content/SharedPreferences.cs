@@ -124,8 +124,10 @@ namespace Android.Content
                     ? new XElement("string", new XAttribute("name", kv.Key), (string)kv.Value)
                     : new XElement(kv.Value is bool ? "boolean" : kv.Value is int ? "int" : kv.Value is long ? "long" : "float",
                         new XAttribute("name", kv.Key), new XAttribute("value", kv.Value is bool ? ((bool)kv.Value ? "true" : "false") : Convert.ToString(kv.Value, CultureInfo.InvariantCulture)))));
+                // Written aside and then moved over the old file, so an ended process leaves one or the other whole.
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
-                new XDocument(root).Save(path);
+                new XDocument(root).Save(path + ".new");
+                File.Move(path + ".new", path, true);
             }
         }
 

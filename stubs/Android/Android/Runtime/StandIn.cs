@@ -58,7 +58,17 @@ namespace Android.Runtime
 
         public static Android.App.Activity TopActivity { get { return Activities.Count > 0 ? Activities[Activities.Count - 1] : null; } }
 
-        public static Android.App.Dialog TopDialog { get { return Dialogs.Count > 0 ? Dialogs[Dialogs.Count - 1] : null; } }
+        /// <summary>The dialogs on the screen: those of the top activity (or of no activity), oldest first.</summary>
+        public static List<Android.App.Dialog> VisibleDialogs
+        {
+            get
+            {
+                var top = TopActivity;
+                return Dialogs.Where(d => { var a = Android.App.Activity.Of(d.Context); return a == null || a == top; }).ToList();
+            }
+        }
+
+        public static Android.App.Dialog TopDialog { get { return VisibleDialogs.LastOrDefault(); } }
 
         /// <summary>Prints a line for what a device would show or do (toast, notification, sound...).</summary>
         public static void Print(string line)

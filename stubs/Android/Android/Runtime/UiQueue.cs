@@ -108,15 +108,15 @@ namespace Android.Runtime
         }
 
         /// <summary>Lets <paramref name="millis"/> of virtual time pass, running what falls due in order.</summary>
-        public static void Advance(long millis)
+        public static void Advance(long millis, int timeoutMillis = 5000)
         {
             long until = Now + millis;
-            RunUntilIdle();
+            RunUntilIdle(timeoutMillis);
             Action a;
             while ((a = TakeDue(until)) != null)
             {
                 Run(a);
-                RunUntilIdle();
+                RunUntilIdle(timeoutMillis);
             }
             Now = until;
         }

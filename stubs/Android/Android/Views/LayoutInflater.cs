@@ -2,8 +2,8 @@
 // views from the app's Resources/layout/*.xml. A tag without a dot is a framework class (looked up
 // in Android.Widget, Android.Views, Android.Webkit); a dotted tag is matched case-insensitively
 // against the full names (and [Register] names) of the loaded types. Views are made through
-// (Context, IAttributeSet) where they have it, else (Context); the common attributes are then set
-// on the properties the view has.
+// (Context, IAttributeSet) where they have it, else (Context); the common attributes (id, tag,
+// background, visibility, text, checked, max, progress, onClick...) are then set on the view.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -186,6 +186,9 @@ namespace Android.Views
             var tag = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "tag");
             if (tag != null)
                 view.Tag = res.ResolveText(tag);
+            var background = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "background");
+            if (background != null && background.StartsWith("@"))
+                view.SetBackgroundResource(res.ResolveReference(background));
             var visibility = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "visibility");
             if (visibility != null)
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
