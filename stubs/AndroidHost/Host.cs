@@ -231,27 +231,29 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>The view with that Resource.Id name in the open dialogs (topmost first), else in the activity.</summary>
+        /// <summary>The view with that Resource.Id name in the open dialogs (topmost first), else in
+        /// the activity: the first one shown, else the first; "name#n" picks the n-th shown one
+        /// (0-based), as when every row of a list holds a view of that id.</summary>
         View Find(string name, out string error)
         {
             error = null;
+            int n = -1, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+                name = name.Substring(0, hash);
             int id = Resources.App.GetIdentifier(name, "id", null);
             if (id == 0)
             {
                 error = "unknown id " + name;
                 return null;
             }
-            var dialogs = StandIn.VisibleDialogs;
-            for (int i = dialogs.Count - 1; i >= 0; i--)
-            {
-                var v = dialogs[i].ContentRoot.FindViewById(id);
-                if (v != null)
-                    return v;
-            }
-            var top = StandIn.TopActivity;
-            var view = top == null ? null : top.Decor.FindViewById(id);
+            var roots = StandIn.VisibleDialogs.Select(d => (View)d.ContentRoot).Reverse().ToList();
+            if (StandIn.TopActivity != null)
+                roots.Add(StandIn.TopActivity.Decor);
+            var all = roots.SelectMany(Views).Where(v => v.Id == id).ToList();
+            var shown = all.Where(v => v.IsShown).ToList();
+            var view = n >= 0 ? shown.ElementAtOrDefault(n) : shown.FirstOrDefault() ?? all.FirstOrDefault();
             if (view == null)
-                error = "no view " + name + " on the screen";
+                error = n >= 0 ? "there are only " + shown.Count + " " + name + " shown" : "no view " + name + " on the screen";
             return view;
         }
 

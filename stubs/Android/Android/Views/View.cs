@@ -206,14 +206,35 @@ namespace Android.Views
             return clickable;
         }
 
-        /// <summary>A finger's tap (or long press) on the view: down, the long press, up.</summary>
+        /// <summary>A finger's tap (or long press) on the view: down, (held past the long-press
+        /// time, so gesture timers run and the view's own long press fires unless its touch
+        /// listener took the down), up.</summary>
         internal void Tap(bool longPress)
         {
-            float x = Width / 2f, y = Height / 2f;
-            DispatchTouchEvent(MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, MotionEventActions.Down, x, y, 0));
-            longPressed = longPress && Enabled && PerformLongClick();
-            DispatchTouchEvent(MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, MotionEventActions.Up, x, y, 0));
+            bool listenerTookDown = Touched(MotionEventActions.Down);
+            if (longPress)
+            {
+                UiQueue.Advance(ViewConfiguration.LongPressTimeout + 100);
+                longPressed = !listenerTookDown && Enabled && LongClickable && PerformLongClick();
+            }
+            Touched(MotionEventActions.Up);
             longPressed = false;
+        }
+
+        /// <summary>Dispatches a touch at the view's middle; true when its touch listener handled it.</summary>
+        bool Touched(MotionEventActions action)
+        {
+            var e = MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, action, Width / 2f, Height / 2f, 0);
+            var h = Touch;
+            if (h != null && Enabled)
+            {
+                var a = new TouchEventArgs(true, e);
+                h(this, a);
+                if (a.Handled)
+                    return true;
+            }
+            OnTouchEvent(e);
+            return false;
         }
 
         public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant)

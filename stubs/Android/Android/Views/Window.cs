@@ -147,19 +147,27 @@ namespace Android.Views
     {
         readonly IOnGestureListener listener;
         MotionEvent down;
+        bool inLongPress;
 
         public GestureDetector(Context context, IOnGestureListener listener) { this.listener = listener; }
 
-        /// <summary>A down then up is a single tap.</summary>
+        /// <summary>A down then up is a single tap; a down held past the long-press time is a long press.</summary>
         public virtual bool OnTouchEvent(MotionEvent ev)
         {
             switch (ev.Action)
             {
                 case MotionEventActions.Down:
                     down = ev;
+                    inLongPress = false;
+                    UiQueue.Remove(this);
+                    UiQueue.Post(() => { inLongPress = true; listener.OnLongPress(ev); }, ViewConfiguration.LongPressTimeout, this);
                     return listener.OnDown(ev);
                 case MotionEventActions.Up:
-                    return down != null && listener.OnSingleTapUp(ev);
+                case MotionEventActions.Cancel:
+                    UiQueue.Remove(this);
+                    bool tap = ev.Action == MotionEventActions.Up && down != null && !inLongPress && listener.OnSingleTapUp(ev);
+                    down = null;
+                    return tap;
             }
             return false;
         }
@@ -177,6 +185,8 @@ namespace Android.Views
 
     public class ViewConfiguration : Java.Lang.Object
     {
+        public static int LongPressTimeout { get { return 500; } }
+
         public static ViewConfiguration Get(Context context) { return new ViewConfiguration(); }
 
         public virtual int ScaledTouchSlop { get { return 16; } }
