@@ -153,12 +153,14 @@ namespace Android.App
             return (T)FindViewById(id);
         }
 
+        /// <summary>As on Android, the action bar rebuilds the menu once the current callback is done.</summary>
         public virtual void InvalidateOptionsMenu()
         {
             OptionsMenu = null;
+            UiQueue.Post(() => { if (!Destroyed) GetOptionsMenu(); });
         }
 
-        /// <summary>The options menu as the action bar would show it (built on first use).</summary>
+        /// <summary>The options menu as the action bar shows it (built when first shown).</summary>
         internal MenuBuilder GetOptionsMenu()
         {
             if (OptionsMenu == null)

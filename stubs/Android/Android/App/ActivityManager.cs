@@ -46,6 +46,7 @@ namespace Android.App
                 return activity;
             }
             activity.PerformResume();
+            activity.GetOptionsMenu();
             if (top != null && stack.Contains(top) && !top.Stopped)
             {
                 var state = new Bundle();
