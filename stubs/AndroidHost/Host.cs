@@ -43,6 +43,10 @@ namespace AndroidHost
         /// (a drawer closing before the next screen starts) run before the screen is shown.</summary>
         public int SettleMillis { get; set; } = 500;
 
+        /// <summary>How long the app must post nothing new before the screen is printed (work its
+        /// own threads hand to the UI thread without counting it).</summary>
+        public int QuietMillis { get; set; } = 300;
+
         /// <summary>True after `quit`.</summary>
         public bool Ended { get; private set; }
 
@@ -100,6 +104,7 @@ namespace AndroidHost
             {
                 UiQueue.RunUntilIdle(IdleTimeoutMillis);
                 UiQueue.Advance(SettleMillis, IdleTimeoutMillis);
+                UiQueue.RunUntilQuiet(QuietMillis, IdleTimeoutMillis);
             });
             var sb = new StringBuilder();
             foreach (var line in errors.Concat(StandIn.TakeOutput()))
@@ -410,6 +415,10 @@ namespace AndroidHost
             var progress = v as ProgressBar;
             if (progress != null)
                 sb.Append(' ').Append(progress.Progress).Append('/').Append(progress.Max);
+            // The app's own drag views (knobs, blinds) show the value they hold.
+            var value = v.GetType().GetProperty("Value", BindingFlags.Instance | BindingFlags.Public);
+            if (value != null && value.GetIndexParameters().Length == 0 && (value.PropertyType.IsPrimitive || value.PropertyType == typeof(string)))
+                sb.Append(" value ").Append(Convert.ToString(value.GetValue(v), CultureInfo.InvariantCulture));
             var tabs = v as TabLayout;
             for (int i = 0; tabs != null && i < tabs.TabCount; i++)
                 sb.Append(i == 0 ? " tabs: " : " | ").Append(tabs.GetTabAt(i).Text).Append(tabs.GetTabAt(i).IsSelected ? " *" : "");

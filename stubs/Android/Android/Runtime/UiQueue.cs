@@ -107,6 +107,28 @@ namespace Android.Runtime
             }
         }
 
+        /// <summary>Runs the queue until nothing new has come for <paramref name="quietMillis"/> of
+        /// real time, for work that background threads post without counting it as an operation.</summary>
+        public static void RunUntilQuiet(int quietMillis, int timeoutMillis = 5000)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(timeoutMillis);
+            while (true)
+            {
+                RunUntilIdle(timeoutMillis);
+                lock (gate)
+                {
+                    long before = seq;
+                    var wait = TimeSpan.FromMilliseconds(quietMillis);
+                    if (DateTime.UtcNow + wait > end)
+                        wait = end - DateTime.UtcNow;
+                    if (wait > TimeSpan.Zero)
+                        Monitor.Wait(gate, wait);
+                    if (seq == before || DateTime.UtcNow >= end)
+                        return;
+                }
+            }
+        }
+
         /// <summary>Lets <paramref name="millis"/> of virtual time pass, running what falls due in order.</summary>
         public static void Advance(long millis, int timeoutMillis = 5000)
         {
