@@ -120,13 +120,18 @@ namespace TorsaRex.Core.Lib.Model
         }
 
         /// <summary>
-        /// True when the device implements one of the types, or its Interface names one of them
-        /// or an interface derived from one.
+        /// True when the device implements the type, or its Interface names it or an interface
+        /// derived from it.
         /// </summary>
-        public bool IsInterface(params Type[] types)
+        public bool IsInterface(Type type)
         {
             var named = string.IsNullOrEmpty(Interface) ? null : typeof(Device).Assembly.GetType(typeof(Device).Namespace + "." + Interface);
-            return types.Any(t => t.IsInstanceOfType(this) || (named != null && t.IsAssignableFrom(named)));
+            return type.IsInstanceOfType(this) || (named != null && type.IsAssignableFrom(named));
+        }
+
+        public bool IsInterface(params Type[] types)
+        {
+            return types.Any(IsInterface);
         }
 
         public T GetProperty<T>(string name, T defaultValue)
