@@ -56,11 +56,14 @@ namespace TorsaRex.Core.Lib.Model
             set { lock (valuesLock) { currentValues = value; values = null; } }
         }
 
+        /// <summary>
+        /// Kept as the OperationMode value; only a change is announced.
+        /// </summary>
         [JsonIgnore]
         public DeviceOperationMode OperationMode
         {
             get { return (DeviceOperationMode)(int)GetValue(ValueLogType.OperationMode, 0); }
-            set { OnValueChanged(ValueLogType.OperationMode, (int)value, ChangeOrigin.SmartRule); }
+            set { if (OperationMode != value) OnValueChanged(ValueLogType.OperationMode, (int)value, ChangeOrigin.SmartRule); }
         }
 
         [JsonIgnore]
