@@ -206,35 +206,43 @@ namespace Android.Views
             return clickable;
         }
 
-        /// <summary>A finger's tap (or long press) on the view: down, (held past the long-press
-        /// time, so gesture timers run and the view's own long press fires unless its touch
-        /// listener took the down), up.</summary>
+        /// <summary>A finger's tap (or long press) on the view: the down goes to the view and then up
+        /// its parents until one takes it (a text inside a clickable row); that view gets the rest:
+        /// held past the long-press time when long (gesture timers run, and its own long click fires
+        /// unless its touch listener took the down), then up.</summary>
         internal void Tap(bool longPress)
         {
-            bool listenerTookDown = Touched(MotionEventActions.Down);
+            View target = this;
+            bool byListener;
+            while (!target.Touched(MotionEventActions.Down, out byListener))
+            {
+                target = target.Parent as View;
+                if (target == null)
+                    return;
+            }
             if (longPress)
             {
                 UiQueue.Advance(ViewConfiguration.LongPressTimeout + 100);
-                longPressed = !listenerTookDown && Enabled && LongClickable && PerformLongClick();
+                target.longPressed = !byListener && target.Enabled && target.LongClickable && target.PerformLongClick();
             }
-            Touched(MotionEventActions.Up);
-            longPressed = false;
+            target.Touched(MotionEventActions.Up, out byListener);
+            target.longPressed = false;
         }
 
-        /// <summary>Dispatches a touch at the view's middle; true when its touch listener handled it.</summary>
-        bool Touched(MotionEventActions action)
+        /// <summary>Dispatches a touch at the view's middle; true when it took it (<paramref name="byListener"/>: its touch listener did).</summary>
+        bool Touched(MotionEventActions action, out bool byListener)
         {
             var e = MotionEvent.Obtain(UiQueue.Now, UiQueue.Now, action, Width / 2f, Height / 2f, 0);
             var h = Touch;
+            byListener = false;
             if (h != null && Enabled)
             {
                 var a = new TouchEventArgs(true, e);
                 h(this, a);
                 if (a.Handled)
-                    return true;
+                    return byListener = true;
             }
-            OnTouchEvent(e);
-            return false;
+            return OnTouchEvent(e);
         }
 
         public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant)
