@@ -162,6 +162,8 @@ namespace AndroidHost
                 case "longitem":
                     if (id == null)
                         return "usage: " + command + " <id>" + (command == "click" || command == "longclick" ? "" : " <value>");
+                    if (command == "click" || command == "longclick")
+                        id = string.Join(" ", args);
                     string error;
                     var view = Find(id, out error);
                     return view == null ? error : Act(command, id, view, rest);
@@ -236,25 +238,27 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>The view with that Resource.Id name in the open dialogs (topmost first), else in
-        /// the activity: the first one shown, else the first; "name#n" picks the n-th shown one
-        /// (0-based), as when every row of a list holds a view of that id.</summary>
+        /// <summary>The view with that Resource.Id name (or, failing that, showing that text) in the
+        /// open dialogs (topmost first), else in the activity: the first one shown, else the first;
+        /// "name#n" picks the n-th shown one (0-based), as when every row of a list holds one.</summary>
         View Find(string name, out string error)
         {
             error = null;
             int n = -1, hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
                 name = name.Substring(0, hash);
+            // A name that is no Resource.Id name stands for the text a view shows (views made in code have no id).
             int id = Resources.App.GetIdentifier(name, "id", null);
-            if (id == 0)
-            {
-                error = "unknown id " + name;
-                return null;
-            }
+            Func<View, bool> match = id != 0 ? (Func<View, bool>)(v => v.Id == id) : v => (v as TextView)?.Text == name;
             var roots = StandIn.VisibleDialogs.Select(d => (View)d.ContentRoot).Reverse().ToList();
             if (StandIn.TopActivity != null)
                 roots.Add(StandIn.TopActivity.Decor);
-            var all = roots.SelectMany(Views).Where(v => v.Id == id).ToList();
+            var all = roots.SelectMany(Views).Where(match).ToList();
+            if (id == 0 && all.Count == 0)
+            {
+                error = "unknown id " + name + " (and no view shows that text)";
+                return null;
+            }
             var shown = all.Where(v => v.IsShown).ToList();
             var view = n >= 0 ? shown.ElementAtOrDefault(n) : shown.FirstOrDefault() ?? all.FirstOrDefault();
             if (view == null)
