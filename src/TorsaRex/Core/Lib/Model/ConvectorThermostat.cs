@@ -1,12 +1,12 @@
 namespace TorsaRex.Core.Lib.Model
 {
 	/// <summary>
-	/// Not a Thermostat: ThermostatAction tells the two apart.
+	/// A thermostat with a fan: the thermostat screen shows its fan controls.
 	/// </summary>
-	public interface ConvectorThermostat
+	public interface ConvectorThermostat : Thermostat
 	{
 		[DeviceVariable("DesiredTemperature", ValueLogType.DesiredTemperature)]
-		double GetDesiredTemperature();
-		void SetTemperature(double temperature, ChangeOrigin origin);
+		new double GetDesiredTemperature();
+		new void SetTemperature(double temperature, ChangeOrigin origin);
 	}
 }
