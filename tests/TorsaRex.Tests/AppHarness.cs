@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Text;
+using AndroidHost;
+using TorsaRex.Cloud;
+using TorsaRex.Core.Lib;
+
+// The app, the core's Storage and Api and the Android stand-in hold process-wide state.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TorsaRex.Tests
+{
+    /// <summary>
+    /// The app started on the Android stand-in by the host, against the cloud stand-in on a free
+    /// loopback port, with a data folder of its own; driven by the host's commands.
+    /// </summary>
+    public sealed class AppHarness : IDisposable
+    {
+        public readonly CloudServer Cloud = new CloudServer();
+        public readonly Host Host = new Host(typeof(Com.TorsaRex.Android.App).Assembly);
+        public readonly string Url;
+        private readonly string data = Path.Combine(Path.GetTempPath(), "torsarex-tests-" + Guid.NewGuid().ToString("N"));
+
+        public AppHarness()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs/Cloud/seed.json")))
+                dir = Path.GetDirectoryName(dir);
+            var port = ApiTests.FreePort();
+            Cloud.Start(port, Path.Combine(dir, "stubs/Cloud/seed.json"));
+            Url = "http://127.0.0.1:" + port + "/";
+            Api.BaseUrl = Url;
+            Api.SessionID = null;
+            Host.DataDirectory = data;
+        }
+
+        /// <summary>Starts the app as a new process would; returns what it printed and its first screen.</summary>
+        public string Start()
+        {
+            return Host.Start();
+        }
+
+        /// <summary>Carries out the commands in turn; returns all they printed.</summary>
+        public string Run(params string[] commands)
+        {
+            var output = new StringBuilder();
+            foreach (var command in commands)
+                output.Append(Host.Execute(command));
+            return output.ToString();
+        }
+
+        /// <summary>First start: passes the intro and signs in as the seed's user; returns the last screen.</summary>
+        public string SignIn()
+        {
+            Start();
+            return Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button");
+        }
+
+        public void Dispose()
+        {
+            Cloud.Stop();
+            try
+            {
+                Directory.Delete(data, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
