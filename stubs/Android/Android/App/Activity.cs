@@ -51,8 +51,6 @@ namespace Android.App
 
         public virtual bool IsFinishing { get; internal set; }
 
-        public bool IsDestroyed { get { return Destroyed; } }
-
         public string Title
         {
             get
@@ -202,7 +200,6 @@ namespace Android.App
         protected virtual void OnSaveInstanceState(Bundle outState) { }
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
-        protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnTitleChanged(ICharSequence title, Color color) { }
 
         /// <summary>The activity a context is or wraps, or null.</summary>

@@ -15,7 +15,6 @@ namespace Android.App
     {
         None = 0,
         Single = 1,
-        Multiple = 2,
     }
 
     public class AlertController
@@ -23,7 +22,6 @@ namespace Android.App
         readonly Dictionary<int, Button> buttons = new Dictionary<int, Button>();
         readonly Dictionary<int, Action<IDialogInterface>> buttonActions = new Dictionary<int, Action<IDialogInterface>>();
         Action<IDialogInterface, int> itemAction;
-        Action<IDialogInterface, int, bool> multiAction;
 
         public AlertController(Context context) { Context = context; }
 
@@ -34,10 +32,8 @@ namespace Android.App
         public string[] Items { get; set; }
         public ChoiceMode ChoiceMode { get; set; }
         public int CheckedItem { get; set; } = -1;
-        public bool[] CheckedItems { get; set; }
         public bool Cancelable { get; set; } = true;
         public IDialogInterfaceOnDismissListener DismissListener { get; set; }
-        public IDialogInterfaceOnCancelListener CancelListener { get; set; }
 
         public void SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
         {
@@ -62,26 +58,11 @@ namespace Android.App
             itemAction = handler == null ? null : (Action<IDialogInterface, int>)((d, i) => handler(d, new DialogClickEventArgs(i)));
         }
 
-        public void SetItems(string[] items, IDialogInterfaceOnClickListener listener)
-        {
-            Items = items;
-            ChoiceMode = ChoiceMode.None;
-            itemAction = listener == null ? null : (Action<IDialogInterface, int>)listener.OnClick;
-        }
-
         public void SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
         {
             SetItems(items, handler);
             ChoiceMode = ChoiceMode.Single;
             CheckedItem = checkedItem;
-        }
-
-        public void SetMultiChoiceItems(string[] items, bool[] checkedItems, EventHandler<DialogMultiChoiceClickEventArgs> handler)
-        {
-            Items = items;
-            ChoiceMode = ChoiceMode.Multiple;
-            CheckedItems = checkedItems ?? new bool[items.Length];
-            multiAction = handler == null ? null : (Action<IDialogInterface, int, bool>)((d, i, c) => handler(d, new DialogMultiChoiceClickEventArgs(i, c)));
         }
 
         /// <summary>The positive (-1), negative (-2) or neutral (-3) button, once the dialog is created.</summary>
@@ -97,8 +78,6 @@ namespace Android.App
             dialog.SetCancelable(Cancelable);
             if (DismissListener != null)
                 dialog.SetOnDismissListener(DismissListener);
-            if (CancelListener != null)
-                dialog.CancelEvent += (s, e) => CancelListener.OnCancel(dialog);
             if (View != null && View.Parent == null)
                 dialog.ContentRoot.AddView(View);
             foreach (var kv in buttons)
@@ -123,11 +102,6 @@ namespace Android.App
                     return "the dialog has no item " + which;
                 switch (ChoiceMode)
                 {
-                    case ChoiceMode.Multiple:
-                        CheckedItems[index] = !CheckedItems[index];
-                        if (multiAction != null)
-                            multiAction(dialog, index, CheckedItems[index]);
-                        break;
                     case ChoiceMode.Single:
                         CheckedItem = index;
                         if (itemAction != null)
@@ -162,8 +136,7 @@ namespace Android.App
                 yield return "message: " + Message;
             for (int i = 0; Items != null && i < Items.Length; i++)
             {
-                string mark = ChoiceMode == ChoiceMode.Single ? (i == CheckedItem ? "(*) " : "( ) ")
-                    : ChoiceMode == ChoiceMode.Multiple ? (CheckedItems[i] ? "[x] " : "[ ] ") : "";
+                string mark = ChoiceMode == ChoiceMode.Single ? (i == CheckedItem ? "(*) " : "( ) ") : "";
                 yield return "item " + i + ": " + mark + Items[i];
             }
             foreach (var kv in buttons.OrderByDescending(k => k.Key))

@@ -22,15 +22,6 @@ namespace Android.App
             Alert = alert;
         }
 
-        public void SetMessage(string message) { Alert.Message = message; }
-
-        public void SetView(View view) { Alert.View = view; }
-
-        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
-        {
-            Alert.SetButton((DialogButtonType)whichButton, text, handler);
-        }
-
         public Button GetButton(int whichButton) { return Alert.GetButton(whichButton); }
 
         protected override void OnCreate(Bundle savedInstanceState)

@@ -14,7 +14,5 @@ namespace Android.App
         public static Context Context { get { return StandIn.Application; } }
 
         public virtual void OnCreate() { }
-
-        public virtual void OnTerminate() { }
     }
 }

@@ -45,8 +45,6 @@ namespace Android.App
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; private set; }
         public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public int Priority { get; set; }
     }
 }
 

@@ -31,7 +31,6 @@ namespace Android.App
 
         public event EventHandler ShowEvent;
         public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
 
         public Context Context { get { return context; } }
 
@@ -126,9 +125,6 @@ namespace Android.App
 
         public virtual void Cancel()
         {
-            var h = CancelEvent;
-            if (h != null)
-                h(this, EventArgs.Empty);
             Dismiss();
         }
     }

@@ -15,8 +15,6 @@ namespace Android.App
 
         public View View { get; private set; }
 
-        public bool IsAdded { get { return Activity != null; } }
-
         public Resources Resources { get { return Resources.App; } }
 
         public string GetString(int resId) { return Resources.GetString(resId); }

@@ -82,11 +82,5 @@ namespace Android.App
             if (removed)
                 StandIn.Print("notification " + (tag != null ? tag + ":" : "") + id + " cancelled");
         }
-
-        public virtual void CancelAll()
-        {
-            lock (active)
-                active.Clear();
-        }
     }
 }

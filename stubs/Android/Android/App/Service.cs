@@ -60,8 +60,6 @@ namespace Android.App
             StandIn.Print("foreground service " + GetType().Name + ": " + notification.Describe());
         }
 
-        public void StopForeground(bool removeNotification) { }
-
         public void StopSelf() { ServiceManager.Stop(GetType()); }
 
         public void StopSelf(int startId)
@@ -170,8 +168,6 @@ namespace Android.App
             });
             return new ComponentName(null, t);
         }
-
-        public static bool Stop(Intent intent) { return Stop(ServiceType(intent)); }
 
         public static bool Stop(Type t)
         {

@@ -14,7 +14,6 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string AlarmService = "alarm";
-        public const string AudioService = "audio";
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
         public const string PowerService = "power";
@@ -59,11 +58,6 @@ namespace Android.Content
             return new TypedArray(Resources, set, attrs);
         }
 
-        public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs)
-        {
-            return new TypedArray(Resources, set, attrs);
-        }
-
         public virtual Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
@@ -94,11 +88,6 @@ namespace Android.Content
         public virtual ComponentName StartService(Intent service)
         {
             return ServiceManager.Start(service);
-        }
-
-        public virtual bool StopService(Intent service)
-        {
-            return ServiceManager.Stop(service);
         }
 
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags)

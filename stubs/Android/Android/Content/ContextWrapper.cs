@@ -12,8 +12,6 @@ namespace Android.Content
         protected ContextWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public Context BaseContext { get; private set; }
-
-        protected virtual void AttachBaseContext(Context @base) { BaseContext = @base; }
     }
 }
 
@@ -30,7 +28,5 @@ namespace Android.Views
         protected ContextThemeWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public override void SetTheme(int resid) { themeResId = resid; }
-
-        public int ThemeResId { get { return themeResId; } }
     }
 }

@@ -28,21 +28,9 @@ namespace Android.Content
         void OnDismiss(IDialogInterface dialog);
     }
 
-    public interface IDialogInterfaceOnCancelListener : IJavaObject
-    {
-        void OnCancel(IDialogInterface dialog);
-    }
-
     public class DialogClickEventArgs : EventArgs
     {
         public DialogClickEventArgs(int which) { Which = which; }
         public int Which { get; private set; }
-    }
-
-    public class DialogMultiChoiceClickEventArgs : EventArgs
-    {
-        public DialogMultiChoiceClickEventArgs(int which, bool isChecked) { Which = which; IsChecked = isChecked; }
-        public int Which { get; private set; }
-        public bool IsChecked { get; private set; }
     }
 }

@@ -62,22 +62,18 @@ namespace Android.Content
         public virtual Intent PutExtra(string name, bool value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, int value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, long value) { Bundle.Put(name, value); return this; }
-        public virtual Intent PutExtra(string name, double value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, string value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, int[] value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, long[] value) { Bundle.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, string[] value) { Bundle.Put(name, value); return this; }
-        public virtual Intent PutExtra(string name, Android.OS.Bundle value) { Bundle.Put(name, value); return this; }
 
         public virtual bool GetBooleanExtra(string name, bool defaultValue) { return extras == null ? defaultValue : extras.GetBoolean(name, defaultValue); }
         public virtual int GetIntExtra(string name, int defaultValue) { return extras == null ? defaultValue : extras.GetInt(name, defaultValue); }
         public virtual long GetLongExtra(string name, long defaultValue) { return extras == null ? defaultValue : extras.GetLong(name, defaultValue); }
-        public virtual double GetDoubleExtra(string name, double defaultValue) { return extras == null ? defaultValue : extras.GetDouble(name, defaultValue); }
         public virtual string GetStringExtra(string name) { return extras == null ? null : extras.GetString(name); }
         public virtual int[] GetIntArrayExtra(string name) { return extras == null ? null : extras.GetIntArray(name); }
         public virtual long[] GetLongArrayExtra(string name) { return extras == null ? null : extras.GetLongArray(name); }
         public virtual string[] GetStringArrayExtra(string name) { return extras == null ? null : extras.GetStringArray(name); }
-        public virtual Android.OS.Bundle GetBundleExtra(string name) { return extras == null ? null : extras.GetBundle(name); }
 
         public override string ToString()
         {
@@ -87,9 +83,7 @@ namespace Android.Content
 
     public sealed class ComponentName : Java.Lang.Object
     {
-        public ComponentName(Context pkg, Type cls) { ClassName = cls.FullName; }
-
-        public string ClassName { get; private set; }
+        public ComponentName(Context pkg, Type cls) { }
     }
 
     public class IntentFilter : Java.Lang.Object

@@ -12,17 +12,9 @@ namespace Android.OS
 
         public Bundle(Bundle b) { PutAll(b); }
 
-        public ICollection<string> KeySet() { return map.Keys; }
-
-        public int Size() { return map.Count; }
-
-        public bool IsEmpty { get { return map.Count == 0; } }
-
         public bool ContainsKey(string key) { return map.ContainsKey(key); }
 
         public void Remove(string key) { map.Remove(key); }
-
-        public void Clear() { map.Clear(); }
 
         public void PutAll(Bundle b) { foreach (var kv in b.map) map[kv.Key] = kv.Value; }
 
@@ -46,13 +38,9 @@ namespace Android.OS
         public void PutBoolean(string key, bool value) { map[key] = value; }
         public void PutInt(string key, int value) { map[key] = value; }
         public void PutLong(string key, long value) { map[key] = value; }
-        public void PutFloat(string key, float value) { map[key] = value; }
         public void PutDouble(string key, double value) { map[key] = value; }
         public void PutString(string key, string value) { map[key] = value; }
-        public void PutIntArray(string key, int[] value) { map[key] = value; }
         public void PutLongArray(string key, long[] value) { map[key] = value; }
-        public void PutStringArray(string key, string[] value) { map[key] = value; }
-        public void PutBundle(string key, Bundle value) { map[key] = value; }
         public void PutParcelable(string key, IParcelable value) { map[key] = value; }
 
         public bool GetBoolean(string key) { return Get(key, false); }
@@ -61,7 +49,6 @@ namespace Android.OS
         public int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public long GetLong(string key) { return Get(key, 0L); }
         public long GetLong(string key, long defaultValue) { return Get(key, defaultValue); }
-        public float GetFloat(string key) { return Get(key, 0f); }
         public double GetDouble(string key) { return Get(key, 0d); }
         public double GetDouble(string key, double defaultValue) { return Get(key, defaultValue); }
         public string GetString(string key) { return Get<string>(key, null); }
@@ -69,7 +56,6 @@ namespace Android.OS
         public int[] GetIntArray(string key) { return Get<int[]>(key, null); }
         public long[] GetLongArray(string key) { return Get<long[]>(key, null); }
         public string[] GetStringArray(string key) { return Get<string[]>(key, null); }
-        public Bundle GetBundle(string key) { return Get<Bundle>(key, null); }
         public Java.Lang.Object GetParcelable(string key) { return Get<Java.Lang.Object>(key, null); }
     }
 

@@ -8,8 +8,6 @@ namespace Android.OS
     public sealed class Looper : Java.Lang.Object
     {
         public static Looper MainLooper { get; } = new Looper();
-
-        public static Looper MyLooper() { return UiQueue.IsUiThread ? MainLooper : null; }
     }
 
     public class Handler : Java.Lang.Object
@@ -28,11 +26,6 @@ namespace Android.OS
         {
             UiQueue.Post(action, delayMillis, this);
             return true;
-        }
-
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token)
-        {
-            UiQueue.Remove(this);
         }
     }
 
@@ -93,8 +86,6 @@ namespace Android.OS
 
         /// <summary>Milliseconds since boot: the stand-in's virtual clock.</summary>
         public static long ElapsedRealtime() { return UiQueue.Now; }
-
-        public static long UptimeMillis() { return UiQueue.Now; }
 
         /// <summary>Wall-clock milliseconds: the time the stand-in started plus the virtual time since.</summary>
         public static long CurrentTimeMillis() { return wallAtStart + UiQueue.Now; }

@@ -34,8 +34,6 @@ namespace Android.OS
 
             internal WakeLock(WakeLockFlags flags, string tag) { this.flags = flags; this.tag = tag; }
 
-            public bool IsHeld { get { return count > 0; } }
-
             public void SetReferenceCounted(bool value) { counted = value; }
 
             public void Acquire()

@@ -21,7 +21,6 @@ namespace Android.Runtime
     {
         public RegisterAttribute(string name) { Name = name; }
         public string Name { get; private set; }
-        public bool DoNotGenerateAcw { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

@@ -21,8 +21,6 @@ namespace Android.Runtime
 
         public static Thread UiThread { get; private set; }
 
-        public static int OutstandingOperations { get { return operations; } }
-
         /// <summary>Makes the calling thread the UI thread and installs the UI SynchronizationContext on it.</summary>
         public static void AttachUiThread()
         {

@@ -27,7 +27,6 @@ namespace Android.Util
         public int WidthPixels { get; set; }
         public int HeightPixels { get; set; }
         public float Xdpi { get { return DensityDpi; } }
-        public float Ydpi { get { return DensityDpi; } }
 
         public void SetTo(DisplayMetrics o)
         {

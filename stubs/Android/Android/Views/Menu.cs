@@ -11,17 +11,10 @@ namespace Android.Views
 {
     public interface IMenu : IJavaObject
     {
-        IMenuItem Add(int titleRes);
-        IMenuItem Add(string title);
-        IMenuItem Add(int groupId, int itemId, int order, int titleRes);
         IMenuItem Add(int groupId, int itemId, int order, string title);
         ISubMenu AddSubMenu(int groupId, int itemId, int order, string title);
         IMenuItem FindItem(int id);
-        IMenuItem GetItem(int index);
-        int Size();
         void RemoveGroup(int groupId);
-        void RemoveItem(int id);
-        void Clear();
         bool HasVisibleItems { get; }
     }
 
@@ -64,12 +57,6 @@ namespace Android.Views
 
         public IEnumerable<MenuItemImpl> Items { get { return items; } }
 
-        public IMenuItem Add(int titleRes) { return Add(0, 0, 0, context.GetString(titleRes)); }
-
-        public IMenuItem Add(string title) { return Add(0, 0, 0, title); }
-
-        public IMenuItem Add(int groupId, int itemId, int order, int titleRes) { return Add(groupId, itemId, order, context.GetString(titleRes)); }
-
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
             var item = new MenuItemImpl(context, groupId, itemId, title);
@@ -98,15 +85,7 @@ namespace Android.Views
             return null;
         }
 
-        public IMenuItem GetItem(int index) { return items[index]; }
-
-        public int Size() { return items.Count; }
-
         public void RemoveGroup(int groupId) { items.RemoveAll(i => i.GroupId == groupId); }
-
-        public void RemoveItem(int id) { items.RemoveAll(i => i.ItemId == id); }
-
-        public void Clear() { items.Clear(); }
 
         public bool HasVisibleItems { get { return items.Any(i => i.IsVisible); } }
     }

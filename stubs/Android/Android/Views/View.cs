@@ -116,7 +116,6 @@ namespace Android.Views
         public int Top { get; private set; }
         public int Right { get { return Left + width; } }
         public int Bottom { get { return Top + height; } }
-        public int MeasuredWidth { get { return measuredWidth; } }
         public int MeasuredHeight { get { return measuredHeight; } }
 
         public bool IsAttachedToWindow { get; private set; }
@@ -150,11 +149,6 @@ namespace Android.Views
             PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom;
         }
 
-        public virtual void SetOnClickListener(IOnClickListener l)
-        {
-            SetClickAction(l == null ? null : (Action)(() => l.OnClick(this)));
-        }
-
         /// <summary>Sets the click listener the framework installs (dialog buttons, android:onClick).</summary>
         internal void SetClickAction(Action action)
         {
@@ -181,8 +175,6 @@ namespace Android.Views
             h(this, e);
             return e.Handled;
         }
-
-        public bool HasClickHandler { get { return clickListener != null; } }
 
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
@@ -287,17 +279,6 @@ namespace Android.Views
             return tag != null && tag.Equals(Tag) ? this : null;
         }
 
-        public View RootView
-        {
-            get
-            {
-                View v = this;
-                while (v.Parent is View)
-                    v = (View)v.Parent;
-                return v;
-            }
-        }
-
         public virtual void Invalidate() { }
 
         public virtual void RequestLayout() { }
@@ -305,8 +286,6 @@ namespace Android.Views
         public virtual void RefreshDrawableState() { }
 
         public virtual void JumpDrawablesToCurrentState() { }
-
-        public int[] GetDrawableState() { return OnCreateDrawableState(0); }
 
         protected virtual int[] OnCreateDrawableState(int extraSpace)
         {
@@ -368,11 +347,6 @@ namespace Android.Views
         protected virtual Android.OS.IParcelable OnSaveInstanceState() { return null; }
 
         protected virtual void OnRestoreInstanceState(Android.OS.IParcelable state) { }
-
-        public interface IOnClickListener : IJavaObject
-        {
-            void OnClick(View v);
-        }
 
         public class LongClickEventArgs : EventArgs
         {

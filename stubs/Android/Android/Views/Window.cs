@@ -62,17 +62,10 @@ namespace Android.Views
             Flags = (Flags & ~mask) | (flags & mask);
         }
 
-        public virtual void AddFlags(WindowManagerFlags flags) { Flags |= flags; }
-
-        public virtual void ClearFlags(WindowManagerFlags flags) { Flags &= ~flags; }
-
         public virtual void SetSoftInputMode(SoftInput mode) { SoftInputMode = mode; }
 
         public virtual void SetFormat(Android.Graphics.Format format) { }
 
-        public virtual void SetLayout(int width, int height) { }
-
-        public virtual void SetBackgroundDrawableResource(int resId) { }
     }
 
     internal sealed class PhoneWindow : Window
@@ -110,7 +103,6 @@ namespace Android.Views
         Outside = 4,
         PointerDown = 5,
         PointerUp = 6,
-        Mask = 255,
     }
 
     public sealed class MotionEvent : Java.Lang.Object
@@ -118,12 +110,8 @@ namespace Android.Views
         float x, y;
 
         public MotionEventActions Action { get; private set; }
-        public MotionEventActions ActionMasked { get { return Action & MotionEventActions.Mask; } }
-        public int ActionIndex { get { return 0; } }
         public int PointerCount { get { return 1; } }
         public long EventTime { get; private set; }
-        public float RawX { get { return x; } }
-        public float RawY { get { return y; } }
 
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
         {

@@ -39,8 +39,6 @@ namespace Android.Widget
             set { SetText(value); }
         }
 
-        public IEditable EditableText { get { return editable; } }
-
         /// <summary>Replaces the whole text, telling the watchers before, on and after the change.</summary>
         public virtual void SetText(string value)
         {
@@ -87,8 +85,6 @@ namespace Android.Widget
 
         public virtual string Hint { get; set; }
 
-        public void SetHint(int resid) { Hint = Context.GetString(resid); }
-
         public virtual GravityFlags Gravity { get; set; }
 
         public virtual float TextSize { get; set; } = 14;
@@ -107,8 +103,6 @@ namespace Android.Widget
 
         public virtual void SetIncludeFontPadding(bool includepad) { }
 
-        public virtual void SetSingleLine(bool singleLine) { }
-
         public virtual void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
         {
             Func<int, Drawable> d = id => id == 0 ? null : Resources.GetDrawable(id);
@@ -125,10 +119,6 @@ namespace Android.Widget
         public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Focusable = true; }
 
         protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public void SetSelection(int index) { }
-
-        public void SelectAll() { }
     }
 
     public class Button : TextView

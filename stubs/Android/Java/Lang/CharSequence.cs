@@ -36,10 +36,8 @@ namespace Java.Lang
     {
         readonly System.Text.StringBuilder sb;
 
-        public StringBuilder() { sb = new System.Text.StringBuilder(); }
         public StringBuilder(string str) { sb = new System.Text.StringBuilder(str); }
 
-        public StringBuilder Append(string str) { sb.Append(str); return this; }
         public StringBuilder Insert(int offset, string str) { sb.Insert(offset, str); return this; }
         public int Length() { return sb.Length; }
         public override string ToString() { return sb.ToString(); }

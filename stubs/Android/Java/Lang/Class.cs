@@ -19,14 +19,6 @@ namespace Java.Lang
             return new Class { Type = type, Name = reg != null ? reg.Name.Replace('/', '.') : type.FullName };
         }
 
-        public static Class ForName(string className)
-        {
-            var t = TypeByName(className);
-            if (t == null)
-                throw new ClassNotFoundException(className);
-            return FromType(t);
-        }
-
         /// <summary>Finds a loaded type by its Java or .NET name (case-insensitive, '$' or '+' for nesting).</summary>
         internal static Type TypeByName(string name)
         {
@@ -45,11 +37,6 @@ namespace Java.Lang
                 }
             }
             return null;
-        }
-
-        public bool IsInstance(Object obj)
-        {
-            return Type.IsInstanceOfType(obj);
         }
 
         public Reflect.Field GetDeclaredField(string name)

@@ -31,11 +31,6 @@ namespace Java.Lang
         public IllegalStateException(string message) : base(message) { }
     }
 
-    public class ClassNotFoundException : Exception
-    {
-        public ClassNotFoundException(string message) : base(message) { }
-    }
-
     public class NoSuchFieldException : Exception
     {
         public NoSuchFieldException(string message) : base(message) { }
