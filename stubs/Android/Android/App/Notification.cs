@@ -56,18 +56,13 @@ namespace Android.App
 
         readonly Dictionary<string, Notification> active = new Dictionary<string, Notification>();
 
-        public static NotificationManager FromContext(Context context) { return Instance; }
-
-        /// <summary>The notifications in the shade, by "tag:id".</summary>
-        public IDictionary<string, Notification> Active { get { return active; } }
-
         public virtual void Notify(int id, Notification notification) { Notify(null, id, notification); }
 
         public virtual void Notify(string tag, int id, Notification notification)
         {
             lock (active)
                 active[tag + ":" + id] = notification;
-            StandIn.Print("notification " + (tag != null ? tag + ":" : "") + id + ": " + notification.Describe());
+            StandIn.Print("notification: " + notification.Describe());
             if (notification.Sound != null)
                 StandIn.Print("sound: " + notification.Sound);
         }
@@ -76,11 +71,12 @@ namespace Android.App
 
         public virtual void Cancel(string tag, int id)
         {
-            bool removed;
+            Notification removed;
             lock (active)
-                removed = active.Remove(tag + ":" + id);
-            if (removed)
-                StandIn.Print("notification " + (tag != null ? tag + ":" : "") + id + " cancelled");
+                if (active.TryGetValue(tag + ":" + id, out removed))
+                    active.Remove(tag + ":" + id);
+            if (removed != null)
+                StandIn.Print("notification cancelled: " + removed.Describe());
         }
     }
 }
