@@ -124,6 +124,7 @@ namespace Android.Support.V4.App
                         DestroyView();
                         OnDestroy();
                         OnDetach();
+                        Activity = null;
                         break;
                 }
             }
