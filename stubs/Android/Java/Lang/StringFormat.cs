@@ -99,10 +99,7 @@ namespace Java.Lang
                 if (double.IsInfinity(d)) return d > 0 ? "Infinity" : "-Infinity";
                 double a = Math.Abs(d);
                 if (a != 0 && (a < 1e-3 || a >= 1e7))
-                {
-                    var e = d.ToString(arg is float ? "R" : "R", CultureInfo.InvariantCulture).ToUpperInvariant().Replace("E+", "E");
-                    return e.Contains(".") || !e.Contains("E") ? e : e.Replace("E", ".0E");
-                }
+                    return d.ToString("0.0################E0", CultureInfo.InvariantCulture);
                 var s = arg is float ? ((float)arg).ToString("R", CultureInfo.InvariantCulture) : d.ToString("R", CultureInfo.InvariantCulture);
                 return s.Contains(".") ? s : s + ".0";
             }
