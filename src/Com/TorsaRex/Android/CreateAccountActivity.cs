@@ -27,8 +27,8 @@ namespace Com.TorsaRex.Android
         protected override bool ShowProgress
         {
             set {
-                FindViewById(Resource.Id.panel_progress).Visibility = value ? ViewStates.Invisible : ViewStates.Visible;
-                FindViewById(Resource.Id.panel_buttons).Visibility = value ? ViewStates.Visible : ViewStates.Gone;
+                FindViewById(Resource.Id.panel_progress).Visibility = value ? ViewStates.Visible : ViewStates.Invisible;
+                FindViewById(Resource.Id.panel_buttons).Visibility = value ? ViewStates.Gone : ViewStates.Visible;
             }
         }
 

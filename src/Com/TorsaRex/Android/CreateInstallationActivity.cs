@@ -39,8 +39,8 @@ namespace Com.TorsaRex.Android
         protected override bool ShowProgress
         {
             set {
-                FindViewById(Resource.Id.create_inst_progress_panel).Visibility = value ? ViewStates.Invisible : ViewStates.Visible;
-                FindViewById(Resource.Id.panel_buttons).Visibility = value ? ViewStates.Visible : ViewStates.Gone;
+                FindViewById(Resource.Id.create_inst_progress_panel).Visibility = value ? ViewStates.Visible : ViewStates.Invisible;
+                FindViewById(Resource.Id.panel_buttons).Visibility = value ? ViewStates.Gone : ViewStates.Visible;
             }
         }
 

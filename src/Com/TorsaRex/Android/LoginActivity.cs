@@ -52,18 +52,18 @@ namespace Com.TorsaRex.Android
         }
 
         /// <summary>
-        /// True shows the sign-in form and footer on a red header and hides the spinner; false does
-        /// the reverse. Either way the disconnected panel is hidden.
+        /// True shows the spinner and hides the sign-in form and footer; false shows the form and
+        /// footer on a red header. Either way the disconnected panel is hidden.
         /// </summary>
         protected override bool ShowProgress
         {
             set
             {
-                FindViewById(Resource.Id.progressBar).Visibility = value ? ViewStates.Gone : ViewStates.Visible;
-                FindViewById(Resource.Id.linearLayoutSignIn).Visibility = value ? ViewStates.Visible : ViewStates.Gone;
-                FindViewById(Resource.Id.scrollViewFooter).Visibility = value ? ViewStates.Visible : ViewStates.Gone;
+                FindViewById(Resource.Id.progressBar).Visibility = value ? ViewStates.Visible : ViewStates.Gone;
+                FindViewById(Resource.Id.linearLayoutSignIn).Visibility = value ? ViewStates.Gone : ViewStates.Visible;
+                FindViewById(Resource.Id.scrollViewFooter).Visibility = value ? ViewStates.Gone : ViewStates.Visible;
                 FindViewById(Resource.Id.linearLayoutDisconnected).Visibility = ViewStates.Gone;
-                if (value)
+                if (!value)
                 {
                     FindViewById(Resource.Id.layoutTop).SetBackgroundColor(Resources.GetColor(Resource.Color.red));
                 }
