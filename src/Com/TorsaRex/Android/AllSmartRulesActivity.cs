@@ -47,7 +47,7 @@ namespace Com.TorsaRex.Android
             // The adapter holds the rule list it was given; OnActivityResult hands it a fresh list
             // once a rule has been saved.
             adapter = new SmartRulesAdapter(this, AppExtensions.GetApp(this).IFTTT.GetRules());
-            FindViewById<ListView>(Resource.Id.list).Adapter = adapter;
+            FindViewById<ListView>(global::Android.Resource.Id.List).Adapter = adapter;
         }
 
         /// <summary>
