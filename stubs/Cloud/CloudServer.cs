@@ -68,6 +68,15 @@ namespace TorsaRex.Cloud
             listener.Close();
         }
 
+        /// <summary>
+        /// What the controller sets by connecting or dropping out: the installation's CoreStatus number.
+        /// </summary>
+        public void SetCoreStatus(long installationId, int status)
+        {
+            lock (stateLock)
+                installations.First(i => (long)i.Data["ID"] == installationId).Data["CoreStatus"] = status;
+        }
+
         private void Seed(JObject seed)
         {
             foreach (JObject user in seed["Users"])
