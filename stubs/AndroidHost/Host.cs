@@ -15,6 +15,7 @@ using Android.Content.Res;
 using Android.Runtime;
 using Android.Support.Design.Widget;
 using Android.Support.V4.View;
+using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 
@@ -160,15 +161,16 @@ namespace AndroidHost
                 case "seek":
                 case "item":
                 case "longitem":
+                case "pull":
                     if (id == null)
-                        return "usage: " + command + " <id>" + (command == "click" || command == "longclick" ? "" : " <value>");
+                        return "usage: " + command + " <id>" + (command == "click" || command == "longclick" || command == "pull" ? "" : " <value>");
                     if (command == "click" || command == "longclick")
                         id = string.Join(" ", args);
                     string error;
                     var view = Find(id, out error);
                     return view == null ? error : Act(command, id, view, rest);
                 default:
-                    return "unknown command " + command + " (screen, type, click, longclick, check, seek, item, longitem, menu, dialog, back, push, wait, quit)";
+                    return "unknown command " + command + " (screen, type, click, longclick, check, seek, item, longitem, pull, menu, dialog, back, push, wait, quit)";
             }
         }
 
@@ -211,6 +213,11 @@ namespace AndroidHost
                     if (seek == null)
                         return id + " is a " + view.GetType().Name + ", not a seek bar";
                     return false.Equals(seek.Invoke(view, new object[] { number })) ? id + " did not move" : null;
+                case "pull":
+                    var refresh = view as SwipeRefreshLayout;
+                    if (refresh == null)
+                        return id + " is a " + view.GetType().Name + ", not a swipe-refresh layout";
+                    return refresh.PullToRefresh() ? null : id + " did not refresh";
                 default:
                     var tabs = view as TabLayout;
                     if (tabs != null && command == "item")
