@@ -216,6 +216,8 @@ namespace Android.Views
             {
                 UiQueue.Advance(ViewConfiguration.LongPressTimeout + 100);
                 target.longPressed = !byListener && target.Enabled && target.LongClickable && target.PerformLongClick();
+                // The finger stays down while what the long click started (a request) finishes.
+                UiQueue.RunUntilIdle();
             }
             target.Touched(MotionEventActions.Up, out byListener);
             target.longPressed = false;

@@ -1,6 +1,7 @@
 // Stand-in for the Android Support v7 library as Xamarin exposes it: Android.Support.V7.App.
 // ActionBar. It keeps what it shows (title, which falls back to the activity's title, subtitle,
-// icon, display options, custom view); with a Toolbar, the custom view is the toolbar's child.
+// icon, display options, custom view); with a Toolbar, the custom view is the toolbar's child,
+// without one (the window's own bar) it sits at the top of the window.
 using System;
 using Android.App;
 using Android.Content;
@@ -79,16 +80,17 @@ namespace Android.Support.V7.App
 
         public virtual void SetCustomView(View view, LayoutParams layoutParams)
         {
-            if (customView != null && customView.Parent == Toolbar && Toolbar != null)
-                Toolbar.RemoveView(customView);
+            ViewGroup bar = (ViewGroup)Toolbar ?? activity.Decor;
+            if (customView != null && customView.Parent == bar)
+                bar.RemoveView(customView);
             customView = view;
             if (view == null)
                 return;
             if (layoutParams != null)
                 view.LayoutParameters = layoutParams;
             view.Visibility = (DisplayOptions & DisplayShowCustom) != 0 ? ViewStates.Visible : ViewStates.Gone;
-            if (Toolbar != null && view.Parent == null)
-                Toolbar.AddView(view);
+            if (view.Parent == null)
+                bar.AddView(view, Toolbar != null ? -1 : 0);
         }
 
         public class LayoutParams : ViewGroup.MarginLayoutParams
