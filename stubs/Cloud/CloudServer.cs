@@ -84,8 +84,15 @@ namespace TorsaRex.Cloud
             foreach (JObject inst in seed["Installations"])
             {
                 var installation = new Installation { Users = inst["Users"].ToObject<List<long>>(), RulesStamp = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture) };
+                var zones = new List<string>();
                 foreach (JObject device in inst["Devices"])
                 {
+                    // A device names its zone; the installation's zones are those names, numbered in order.
+                    var zone = (string)device["ZoneName"];
+                    if (!string.IsNullOrEmpty(zone) && !zones.Contains(zone))
+                        zones.Add(zone);
+                    if (!string.IsNullOrEmpty(zone))
+                        device["Zone"] = new JObject { ["ID"] = zones.IndexOf(zone) + 1, ["Name"] = zone };
                     var values = (JObject)device["Values"] ?? new JObject();
                     device.Remove("Values");
                     device["CurrentValues"] = "{}";
@@ -181,6 +188,8 @@ namespace TorsaRex.Cloud
                     return InstallationAction(Find(userId, id), p);
                 case "devices PUT":
                     return DeviceAction(userId, long.Parse(id, CultureInfo.InvariantCulture), p);
+                case "devices POST":
+                    return AddDevice(Find(userId, id), p);
                 case "devices PATCH":
                     return PatchDevice(userId, JObject.Parse(body));
                 case "smartrules2 GET":
@@ -398,6 +407,48 @@ namespace TorsaRex.Cloud
             }
             SetValues(device, values);
             return new Reply(202);
+        }
+
+        // The device types the app offers to add (its preference keys) and the interface each is made as.
+        private static readonly Dictionary<string, string> AddedTypes = new Dictionary<string, string> {
+            { "switch", "Switch" }, { "pushbutton", "PushButton" }, { "dmxlight", "Dimmer" }, { "dmxrgblight", "HueBulb" }, { "rgblight", "HueBulb" },
+            { "analogout", "Dimmer" }, { "lightscene", "Switch" }, { "thermostat", "Thermostat" }, { "simplealarm", "Alarm" }, { "alarm", "Alarm" } };
+
+        /// <summary>
+        /// What the controller does when it finds a new device in install mode: the device joins the installation; returns its ID.
+        /// </summary>
+        public long PairDevice(long installationId, string iface, string name)
+        {
+            lock (stateLock)
+                return (long)NewDevice(installations.First(i => (long)i.Data["ID"] == installationId), iface, name)["ID"];
+        }
+
+        /// <summary>
+        /// What the controller does when asked for a new virtual device; while install mode runs it takes no such request.
+        /// </summary>
+        private Reply AddDevice(Installation inst, NameValueCollection p)
+        {
+            string iface;
+            if (inst == null)
+                return new Reply(404, "No such installation.");
+            if (CoreDown(inst) || inst.InstallModeUntil > DateTime.UtcNow)
+                return new Reply(409, "The controller is busy.");
+            if (string.IsNullOrEmpty(p["name"]) || !AddedTypes.TryGetValue(p["type"] ?? "", out iface))
+                return new Reply(400, "A name and a known device type are required.");
+            return new Reply(201, NewDevice(inst, iface, p["name"]).ToString(Formatting.None));
+        }
+
+        /// <summary>
+        /// A new device appears off, with its change time.
+        /// </summary>
+        private JObject NewDevice(Installation inst, string iface, string name)
+        {
+            var id = nextId++;
+            var device = new JObject { ["ID"] = id, ["Name"] = name, ["ZoneName"] = "", ["SerialNumber"] = "VIRT" + id, ["Icon"] = 0, ["Visibility"] = 7, ["Type"] = 1,
+                ["Interface"] = iface, ["Model"] = iface, ["ManualChangeTimeout"] = 0, ["Status"] = 0, ["CurrentValues"] = "{}" };
+            SetValues(device, new Dictionary<string, double> { { "State", 0 } });
+            inst.Devices[id] = device;
+            return device;
         }
 
         /// <summary>
