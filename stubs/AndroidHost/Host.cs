@@ -283,8 +283,9 @@ namespace AndroidHost
                 item = new MenuItemImpl(activity, 0, global::Android.Resource.Id.Home, "home");
             else
             {
+                // Items added in code (no Resource.Id name) go by the number the screen prints.
                 int id = Resources.App.GetIdentifier(name, "id", null);
-                if (id == 0)
+                if (id == 0 && !int.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out id))
                     return "unknown id " + name;
                 item = activity.GetOptionsMenu().FindItem(id);
                 if (item == null || !item.IsVisible)
