@@ -162,6 +162,7 @@ namespace AndroidHost
                 case "item":
                 case "longitem":
                 case "pull":
+                case "drag":
                     if (id == null)
                         return "usage: " + command + " <id>" + (command == "click" || command == "longclick" || command == "pull" ? "" : " <value>");
                     if (command == "click" || command == "longclick")
@@ -170,7 +171,7 @@ namespace AndroidHost
                     var view = Find(id, out error);
                     return view == null ? error : Act(command, id, view, rest);
                 default:
-                    return "unknown command " + command + " (screen, type, click, longclick, check, seek, item, longitem, pull, menu, dialog, back, push, wait, quit)";
+                    return "unknown command " + command + " (screen, type, click, longclick, check, seek, item, longitem, pull, drag, menu, dialog, back, push, wait, quit)";
             }
         }
 
@@ -218,6 +219,14 @@ namespace AndroidHost
                     if (refresh == null)
                         return id + " is a " + view.GetType().Name + ", not a swipe-refresh layout";
                     return refresh.PullToRefresh() ? null : id + " did not refresh";
+                case "drag":
+                    // A drag-sort list's row (adapter position, headers not counted) dropped at another position.
+                    var sortable = view as Xamarin.DSLV.DragSortListView;
+                    var ends = value.Split(' ');
+                    int to;
+                    if (sortable == null || ends.Length != 2 || !int.TryParse(ends[0], out number) || !int.TryParse(ends[1], out to))
+                        return "usage: drag <drag-sort list> <from> <to>";
+                    return sortable.Drag(number, to) ? null : id + " does not drag now";
                 default:
                     var tabs = view as TabLayout;
                     if (tabs != null && command == "item")
