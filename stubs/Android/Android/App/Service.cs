@@ -60,12 +60,16 @@ namespace Android.App
             StandIn.Print("foreground service " + GetType().Name + ": " + notification.Describe());
         }
 
-        public void StopSelf() { ServiceManager.Stop(GetType()); }
+        // A stop request from any thread is carried out on the UI thread, as Android does.
+        public void StopSelf() { UiQueue.Post(() => ServiceManager.Stop(GetType())); }
 
         public void StopSelf(int startId)
         {
-            if (startId == LastStartId)
-                ServiceManager.Stop(GetType());
+            UiQueue.Post(() =>
+            {
+                if (startId == LastStartId)
+                    ServiceManager.Stop(GetType());
+            });
         }
     }
 
