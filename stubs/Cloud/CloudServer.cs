@@ -77,6 +77,13 @@ namespace TorsaRex.Cloud
                 installations.First(i => (long)i.Data["ID"] == installationId).Data["CoreStatus"] = status;
         }
 
+        /// <summary>What the service keeps for a phone registered for pushes under its Android id, or null.</summary>
+        public JObject MobileDevice(string androidId)
+        {
+            lock (stateLock)
+                return mobileDevices.TryGetValue(androidId, out var mobile) ? (JObject)mobile.DeepClone() : null;
+        }
+
         private void Seed(JObject seed)
         {
             foreach (JObject user in seed["Users"])
