@@ -162,5 +162,142 @@ namespace TorsaRex.Tests
                 Assert.Contains("sensorHumValueText TextView \"70 %\"", screen);
             }
         }
+        [Fact]
+        public void AllDevicesGroupsByZoneSearchesAndStarsToTheDashboard()
+        {
+            using (var app = Open())
+            {
+                var screen = app.Run("menu navigation_item_all");
+                Assert.True(screen.IndexOf("\"No zone\"") < screen.IndexOf("TextView \"Hall\"\n"));
+                Assert.Contains("- TextView \"Garden\"", screen);
+
+                app.Run("click search_button");
+                screen = app.Run("type search_src_text kit");
+                Assert.Contains("- TextView \"Kitchen\"", screen);
+                Assert.DoesNotContain("Hall light", screen);
+                Assert.Contains("toast: Kitchen smoke was removed from the dashboard", app.Run("click DeviceListRow_DashboardIcon#1"));
+                Assert.DoesNotContain(3015, Storage.GetDashboardDevices(1001));
+                Assert.Contains("toast: Kitchen smoke was added to the dashboard", app.Run("click DeviceListRow_DashboardIcon#1"));
+                Assert.Contains(3015, Storage.GetDashboardDevices(1001));
+
+                Assert.Contains("activity DetailsActivity \"Kitchen blinds / Kitchen\"", app.Run("item AllDevicesActivity_ListView 1"));
+            }
+        }
+
+        [Fact]
+        public void DetailsRenameOverrideAndManualModeAfterTheAdminPassword()
+        {
+            using (var app = Open())
+            {
+                var screen = app.Run("click widget_detail#1", "click ChangeName");
+                Assert.Contains("title: Admin mode", screen);
+                screen = app.Run(Admin, "dialog positive", "click ChangeName", "type android:Text1 Porch light", "dialog positive");
+                Assert.Contains("activity DetailsActivity \"Porch light / Hall\"", screen);
+                Assert.Equal("Porch light", (string)Device(app, 3003)["Name"]);
+
+                app.Run("click ManualOverride", "click Manual1d", "dialog positive");
+                Assert.Equal(-1, (int)Device(app, 3003)["ManualChangeTimeout"]);
+
+                Assert.Contains("textViewOperationMode OperationModeTextView \"M\"", app.Run("click textViewOperationMode"));
+                Assert.Equal(1, Value(app, 3003, "OperationMode"));
+
+                Assert.Contains("Dashboard Button \"Add to dashboard\"", app.Run("click Dashboard"));
+                Assert.DoesNotContain(3003, Storage.GetDashboardDevices(1001));
+            }
+        }
+
+        [Fact]
+        public void DraggingARuleOnTheDetailsSavesTheNewPriorities()
+        {
+            using (var app = new AppHarness())
+            {
+                app.Start();
+                var first = new CountdownTimerTrigger { Name = "First", TargetDeviceID = 3003 };
+                var second = new CountdownTimerTrigger { Name = "Second", TargetDeviceID = 3003 };
+                first.SetPriority(3003, 2);
+                second.SetPriority(3003, 1);
+                PostRules(app, first, second);
+                app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
+
+                var screen = app.Run("click widget_detail#1", "click ChangeName", Admin, "dialog positive", "drag rules 1 0");
+                Assert.True(screen.LastIndexOf("\"Second\"") < screen.LastIndexOf("\"First\""));
+                var rules = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
+                rules.FromJson(Call(app, "GET", "smartrules2/1001"), false);
+                Assert.Equal(new[] { "Second", "First" }, rules.GetSmartRulesAffectingDevice(3003).Select(r => r.Name));
+
+                screen = app.Run("item rules 1");
+                Assert.Contains("activity SmartRuleActivity \"First\"", screen);
+            }
+        }
+        [Fact]
+        public void DeviceSettingsArePatchedOnBackWithoutAnErrorToast()
+        {
+            using (var app = Open())
+            {
+                var screen = app.Run("click widget_detail#5", "click EditDisplay", Admin, "dialog positive", "click EditDisplay", "item Menu 1");
+                Assert.Contains("tabs: General | Device *", screen);
+                app.Run("click Time to open", "type android:Text1 35", "dialog positive");
+
+                screen = app.Run("back");
+
+                Assert.Contains("finished DeviceSettingsActivity", screen);
+                Assert.DoesNotContain("toast:", screen);
+                Assert.Equal("35", (string)Device(app, 3007)["Properties"]["UpTime"]);
+            }
+        }
+
+        [Fact]
+        public void BusModuleChangesAreSavedAsModuleConfigOnce()
+        {
+            using (var app = Open())
+            {
+                Assert.Contains("title: Admin mode", app.Run("menu navigation_item_all", "item AllDevicesActivity_ListView 3"));
+                var screen = app.Run(Admin, "dialog positive", "item AllDevicesActivity_ListView 3", "click DO1", "dialog 1", "dialog positive", "back");
+                Assert.Contains("message: Save the changes before closing?", screen);
+
+                screen = app.Run("dialog positive", "wait 1");
+
+                Assert.Contains("finished TorsaRexBusModuleConfigActivity", screen);
+                // The closed screen asks nothing again (its save prompt would stay shown over no window).
+                Assert.Empty(StandIn.Dialogs);
+                var config = JObject.Parse((string)Device(app, 3022)["ModuleConfig"])["Devices"].Single();
+                Assert.Equal(1, (int)config["Index"]);
+                Assert.Equal("Switch", (string)config["Type"]);
+            }
+        }
+
+        [Fact]
+        public void InstallModeListsPushedDevicesForRenameAndTheDashboard()
+        {
+            using (var app = Open())
+            {
+                Assert.Contains("activity InstallModeActivity", app.Run("menu navigation_item_settings", "item android:List 1", "item android:List 0"));
+                var id = app.Cloud.PairDevice(1001, "Switch", "Relay");
+
+                var screen = app.Run("push type=newDevices id=1001 data={\"ids\":[" + id + "]}");
+                Assert.Contains("name TextView \"Relay\"", screen);
+                app.Run("item android:List 0", "type android:Text1 Garden light", "dialog positive");
+                Assert.Equal("Garden light", (string)Device(app, id)["Name"]);
+
+                Assert.Contains("message: Add the 1 new devices to the dashboard?", app.Run("back"));
+                Assert.Contains("finished InstallModeActivity", app.Run("dialog positive"));
+                Assert.Contains(id, Storage.GetDashboardDevices(1001));
+            }
+        }
+
+        [Fact]
+        public void AddedDeviceOpensItsSettingsFromTheDashboard()
+        {
+            using (var app = Open())
+            {
+                var screen = app.Run("menu navigation_item_settings", "item android:List 1", "item android:List 2", "type android:Text1 Garden light", "dialog positive");
+
+                Assert.Contains("started DashboardActivity", screen);
+                Assert.Contains("activity DeviceSettingsActivity \"Garden light\"", screen);
+                var device = JObject.Parse(Call(app, "GET", "installations/1001"))["Devices"].Single(d => (string)d["Name"] == "Garden light");
+                Assert.Equal("Switch", (string)device["Interface"]);
+                Assert.Contains((long)device["ID"], Storage.GetDashboardDevices(1001));
+            }
+        }
     }
 }
