@@ -1,5 +1,5 @@
 // Stand-in for the Android platform as Xamarin exposes it: Android.Widget.AdapterView, AbsListView,
-// ListView and GridView. A list asks its adapter for its rows (GetView, reusing old rows of the same
+// ListView (HeaderViewListAdapter) and GridView. A list asks its adapter for its rows (GetView, reusing old rows of the same
 // view type as convertView) whenever the adapter or its data changes, and keeps them as its child
 // views after any header views and before any footer views, so child index = item position.
 // PerformItemClick(int)/PerformItemLongClick(int) are the taps the host makes on a row (the row
@@ -239,6 +239,8 @@ namespace Android.Widget
             }
         }
 
+        internal override IAdapter RawAdapter { get { return adapter; } }
+
         // Child positions cover headers, then items, then footers, as Android counts them.
         public override int Count { get { return Headers.Count + ItemCount + Footers.Count; } }
 
@@ -332,6 +334,13 @@ namespace Android.Widget
 
         protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
+        // With header or footer views Android hands out its HeaderViewListAdapter: positions count the headers first.
+        public override IListAdapter Adapter
+        {
+            get { return base.Adapter == null || Headers.Count + Footers.Count == 0 ? base.Adapter : new HeaderViewListAdapter(Headers.Count, Footers.Count, base.Adapter); }
+            set { base.Adapter = value; }
+        }
+
         public virtual int HeaderViewsCount { get { return Headers.Count; } }
 
         public virtual int FooterViewsCount { get { return Footers.Count; } }
@@ -365,6 +374,41 @@ namespace Android.Widget
         public virtual void SetHeaderDividersEnabled(bool headerDividersEnabled) { }
 
         public virtual void SetFooterDividersEnabled(bool footerDividersEnabled) { }
+    }
+
+    public class HeaderViewListAdapter : BaseAdapter
+    {
+        readonly int headers, footers;
+        readonly IListAdapter adapter;
+
+        public HeaderViewListAdapter(int headers, int footers, IListAdapter adapter)
+        {
+            this.headers = headers;
+            this.footers = footers;
+            this.adapter = adapter;
+        }
+
+        public override int Count { get { return headers + adapter.Count + footers; } }
+
+        bool IsItem(int position)
+        {
+            return position >= headers && position < headers + adapter.Count;
+        }
+
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return IsItem(position) ? adapter.GetItem(position - headers) : null;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return IsItem(position) ? adapter.GetItemId(position - headers) : -1;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            return IsItem(position) ? adapter.GetView(position - headers, convertView, parent) : null;
+        }
     }
 
     public class GridView : AbsListView

@@ -120,7 +120,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             // - 10) * 2 = 22. The cast happens before the doubling, so a half-degree value shows
             // on the step just below it.
             seekTemperature.Progress = (int)(smartRule.DesiredTemperature - TempLow) * 2;
-            textTemperature.Text = Context.GetString(Resource.String.Temperature, smartRule.DesiredTemperature);
+            textTemperature.Text = Context.GetString(Resource.String.TemperatureValueString, smartRule.DesiredTemperature);
             // The handler is subscribed after the initial progress is set, so loading the view
             // does not mark the rule dirty.
             seekTemperature.ProgressChanged += (sender, e) =>
@@ -128,7 +128,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                 // Division by 2.0 keeps half degrees. For example, progress 23 gives 10 + 11.5 =
                 // 21.5 degrees.
                 this.smartRule.DesiredTemperature = TempLow + e.Progress / 2.0;
-                textTemperature.Text = Context.GetString(Resource.String.Temperature, this.smartRule.DesiredTemperature);
+                textTemperature.Text = Context.GetString(Resource.String.TemperatureValueString, this.smartRule.DesiredTemperature);
                 SetDirty();
             };
         }

@@ -115,7 +115,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Actions
             {
                 return new SwitchAction();
             }
-            if (intrface == typeof(Thermostat).Name)
+            if (intrface == typeof(Thermostat).Name || intrface == typeof(ConvectorThermostat).Name)
             {
                 return new ThermostatAction();
             }
