@@ -306,9 +306,8 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
 			int count = parent.ChildCount;
 
-			// The new row is placed before the last child, so whatever view ends the list stays
-			// last; on an empty list it becomes the first child.
-			parent.AddView(layout, count == 0 ? 0 : count - 1);
+			// The new row goes after the last row and its divider (the lists hold device rows only).
+			parent.AddView(layout, count);
 
 			if (settingsView != null)
 
@@ -318,7 +317,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
 				settingsView.SetPadding(sidePadding, 0, sidePadding, 0);
 
-				parent.AddView(settingsView, count == 0 ? count - 1 : count, new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent));
+				parent.AddView(settingsView, count + 1, new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent));
 
 			}
 
