@@ -49,13 +49,18 @@ namespace TorsaRex.Tests
         {
             using (var app = NewRule("Door button", "Push button"))
             {
-                app.Run("click + Add#0", "item android:List 4", "check android:Button3 true", "dialog positive");
+                Assert.Contains("CheckBox \"Bedroom thermostat\"", app.Run("click + Add#0"));
+                app.Run("item android:List 5", "check android:Button3 true", "dialog positive");
+                app.Run("click + Add#1", "item android:List 2", "check android:Button1 true", "seek seekHue 21845", "dialog positive");
                 Assert.Contains("Text TextView \"Push button (Door button)\"", app.Run("back"));
                 var rule = Rule(app, "Push button (Door button)");
                 Assert.Equal(new[] { 3006L }, Ids(rule["InputDeviceIDs"]));
                 var action = rule["PushActions"]["ChildActions"].Single();
                 Assert.Equal(3, (int)action["ActionType"]);
                 Assert.Equal(new[] { 3003L }, Ids(action["OutputDeviceIDs"]));
+                var hue = rule["LongPushActions"]["ChildActions"].Single();
+                Assert.Equal(120.0, (double)hue["Hue"], 1);
+                Assert.Equal(new[] { 3005L }, Ids(hue["OutputDeviceIDs"]));
 
                 var screen = app.Run("click Push button (Door button)");
                 Assert.Contains("android:Text1 TextView \"Toggle\"", screen);
@@ -149,7 +154,7 @@ namespace TorsaRex.Tests
             using (var app = NewRule("Outdoor temperature", "Evaluation"))
             {
                 app.Run("click + Add variable", "item android:List 15", "dialog 0", "click textFormula", "type editEquation Te < 5", "dialog positive");
-                app.Run("click + Add#0", "item android:List 4", "check android:Button1 true", "dialog positive", "back");
+                app.Run("click + Add#0", "item android:List 5", "check android:Button1 true", "dialog positive", "back");
                 var rule = Rule(app, "Evaluation (Outdoor temperature)");
                 Assert.Equal("Te < 5", (string)rule["EvaluationFormula"]);
                 var variable = rule["Variables"].Single();

@@ -205,6 +205,9 @@ namespace Android.Views
                 else if (p.PropertyType == typeof(int))
                     p.SetValue(view, v.StartsWith("@") ? res.GetInteger(res.ResolveReference(v)) : int.Parse(v, CultureInfo.InvariantCulture));
             }
+            var compound = new[] { "drawableLeft", "drawableTop", "drawableRight", "drawableBottom" }.Select(a => res.ResolveReference(attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, a))).ToArray();
+            if (view is Android.Widget.TextView && compound.Any(c => c != 0))
+                ((Android.Widget.TextView)view).SetCompoundDrawablesWithIntrinsicBounds(compound[0], compound[1], compound[2], compound[3]);
             var onClick = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "onClick");
             if (onClick != null)
                 view.SetClickAction(() => CallExport(view, onClick));

@@ -310,7 +310,7 @@ namespace Android.Content.Res
             }
         }
 
-        /// <summary>A color resource as a ColorDrawable, any other drawable id as a drawable that remembers it (nothing is drawn).</summary>
+        /// <summary>A color resource as a ColorDrawable, a drawable/*.xml shape as a GradientDrawable, any other drawable id as a drawable that remembers it (nothing is drawn).</summary>
         public virtual Drawable GetDrawable(int id)
         {
             KeyValuePair<string, string> n;
@@ -318,6 +318,9 @@ namespace Android.Content.Res
                 throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
             if (n.Key == "color")
                 return new ColorDrawable(GetColor(id)) { ResourceId = id };
+            var shape = Path.Combine(Directory, "drawable", n.Value + ".xml");
+            if (File.Exists(shape) && XDocument.Load(shape).Root.Name.LocalName == "shape")
+                return new GradientDrawable { ResourceId = id };
             return new ResourceDrawable { ResourceId = id };
         }
 
