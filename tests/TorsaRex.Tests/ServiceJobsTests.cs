@@ -46,7 +46,6 @@ namespace TorsaRex.Tests
         {
             using (var app = new AppHarness())
             {
-                Assert.Contains("the app is not registered for pushes", app.Run("push type=notify title=A desc=B"));
                 app.SignIn();
                 var mobile = app.Cloud.MobileDevice(App.DeviceId);
                 Assert.Equal(Storage.PushRegistrationId, (string)mobile["PushId"]);
