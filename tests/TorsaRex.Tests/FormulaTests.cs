@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using TorsaRex.Core.Lib.IFTTT;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
+using TorsaRex.Tests.Controller;
 using Xunit;
 
 namespace TorsaRex.Tests

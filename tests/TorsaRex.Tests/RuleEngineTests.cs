@@ -8,6 +8,7 @@ using TorsaRex.Core.Lib.IFTTT;
 using TorsaRex.Core.Lib.IFTTT.Actions;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
+using TorsaRex.Tests.Controller;
 using Xunit;
 
 namespace TorsaRex.Tests
@@ -226,7 +227,12 @@ namespace TorsaRex.Tests
             }
         }
     }
+}
 
+// The controller's side of the rule engine, as the rule tests give it; in a namespace of its own
+// so its names do not shadow the Android types other tests use.
+namespace TorsaRex.Tests.Controller
+{
     /// <summary>
     /// What the controller gives the rule engine: its devices by id, the clock, a logger, and every
     /// change a device announces passed on to Eval.

@@ -9,6 +9,7 @@ using TorsaRex.Core.Lib.Astronomy;
 using TorsaRex.Core.Lib.IFTTT;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using TorsaRex.Core.Lib.Model;
+using TorsaRex.Tests.Controller;
 using Xunit;
 using static TorsaRex.Core.Lib.IFTTT.Actions.SwitchAction.SwitchActionType;
 
@@ -195,7 +196,10 @@ namespace TorsaRex.Tests
             }
         }
     }
+}
 
+namespace TorsaRex.Tests.Controller
+{
     class Sensor : Device
     {
         public void Measure(double value) { OnValueChanged(ValueLogType.State, value, ChangeOrigin.Manual); }
