@@ -36,7 +36,7 @@ namespace Com.TorsaRex.Android
     [Activity(Theme = "@style/TorsaRexTheme.SmartRule", ScreenOrientation = ScreenOrientation.FullSensor)]
     public class SmartRuleActivity : AbsGoogleAnalyticsActivity
     {
-        public static readonly Type[] SupportedActionTypes = {typeof(PushButton), typeof(Switch), typeof(Dimmer), typeof(Thermostat), typeof(ConvectorThermostat), typeof(Blinds), typeof(AdvancedBlinds), typeof(Slide), typeof(HueBulb)};
+        public static readonly Type[] SupportedActionTypes = {typeof(PushButton), typeof(Switch), typeof(Dimmer), typeof(Thermostat), typeof(Blinds), typeof(AdvancedBlinds), typeof(Slide), typeof(HueBulb)};
         public const string ExtraDeviceID = "torsarex.android.SmartRuleActivity.EXTRA_DEVICE_ID";
         public const string ExtraID = "torsarex.android.SmartRuleActivity.EXTRA_ID";
         public const string ExtraType = "torsarex.android.SmartRuleActivity.EXTRA_TYPE";

@@ -116,7 +116,9 @@ namespace Com.TorsaRex.Android.Views
 			SupportActionBar.SetDisplayShowHomeEnabled (true);
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 			var intrfcs = Intent.GetStringArrayExtra(KeyInterfaces);
-			interfaces = intrfcs == null ? null : new HashSet<string>(intrfcs);
+			// A model interface that extends a named one (a convector thermostat is a thermostat) is offered with it.
+			interfaces = intrfcs == null ? null : new HashSet<string>(intrfcs.Concat(typeof(Thermostat).Assembly.GetTypes()
+				.Where(t => t.IsInterface && t.Namespace == typeof(Thermostat).Namespace && t.GetInterfaces().Any(i => intrfcs.Contains(i.Name))).Select(t => t.Name)));
 			long[] disbled = Intent.GetLongArrayExtra(KeyDisabledArray);
 			disabledIds = disbled == null ? new HashSet<long>() : new HashSet<long>(disbled);
 			var keys = Intent.GetStringArrayExtra(KeyInterfaceGroupsKeys);
