@@ -58,6 +58,8 @@ namespace TorsaRex.Tests
 
         public void Dispose()
         {
+            // The app's device sync polls on a thread of its own; it ends with this app, not in the next test.
+            (global::Android.App.Application.Context as Com.TorsaRex.Android.App)?.GetSync()?.Dispose();
             Cloud.Stop();
             try
             {

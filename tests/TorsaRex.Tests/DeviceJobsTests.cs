@@ -224,9 +224,8 @@ namespace TorsaRex.Tests
                 var rules = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
                 rules.FromJson(Call(app, "GET", "smartrules2/1001"), false);
                 Assert.Equal(new[] { "Second", "First" }, rules.GetSmartRulesAffectingDevice(3003).Select(r => r.Name));
+                Assert.Contains("activity SmartRuleActivity \"Second\"", app.Run("item rules 1"));
 
-                screen = app.Run("item rules 1");
-                Assert.Contains("activity SmartRuleActivity \"First\"", screen);
             }
         }
         [Fact]
@@ -297,6 +296,46 @@ namespace TorsaRex.Tests
                 var device = JObject.Parse(Call(app, "GET", "installations/1001"))["Devices"].Single(d => (string)d["Name"] == "Garden light");
                 Assert.Equal("Switch", (string)device["Interface"]);
                 Assert.Contains((long)device["ID"], Storage.GetDashboardDevices(1001));
+            }
+        }
+        [Fact]
+        public void ConflictsShowTheirTextAndFailedCommandsRollTheControlBack()
+        {
+            using (var app = Open())
+            {
+                app.Cloud.SetCoreStatus(1001, 3);
+                Assert.Contains("toast: The device is locked by another user", app.Run("click divider_container#1"));
+                Assert.True(Tile<SwitchWidget>(1).IsOff);
+                app.Cloud.SetCoreStatus(1001, 0);
+
+                // Another phone runs install mode: the controller adds no device meanwhile.
+                Call(app, "PUT", "installations/1001", "action=install-mode&activate=1&duration=30");
+                var screen = app.Run("menu navigation_item_settings", "item android:List 1", "item android:List 2", "type android:Text1 Garden light", "dialog positive");
+                Assert.Contains("toast: Install mode is in use by another user", screen);
+
+                app.Run("back", "back", "dialog positive", "click widget_detail#7");
+                app.Cloud.Stop();
+                Assert.Contains("buttonFanLow ToggleButton \"\" [x]", app.Run("click buttonFanOff"));
+                app.Run("back", "dialog positive", "click widget_detail#1");
+                Assert.Contains("buttonOffCmd ToggleButton \"\" [x]", app.Run("click buttonOnCmd"));
+            }
+        }
+
+        [Fact]
+        public void DeviceChangesWaitForTheAccountPasswordAndUserModeEndsThem()
+        {
+            using (var app = Open())
+            {
+                var screen = app.Run("click widget_detail#1", "click EditDisplay", "type editTextPassword wrong", "dialog positive");
+                Assert.Contains("toast: Wrong login or password.", screen);
+                Assert.DoesNotContain("DeviceSettingsActivity", screen);
+                Assert.False(Storage.IsAdmin);
+
+                screen = app.Run("back", "dialog positive", "menu navigation_item_settings", "item android:List 0", Admin, "dialog positive");
+                Assert.Contains("android:Checkbox CheckBox \"\" [x]", screen);
+                Assert.True(Storage.IsAdmin);
+                Assert.Contains("android:Checkbox CheckBox \"\" [ ]", app.Run("item android:List 0"));
+                Assert.False(Storage.IsAdmin);
             }
         }
     }
