@@ -408,6 +408,18 @@ namespace TorsaRex.Cloud
                     return new Reply(202);
                 case "set-module-config":
                     device["ModuleConfig"] = p["module-config"];
+                    // The module's channels become its devices, "<module serial>:<Type>-<n>"; the former ones go.
+                    var serial = (string)device["SerialNumber"];
+                    foreach (var old in inst.Devices.Values.Where(d => ((string)d["SerialNumber"]).StartsWith(serial + ":")).ToList())
+                        inst.Devices.Remove((long)old["ID"]);
+                    foreach (JObject channel in JObject.Parse(p["module-config"])["Devices"])
+                    {
+                        var type = (string)channel["Type"];
+                        var extra = (JObject)channel["ExtraAttributes"] ?? new JObject();
+                        var child = NewDevice(inst, ChannelTypes[type], (string)extra["DeviceName"] ?? type);
+                        child["SerialNumber"] = serial + ":" + type + "-" + channel["Index"];
+                        child["Properties"] = extra;
+                    }
                     return new Reply(202);
                 default:
                     return new Reply(400, "Unknown action " + p["action"] + ".");
@@ -420,6 +432,11 @@ namespace TorsaRex.Cloud
         private static readonly Dictionary<string, string> AddedTypes = new Dictionary<string, string> {
             { "switch", "Switch" }, { "pushbutton", "PushButton" }, { "dmxlight", "Dimmer" }, { "dmxrgblight", "HueBulb" }, { "rgblight", "HueBulb" },
             { "analogout", "Dimmer" }, { "lightscene", "Switch" }, { "thermostat", "Thermostat" }, { "simplealarm", "Alarm" }, { "alarm", "Alarm" } };
+
+        // A bus module's channel types and the interface of the device each makes.
+        private static readonly Dictionary<string, string> ChannelTypes = new Dictionary<string, string> {
+            { "Switch", "Switch" }, { "Blind", "Blinds" }, { "PushButton", "PushButton" }, { "Reed", "WindowSensor" },
+            { "ImpulseCounter", "GenericSensor" }, { "AnalogOutput", "Dimmer" }, { "Thermometer", "TemperatureSensor" } };
 
         /// <summary>
         /// What the controller does when it finds a new device in install mode: the device joins the installation; returns its ID.
