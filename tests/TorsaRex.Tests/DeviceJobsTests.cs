@@ -145,7 +145,9 @@ namespace TorsaRex.Tests
                 PostRules(app, rule);
                 app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
 
-                var screen = app.Run("click widget_detail#8", "click alarmdetails_awayswitch", "type dialog_alarm_digits 1111", "dialog positive");
+                Assert.Contains("alarmdetails_awayswitch ToggleButton \"\" [x]", app.Run("click widget_detail#8", "click alarmdetails_awayswitch"));
+                Assert.Contains("alarmdetails_awayswitch ToggleButton \"\" [ ]", app.Run("dialog negative"));
+                var screen = app.Run("click alarmdetails_awayswitch", "type dialog_alarm_digits 1111", "dialog positive");
                 Assert.Contains("toast: Wrong PIN code", screen);
                 Assert.Equal(0, Value(app, 3010, "AlarmMode"));
 
