@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Widget;
 using Com.TorsaRex.Android;
 using Com.TorsaRex.Android.Widgets;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TorsaRex.Cloud;
 using TorsaRex.Commons;
@@ -24,12 +23,16 @@ namespace TorsaRex.Tests
     {
         private const string Admin = "type editTextPassword demo";
 
-        /// <summary>Signs in and closes the dashboard's "Arrange tiles" notice.</summary>
-        private static AppHarness Open()
+        /// <summary>Starts with these rules on the server, signs in and closes the dashboard's "Arrange tiles" notice.</summary>
+        private static AppHarness Open(params Trigger[] rules)
         {
             var app = new AppHarness();
-            app.SignIn();
-            app.Run("dialog positive");
+            app.Start();
+            var manager = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
+            foreach (var rule in rules)
+                manager.AddRule(rule);
+            Call(app, "POST", "smartrules2/1001", "smartRules=" + Uri.EscapeDataString(manager.ToJson(null)));
+            app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
             return app;
         }
 
@@ -56,18 +59,9 @@ namespace TorsaRex.Tests
             return (double)JObject.Parse((string)Device(app, id)["CurrentValues"])[name];
         }
 
-        /// <summary>Puts rules on the server before the app fetches them.</summary>
-        private static void PostRules(AppHarness app, params Trigger[] rules)
+        private static SwitchWidget SwitchTile(int row)
         {
-            var manager = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
-            foreach (var rule in rules)
-                manager.AddRule(rule);
-            Call(app, "POST", "smartrules2/1001", "smartRules=" + Uri.EscapeDataString(manager.ToJson(null)));
-        }
-
-        private static T Tile<T>(int row)
-        {
-            return (T)(object)StandIn.TopActivity.FindViewById<GridView>(Resource.Id.DashboardGrid).GetChildAt(row);
+            return (SwitchWidget)StandIn.TopActivity.FindViewById<GridView>(Resource.Id.DashboardGrid).GetChildAt(row);
         }
 
         [Fact]
@@ -75,10 +69,10 @@ namespace TorsaRex.Tests
         {
             using (var app = Open())
             {
-                Assert.True(Tile<SwitchWidget>(1).IsOff);
+                Assert.True(SwitchTile(1).IsOff);
                 app.Run("click divider_container#1");
                 Assert.Equal(1, Value(app, 3003, "State"));
-                Assert.False(Tile<SwitchWidget>(1).IsOff);
+                Assert.False(SwitchTile(1).IsOff);
 
                 var screen = app.Run("click divider_container#2", "click divider_container#3", "click divider_container#4", "longclick divider_container#4");
                 Assert.Contains("textView_deviceValue TextView \"0%\"", screen);
@@ -137,13 +131,10 @@ namespace TorsaRex.Tests
         [Fact]
         public void AlarmArmsOnlyWithThePinOfItsRuleAndSensorsShowTheirValues()
         {
-            using (var app = new AppHarness())
+            var rule = new AlarmTrigger { Name = "House", Passcode = "4321", PasswordOnDisarm = false };
+            rule.InputDeviceIDs.Add(3010);
+            using (var app = Open(rule))
             {
-                app.Start();
-                var rule = new AlarmTrigger { Name = "House", Passcode = "4321", PasswordOnDisarm = false };
-                rule.InputDeviceIDs.Add(3010);
-                PostRules(app, rule);
-                app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
 
                 Assert.Contains("alarmdetails_awayswitch ToggleButton \"\" [x]", app.Run("click widget_detail#8", "click alarmdetails_awayswitch"));
                 Assert.Contains("alarmdetails_awayswitch ToggleButton \"\" [ ]", app.Run("dialog negative"));
@@ -211,15 +202,12 @@ namespace TorsaRex.Tests
         [Fact]
         public void DraggingARuleOnTheDetailsSavesTheNewPriorities()
         {
-            using (var app = new AppHarness())
+            var first = new CountdownTimerTrigger { Name = "First", TargetDeviceID = 3003 };
+            var second = new CountdownTimerTrigger { Name = "Second", TargetDeviceID = 3003 };
+            first.SetPriority(3003, 2);
+            second.SetPriority(3003, 1);
+            using (var app = Open(first, second))
             {
-                app.Start();
-                var first = new CountdownTimerTrigger { Name = "First", TargetDeviceID = 3003 };
-                var second = new CountdownTimerTrigger { Name = "Second", TargetDeviceID = 3003 };
-                first.SetPriority(3003, 2);
-                second.SetPriority(3003, 1);
-                PostRules(app, first, second);
-                app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
 
                 var screen = app.Run("click widget_detail#1", "click ChangeName", Admin, "dialog positive", "drag rules 1 0");
                 Assert.True(screen.LastIndexOf("\"Second\"") < screen.LastIndexOf("\"First\""));
@@ -307,7 +295,7 @@ namespace TorsaRex.Tests
             {
                 app.Cloud.SetCoreStatus(1001, 3);
                 Assert.Contains("toast: The device is locked by another user", app.Run("click divider_container#1"));
-                Assert.True(Tile<SwitchWidget>(1).IsOff);
+                Assert.True(SwitchTile(1).IsOff);
                 app.Cloud.SetCoreStatus(1001, 0);
 
                 // Another phone runs install mode: the controller adds no device meanwhile.
