@@ -403,7 +403,7 @@ namespace AndroidHost
                 int childDepth = depth;
                 if (rows)
                 {
-                    sb.Append(' ', depth * 2).Append("row ").Append(i).Append(':').Append('\n');
+                    sb.Append(' ', depth * 2).Append("row ").Append(i).Append(':').Append(States(v)).Append('\n');
                     childDepth++;
                 }
                 string line = Describe(v);
@@ -448,7 +448,14 @@ namespace AndroidHost
                 sb.Append(" page ").Append(pager.CurrentItem).Append(" of ").Append(pager.Adapter.Count);
             if (!v.Enabled)
                 sb.Append(" (disabled)");
-            return sb.ToString();
+            return sb.Append(States(v)).ToString();
+        }
+
+        /// <summary>The app's own drawable states of the view (a tile's state_off), which is how it looks.</summary>
+        static string States(View v)
+        {
+            var names = v.GetDrawableState().Select(Resources.App.NameOf).Where(n => n != null && !n.StartsWith("android:"));
+            return string.Concat(names.Select(n => " (" + n + ")"));
         }
 
         static string IdName(int id)

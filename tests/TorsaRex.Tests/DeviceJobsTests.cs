@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
-using Android.Runtime;
-using Android.Widget;
 using Com.TorsaRex.Android;
-using Com.TorsaRex.Android.Widgets;
 using Newtonsoft.Json.Linq;
 using TorsaRex.Cloud;
 using TorsaRex.Commons;
@@ -59,20 +56,14 @@ namespace TorsaRex.Tests
             return (double)JObject.Parse((string)Device(app, id)["CurrentValues"])[name];
         }
 
-        private static SwitchWidget SwitchTile(int row)
-        {
-            return (SwitchWidget)StandIn.TopActivity.FindViewById<GridView>(Resource.Id.DashboardGrid).GetChildAt(row);
-        }
-
         [Fact]
         public void TileTapsSendTheirCommandsAndShowTheNewState()
         {
             using (var app = Open())
             {
-                Assert.True(SwitchTile(1).IsOff);
-                app.Run("click divider_container#1");
+                Assert.Contains("row 1: (state_off)", app.Run("screen"));
+                Assert.Contains("row 1:\n", app.Run("click divider_container#1"));
                 Assert.Equal(1, Value(app, 3003, "State"));
-                Assert.False(SwitchTile(1).IsOff);
 
                 var screen = app.Run("click divider_container#2", "click divider_container#3", "click divider_container#4", "longclick divider_container#4");
                 Assert.Contains("textView_deviceValue TextView \"0%\"", screen);
@@ -248,7 +239,7 @@ namespace TorsaRex.Tests
 
                 Assert.Contains("finished TorsaRexBusModuleConfigActivity", screen);
                 // The closed screen asks nothing again (its save prompt would stay shown over no window).
-                Assert.Empty(StandIn.Dialogs);
+                Assert.Empty(global::Android.Runtime.StandIn.Dialogs);
                 var config = JObject.Parse((string)Device(app, 3022)["ModuleConfig"])["Devices"].Single();
                 Assert.Equal(1, (int)config["Index"]);
                 Assert.Equal("Switch", (string)config["Type"]);
@@ -294,13 +285,14 @@ namespace TorsaRex.Tests
             using (var app = Open())
             {
                 app.Cloud.SetCoreStatus(1001, 3);
-                Assert.Contains("toast: The device is locked by another user", app.Run("click divider_container#1"));
-                Assert.True(SwitchTile(1).IsOff);
+                var screen = app.Run("click divider_container#1");
+                Assert.Contains("toast: The device is locked by another user", screen);
+                Assert.Contains("row 1: (state_off)", screen);
                 app.Cloud.SetCoreStatus(1001, 0);
 
                 // Another phone runs install mode: the controller adds no device meanwhile.
                 Call(app, "PUT", "installations/1001", "action=install-mode&activate=1&duration=30");
-                var screen = app.Run("menu navigation_item_settings", "item android:List 1", "item android:List 2", "type android:Text1 Garden light", "dialog positive");
+                screen = app.Run("menu navigation_item_settings", "item android:List 1", "item android:List 2", "type android:Text1 Garden light", "dialog positive");
                 Assert.Contains("toast: Install mode is in use by another user", screen);
 
                 app.Run("back", "back", "dialog positive", "click widget_detail#7");

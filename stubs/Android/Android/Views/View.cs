@@ -287,6 +287,12 @@ namespace Android.Views
 
         public virtual void RefreshDrawableState() { }
 
+        /// <summary>The states the view's drawables show now (enabled, pressed and the view's own).</summary>
+        public int[] GetDrawableState()
+        {
+            return OnCreateDrawableState(0);
+        }
+
         public virtual void JumpDrawablesToCurrentState() { }
 
         protected virtual int[] OnCreateDrawableState(int extraSpace)
