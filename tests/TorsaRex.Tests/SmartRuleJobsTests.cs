@@ -179,6 +179,7 @@ namespace TorsaRex.Tests
                 Assert.Equal(23.0, (double)rule["Actions"]["ChildActions"].Single()["DesiredTemperature"]);
 
                 Assert.Contains("android:Text1 TextView \"23.0 °C\"", app.Run("item rules 1", "seek smart_rule_dso1 480"));
+                Assert.Contains("smart_rule_dso3 DailyScheduleView", app.Run("dialog positive", "item tml_smart_rule_menu 1", "check smartRuleDetailSchedule_modeFull true", "item tml_smart_rule_menu 0"));
             }
         }
 

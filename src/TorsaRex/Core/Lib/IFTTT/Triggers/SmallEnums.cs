@@ -24,14 +24,15 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 		Full = 0,
 		Simple = 1,
 		WorkdaysWeekends = 2,
-		SingleDay = 3,
-		Hourly = 4,
+		// The schedule editor's names for one day and every day.
+		SingleDay = Simple,
+		Hourly = Full,
 	}
 
 	public enum WeekScheduleInputZoom
 	{
-		Easy = 0,
 		Condensed = 1,
+		Easy = Condensed,
 		Medium = 2,
 		Detailed = 3,
 	}
