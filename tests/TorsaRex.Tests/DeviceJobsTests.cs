@@ -155,6 +155,16 @@ namespace TorsaRex.Tests
                 Assert.True(screen.IndexOf("\"No zone\"") < screen.IndexOf("TextView \"Hall\"\n"));
                 Assert.Contains("- TextView \"Garden\"", screen);
 
+                // Monitoring lists only the devices that change from then on.
+                app.Run("menu AllDevices_monitoring_start");
+                Call(app, "PUT", "devices/3003", "action=switch&state=1");
+                ((App)global::Android.App.Application.Context).GetSync().SyncNow();
+                screen = app.Run("wait 1");
+                Assert.Contains("- TextView \"Last activity\"", screen);
+                Assert.Contains("\"Hall light\"", screen);
+                Assert.DoesNotContain("\"Kitchen blinds\"", screen);
+                app.Run("menu AllDevices_monitoring_stop");
+
                 app.Run("click search_button");
                 screen = app.Run("type search_src_text kit");
                 Assert.Contains("- TextView \"Kitchen\"", screen);
