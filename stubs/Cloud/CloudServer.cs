@@ -96,10 +96,12 @@ namespace TorsaRex.Cloud
                 {
                     // A device names its zone; the installation's zones are those names, numbered in order.
                     var zone = (string)device["ZoneName"];
-                    if (!string.IsNullOrEmpty(zone) && !zones.Contains(zone))
-                        zones.Add(zone);
                     if (!string.IsNullOrEmpty(zone))
+                    {
+                        if (!zones.Contains(zone))
+                            zones.Add(zone);
                         device["Zone"] = new JObject { ["ID"] = zones.IndexOf(zone) + 1, ["Name"] = zone };
+                    }
                     var values = (JObject)device["Values"] ?? new JObject();
                     device.Remove("Values");
                     device["CurrentValues"] = "{}";
