@@ -28,15 +28,24 @@ namespace TorsaRex.Tests
             return app;
         }
 
-        /// <summary>The rule of that name in the cloud's smart-rule JSON, or null.</summary>
-        private static JObject Rule(AppHarness app, string name)
+        /// <summary>The cloud's smart-rule JSON (GET), or the rules posted in its place (POST).</summary>
+        private static string Rules(AppHarness app, HttpMethod method, string rules = null)
         {
             using (var http = new HttpClient())
             {
-                http.DefaultRequestHeaders.Add(CloudServer.SessionHeader, Api.SessionID);
-                var rules = JsonConvert.DeserializeObject<Dictionary<string, string>>(http.GetStringAsync(app.Url + "smartrules2/1001").Result);
-                return rules.Values.Select(JObject.Parse).FirstOrDefault(r => (string)r["Name"] == name);
+                var request = new HttpRequestMessage(method, app.Url + "smartrules2/1001");
+                request.Headers.Add(CloudServer.SessionHeader, Api.SessionID);
+                if (rules != null)
+                    request.Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "smartRules", rules } });
+                return http.SendAsync(request).Result.Content.ReadAsStringAsync().Result;
             }
+        }
+
+        /// <summary>The rule of that name in the cloud's smart-rule JSON, or null.</summary>
+        private static JObject Rule(AppHarness app, string name)
+        {
+            var rules = JsonConvert.DeserializeObject<Dictionary<string, string>>(Rules(app, HttpMethod.Get));
+            return rules.Values.Select(JObject.Parse).FirstOrDefault(r => (string)r["Name"] == name);
         }
 
         private static long[] Ids(JToken ids)
@@ -200,6 +209,22 @@ namespace TorsaRex.Tests
                 Assert.Contains("activity AllSmartRulesActivity", screen);
                 Assert.DoesNotContain("Doorbell", screen);
                 Assert.Null(Rule(app, "Doorbell"));
+            }
+        }
+
+        [Fact]
+        public void RuleOfANewerVersionIsOnlyOfferedForDeletion()
+        {
+            using (var app = new AppHarness())
+            {
+                app.SignIn();
+                var future = new JObject { ["$type"] = "TorsaRex.Core.Lib.IFTTT.Triggers.PushButtonTrigger, TorsaRex.Core", ["ID"] = 7, ["Version"] = 99, ["Name"] = "Future", ["InputDeviceIDs"] = new JArray(3006), ["Enabled"] = true };
+                Rules(app, HttpMethod.Post, new JObject { ["7"] = future.ToString() }.ToString());
+                var screen = app.Run("dialog positive", "pull RefreshLayoutTiles", "menu navigation_item_rules", "item android:List 0", Admin, "dialog positive", "item android:List 0");
+                Assert.Contains("button negative: Delete", screen);
+                Assert.DoesNotContain("tabs:", screen.Substring(screen.LastIndexOf("activity SmartRuleActivity")));
+                app.Run("dialog negative");
+                Assert.Null(Rule(app, "Future"));
             }
         }
 
