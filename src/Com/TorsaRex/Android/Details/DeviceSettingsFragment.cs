@@ -140,9 +140,9 @@ namespace Com.TorsaRex.Android.Details
 			else if (devicesId != 0)
 			{
 				UpdatePropertyValue(textValue, property, value);
-				// The resource holds comma-separated type names; a name Type.GetType cannot
-				// resolve yields null in the array.
-				var devs = GetString(devicesId).Split(',').Select(i => Type.GetType(i)).ToArray();
+				// The resource holds comma-separated full names of model types in the core assembly;
+				// a name it doesn't hold yields null in the array.
+				var devs = GetString(devicesId).Split(',').Select(i => typeof(Device).Assembly.GetType(i)).ToArray();
 				view.Click += (sender, args) =>
 				{
 					OpenDevicesPropertyDialog(property, devs, textValue);
