@@ -162,7 +162,9 @@ namespace TorsaRex.Tests
         {
             using (var app = NewRule("Outdoor temperature", "Evaluation"))
             {
-                app.Run("click + Add variable", "item android:List 15", "dialog 0", "click textFormula", "type editEquation Te < 5", "dialog positive");
+                app.Run("click + Add variable", "item android:List 15", "dialog 0", "click textFormula", "type editEquation Te <");
+                Assert.Contains("toast: Missing an argument for comparison operator.", app.Run("dialog positive"));
+                app.Run("type editEquation Te < 5", "dialog positive");
                 app.Run("click + Add#0", "item android:List 5", "check android:Button1 true", "dialog positive", "back");
                 var rule = Rule(app, "Evaluation (Outdoor temperature)");
                 Assert.Equal("Te < 5", (string)rule["EvaluationFormula"]);
