@@ -119,6 +119,8 @@ namespace TorsaRex.Tests
                 screen = app.Run("click Alarm (House alarm)");
                 Assert.Contains("android:Text1 TextView \"Phase 1\"", screen);
                 Assert.Contains("android:Text2 TextView \"1 action\"", screen);
+                app.Run("click Phase 1");
+                Assert.DoesNotContain("\"Phase 1\"", app.Run("click Delete"));
             }
         }
 
