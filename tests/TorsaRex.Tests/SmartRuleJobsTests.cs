@@ -142,6 +142,21 @@ namespace TorsaRex.Tests
         }
 
         [Fact]
+        public void FloorHeatingTakesTheConvectorThermostatAsControllerAndRemovesIt()
+        {
+            using (var app = NewRule("Hall light", "Floor heating"))
+            {
+                app.Run("click layoutController", "item android:List 0", "back");
+                Assert.Equal(new[] { 3009L }, Ids(Rule(app, "Floor heating (Hall light)")["InputDeviceIDs"]));
+
+                var screen = app.Run("back", "menu navigation_item_rules", "item android:List 0", "click textViewControllerItem");
+                Assert.Contains("button negative: Remove", screen);
+                app.Run("dialog negative", "back");
+                Assert.Empty(Rule(app, "Floor heating (Hall light)")["InputDeviceIDs"]);
+            }
+        }
+
+        [Fact]
         public void WindProtectionSavesSensorThresholdAndSensitivity()
         {
             using (var app = NewRule("Kitchen blinds", "Protect blinds from wind"))

@@ -74,15 +74,15 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			temperatureSensorList = FindViewById<LinearLayout>(Resource.Id.smartRuleDetailEquithermicRegulation_temperaturesList);
 			humidityList = FindViewById<LinearLayout>(Resource.Id.smartRuleDetailEquithermicRegulation_humiditiesList);
 			textControllerItem = FindViewById<TextView>(Resource.Id.smartRuleDetailEquithermicRegulation_controllerItemText);
-			// Tapping the chosen controller offers to replace it (Delete opens the picker) or to
-			// clear it (Keep sets ControllerID to 0 and shows the empty form again).
+			// Tapping the chosen controller offers to replace it (Change opens the picker) or to
+			// clear it (Remove sets ControllerID to 0 and shows the empty form again).
 			textControllerItem.Click += (a, b) => new AlertDialog.Builder(Context).SetTitle(Resource.String.common_warning).
 				SetMessage(Context.GetString(Resource.String.smartRuleDetailEquithermicRegulation_controllerDeleteMessage)).
-				SetPositiveButton(Resource.String.common_delete, (c, d) =>
+				SetPositiveButton(Resource.String.ButtonChange, (c, d) =>
 				{
 					setController_Click(null, null);
 				}).
-				SetNegativeButton(Resource.String.common_keep, (e, g) =>
+				SetNegativeButton(Resource.String.ButtonRemove, (e, g) =>
 				{
 					smartRule.ControllerID = 0;
 					SetDirty();

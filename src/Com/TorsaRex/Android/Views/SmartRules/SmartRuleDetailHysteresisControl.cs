@@ -88,13 +88,13 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			};
 
 			textControllerItem = FindViewById<TextView>(Resource.Id.textViewControllerItem);
-			// OK opens the controller picker, Cancel clears every input device, floor sensors
-			// included, and hides the controller item; the neutral button only dismisses.
-			textControllerItem.Click += (a, b) => new AlertDialog.Builder(Context).SetTitle(Resource.String.SmartRule_Header_HysteresisController).SetMessage(Context.GetString(Resource.String.SmartRule_Description_HysteresisController)).SetPositiveButton(Resource.String.Ok,(c, d) => setController_Click(null, null)).SetNegativeButton(Resource.String.Cancel, (e,g) => {
+			// Change opens the controller picker, Remove clears every input device, floor sensors
+			// included, and hides the controller item; Cancel only dismisses.
+			textControllerItem.Click += (a, b) => new AlertDialog.Builder(Context).SetTitle(Resource.String.SmartRule_Header_HysteresisController).SetMessage(Context.GetString(Resource.String.SmartRule_Description_HysteresisController)).SetPositiveButton(Resource.String.ButtonChange,(c, d) => setController_Click(null, null)).SetNegativeButton(Resource.String.ButtonRemove, (e,g) => {
 					smartRule.InputDeviceIDs.Clear();
 					SetDirty();
 					SetController(null);
-			}).SetNeutralButton(Resource.String.No,(IDialogInterfaceOnClickListener)null).Show();
+			}).SetNeutralButton(Resource.String.Cancel,(IDialogInterfaceOnClickListener)null).Show();
 
 			viewController = FindViewById (Resource.Id.layoutController);
 			viewController.Click += setController_Click;
