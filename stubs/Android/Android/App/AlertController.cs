@@ -100,19 +100,13 @@ namespace Android.App
             {
                 if (Items == null || index < 0 || index >= Items.Length)
                     return "the dialog has no item " + which;
-                switch (ChoiceMode)
-                {
-                    case ChoiceMode.Single:
-                        CheckedItem = index;
-                        if (itemAction != null)
-                            itemAction(dialog, index);
-                        break;
-                    default:
-                        if (itemAction != null)
-                            itemAction(dialog, index);
-                        dialog.Dismiss();
-                        break;
-                }
+                bool single = ChoiceMode == ChoiceMode.Single;
+                if (single)
+                    CheckedItem = index;
+                if (itemAction != null)
+                    itemAction(dialog, index);
+                if (!single)
+                    dialog.Dismiss();
                 return null;
             }
             DialogButtonType type;
