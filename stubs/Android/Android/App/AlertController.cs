@@ -138,4 +138,55 @@ namespace Android.App
                     yield return "button " + ((DialogButtonType)kv.Key).ToString().ToLowerInvariant() + ": " + kv.Value.Text + (kv.Value.Enabled ? "" : " (disabled)");
         }
     }
+
+    /// <summary>
+    /// What the framework and the support V7 AlertDialog.Builder do alike: each call sets the
+    /// content in the controller and returns the builder; Create makes the builder's own dialog.
+    /// </summary>
+    public abstract class AlertBuilder<TBuilder, TDialog> : Java.Lang.Object
+        where TBuilder : AlertBuilder<TBuilder, TDialog> where TDialog : Dialog
+    {
+        internal readonly AlertController P;
+
+        protected AlertBuilder(Context context) { P = new AlertController(context); }
+
+        public Context Context { get { return P.Context; } }
+
+        string Text(int id) { return P.Context.GetString(id); }
+
+        TBuilder Set(Action set) { set(); return (TBuilder)this; }
+
+        public virtual TBuilder SetTitle(int titleId) { return Set(() => P.Title = Text(titleId)); }
+        public TBuilder SetTitle(string title) { return Set(() => P.Title = title); }
+        public virtual TBuilder SetMessage(int messageId) { return Set(() => P.Message = Text(messageId)); }
+        public TBuilder SetMessage(string message) { return Set(() => P.Message = message); }
+        public virtual TBuilder SetView(View view) { return Set(() => P.View = view); }
+        public virtual TBuilder SetCancelable(bool cancelable) { return Set(() => P.Cancelable = cancelable); }
+        public virtual TBuilder SetOnDismissListener(IDialogInterfaceOnDismissListener l) { return Set(() => P.DismissListener = l); }
+
+        public TBuilder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) { return SetPositiveButton(Text(textId), handler); }
+        public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { return Set(() => P.SetButton(DialogButtonType.Positive, text, handler)); }
+        public virtual TBuilder SetPositiveButton(int textId, IDialogInterfaceOnClickListener listener) { return Set(() => P.SetButton(DialogButtonType.Positive, Text(textId), listener)); }
+        public TBuilder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) { return SetNegativeButton(Text(textId), handler); }
+        public TBuilder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { return Set(() => P.SetButton(DialogButtonType.Negative, text, handler)); }
+        public virtual TBuilder SetNegativeButton(int textId, IDialogInterfaceOnClickListener listener) { return SetNegativeButton(Text(textId), listener); }
+        public TBuilder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) { return Set(() => P.SetButton(DialogButtonType.Negative, text, listener)); }
+        public TBuilder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) { return SetNeutralButton(Text(textId), handler); }
+        public TBuilder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { return Set(() => P.SetButton(DialogButtonType.Neutral, text, handler)); }
+        public virtual TBuilder SetNeutralButton(int textId, IDialogInterfaceOnClickListener listener) { return Set(() => P.SetButton(DialogButtonType.Neutral, Text(textId), listener)); }
+
+        public TBuilder SetItems(int itemsId, EventHandler<DialogClickEventArgs> handler) { return SetItems(P.Context.Resources.GetStringArray(itemsId), handler); }
+        public TBuilder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { return Set(() => P.SetItems(items, handler)); }
+        public TBuilder SetSingleChoiceItems(int itemsId, int checkedItem, EventHandler<DialogClickEventArgs> handler) { return SetSingleChoiceItems(P.Context.Resources.GetStringArray(itemsId), checkedItem, handler); }
+        public TBuilder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) { return Set(() => P.SetSingleChoiceItems(items, checkedItem, handler)); }
+
+        public abstract TDialog Create();
+
+        public virtual TDialog Show()
+        {
+            var d = Create();
+            d.Show();
+            return d;
+        }
+    }
 }

@@ -74,7 +74,14 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View { return (T)FindViewById(id); }
 
-        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        // An alert dialog (framework or V7) takes its title and content from its controller here.
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+            if (Alert == null)
+                return;
+            SetTitle(Alert.Title);
+            Alert.Install(this);
+        }
 
         protected virtual void OnStart() { }
 
