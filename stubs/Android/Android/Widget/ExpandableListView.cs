@@ -85,30 +85,36 @@ namespace Android.Widget
             }
         }
 
-        public override long GetItemIdAtPosition(int position)
+        // The (group, child) of the item row at this child position; false for a header or footer row.
+        bool TryGetItem(int position, out KeyValuePair<int, int> p)
         {
             int item = position - HeaderViewsCount;
-            if (expandableAdapter == null || item < 0 || item >= flat.Count)
+            bool found = expandableAdapter != null && item >= 0 && item < flat.Count;
+            p = found ? flat[item] : default(KeyValuePair<int, int>);
+            return found;
+        }
+
+        public override long GetItemIdAtPosition(int position)
+        {
+            KeyValuePair<int, int> p;
+            if (!TryGetItem(position, out p))
                 return long.MinValue;
-            var p = flat[item];
             return p.Value < 0 ? expandableAdapter.GetGroupId(p.Key) : expandableAdapter.GetChildId(p.Key, p.Value);
         }
 
         internal override bool IsItemEnabled(int position)
         {
-            int item = position - HeaderViewsCount;
-            if (item < 0 || item >= flat.Count)
+            KeyValuePair<int, int> p;
+            if (!TryGetItem(position, out p))
                 return base.IsItemEnabled(position);
-            var p = flat[item];
             return p.Value < 0 || expandableAdapter.IsChildSelectable(p.Key, p.Value);
         }
 
         public override bool PerformItemClick(View view, int position, long id)
         {
-            int item = position - HeaderViewsCount;
-            if (expandableAdapter == null || item < 0 || item >= flat.Count)
+            KeyValuePair<int, int> p;
+            if (!TryGetItem(position, out p))
                 return base.PerformItemClick(view, position, id);
-            var p = flat[item];
             if (p.Value >= 0)
             {
                 var ch = ChildClick;
