@@ -273,6 +273,17 @@ namespace TorsaRex.Cloud
             return (int)inst.Data["CoreStatus"] > CoreIsReady;
         }
 
+        /// <summary>
+        /// Why a command to an installation's controller is refused (404 with the text when there is no
+        /// installation, 409 while its controller is not connected), or null when it goes ahead.
+        /// </summary>
+        private static Reply Refused(Installation inst, string notFound)
+        {
+            if (inst == null)
+                return new Reply(404, notFound);
+            return CoreDown(inst) ? new Reply(409, "The controller is not connected.") : null;
+        }
+
         private static JObject ToJson(Installation inst, IEnumerable<JObject> devices)
         {
             var json = (JObject)inst.Data.DeepClone();
@@ -334,10 +345,9 @@ namespace TorsaRex.Cloud
 
         private Reply InstallationAction(Installation inst, NameValueCollection p)
         {
-            if (inst == null)
-                return new Reply(404, "No such installation.");
-            if (CoreDown(inst))
-                return new Reply(409, "The controller is not connected.");
+            var refused = Refused(inst, "No such installation.");
+            if (refused != null)
+                return refused;
             bool activate = ParseBool(p["activate"]);
             switch (p["action"])
             {
@@ -362,10 +372,9 @@ namespace TorsaRex.Cloud
         private Reply DeviceAction(long userId, long deviceId, NameValueCollection p)
         {
             var inst = FindByDevice(userId, deviceId);
-            if (inst == null)
-                return new Reply(404, "No such device.");
-            if (CoreDown(inst))
-                return new Reply(409, "The controller is not connected.");
+            var refused = Refused(inst, "No such device.");
+            if (refused != null)
+                return refused;
             var device = inst.Devices[deviceId];
             var values = new Dictionary<string, double>();
             switch (p["action"])
@@ -484,10 +493,9 @@ namespace TorsaRex.Cloud
         {
             var deviceId = (long)sent["ID"];
             var inst = FindByDevice(userId, deviceId);
-            if (inst == null)
-                return new Reply(404, "No such device.");
-            if (CoreDown(inst))
-                return new Reply(409, "The controller is not connected.");
+            var refused = Refused(inst, "No such device.");
+            if (refused != null)
+                return refused;
             var device = inst.Devices[deviceId];
             foreach (var property in sent.Properties().Where(pr => pr.Name != "CurrentValues" && pr.Name != "CurrentValuesChanged2"))
                 device[property.Name] = property.Value;
