@@ -197,24 +197,25 @@ namespace TorsaRex.Commons
 
         public static void PutDeviceName(long instId, long devId, string name)
         {
-            lock (DevicesLock)
-            {
-                var device = GetDevice(instId, devId);
-                if (device == null)
-                    return;
-                device.Name = name;
-                PutDevices(instId);
-            }
+            ChangeDevice(instId, devId, device => device.Name = name);
         }
 
         public static void PutDeviceManualChange(long instId, long devId, int timeout)
+        {
+            ChangeDevice(instId, devId, device => device.ManualChangeTimeout = timeout);
+        }
+
+        /// <summary>
+        /// Changes the cached device, when there is one, and stores the installation's devices.
+        /// </summary>
+        private static void ChangeDevice(long instId, long devId, Action<Device> change)
         {
             lock (DevicesLock)
             {
                 var device = GetDevice(instId, devId);
                 if (device == null)
                     return;
-                device.ManualChangeTimeout = timeout;
+                change(device);
                 PutDevices(instId);
             }
         }
