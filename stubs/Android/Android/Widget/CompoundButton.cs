@@ -1,9 +1,8 @@
 // Stand-in for the Android platform as Xamarin exposes it: Android.Widget.CompoundButton and the
-// two-state buttons (CheckBox, RadioButton, ToggleButton, Switch). Setting Checked to a new value
+// two-state buttons (CheckBox, RadioButton, ToggleButton). Setting Checked to a new value
 // raises CheckedChange, as Android does; a tap toggles and then raises Click.
 using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -16,10 +15,6 @@ namespace Android.Widget
         public CompoundButton(Context context) : base(context) { }
 
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-        protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
@@ -66,21 +61,11 @@ namespace Android.Widget
         public CheckBox(Context context) : base(context) { }
 
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-        protected CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public class RadioButton : CompoundButton
     {
-        public RadioButton(Context context) : base(context) { }
-
         public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public RadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-        protected RadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         // A tap checks a radio button but never unchecks it.
         public override void Toggle()
@@ -95,13 +80,7 @@ namespace Android.Widget
     {
         string textOn, textOff;
 
-        public ToggleButton(Context context) : base(context) { }
-
         public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public ToggleButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-        protected ToggleButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public virtual string TextOn
         {
@@ -126,16 +105,5 @@ namespace Android.Widget
             if (text != null)
                 Text = text;
         }
-    }
-
-    public class Switch : CompoundButton
-    {
-        public Switch(Context context) : base(context) { }
-
-        public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public Switch(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-        protected Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 }
