@@ -23,15 +23,21 @@ namespace TorsaRex.Tests
 
         public AppHarness()
         {
+            Url = StartCloud(Cloud);
+            Host.DataDirectory = data;
+        }
+
+        /// <summary>Starts the cloud stand-in with its seed on a free loopback port and points the core's Api at it, signed out; returns its URL.</summary>
+        public static string StartCloud(CloudServer cloud)
+        {
             var dir = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs/Cloud/seed.json")))
                 dir = Path.GetDirectoryName(dir);
             var port = ApiTests.FreePort();
-            Cloud.Start(port, Path.Combine(dir, "stubs/Cloud/seed.json"));
-            Url = "http://127.0.0.1:" + port + "/";
-            Api.BaseUrl = Url;
+            cloud.Start(port, Path.Combine(dir, "stubs/Cloud/seed.json"));
+            Api.BaseUrl = "http://127.0.0.1:" + port + "/";
             Api.SessionID = null;
-            Host.DataDirectory = data;
+            return Api.BaseUrl;
         }
 
         /// <summary>Starts the app as a new process would; returns what it printed and its first screen.</summary>

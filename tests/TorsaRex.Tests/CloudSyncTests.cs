@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -33,13 +32,7 @@ namespace TorsaRex.Tests
 
         public CloudSyncTests()
         {
-            var dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs/Cloud/seed.json")))
-                dir = Path.GetDirectoryName(dir);
-            var port = ApiTests.FreePort();
-            cloud.Start(port, Path.Combine(dir, "stubs/Cloud/seed.json"));
-            Api.BaseUrl = "http://127.0.0.1:" + port + "/";
-            Api.SessionID = null;
+            AppHarness.StartCloud(cloud);
             Assert.Equal(201, Call(Api.Command.Session, "POST", null, "login", "demo", "password", "demo").Code);
             Storage.Init(new MemoryStorage());
             Storage.InstallationID = Inst;
