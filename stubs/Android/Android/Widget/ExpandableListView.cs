@@ -1,7 +1,6 @@
 // Stand-in for the Android platform as Xamarin exposes it: Android.Widget.ExpandableListView. Its
 // rows are the groups, each followed by its children while expanded (GetGroupView/GetChildView);
-// a tap on a group row raises GroupClick and, unless handled, expands or collapses it; a tap on a
-// child row raises ChildClick.
+// a tap on a group row expands or collapses it.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -26,10 +25,6 @@ namespace Android.Widget
         public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public ExpandableListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-        public event EventHandler<GroupClickEventArgs> GroupClick;
-
-        public event EventHandler<ChildClickEventArgs> ChildClick;
 
         public virtual void SetAdapter(IExpandableListAdapter adapter)
         {
@@ -110,78 +105,17 @@ namespace Android.Widget
             return p.Value < 0 || expandableAdapter.IsChildSelectable(p.Key, p.Value);
         }
 
+        // A group row expands or collapses; a child row takes no item click (the app listens for none).
         public override bool PerformItemClick(View view, int position, long id)
         {
             KeyValuePair<int, int> p;
             if (!TryGetItem(position, out p))
                 return base.PerformItemClick(view, position, id);
             if (p.Value >= 0)
-            {
-                var ch = ChildClick;
-                if (ch == null)
-                    return false;
-                var ce = new ChildClickEventArgs(true, this, view, p.Key, p.Value, id);
-                ch(this, ce);
-                return ce.Handled;
-            }
-            var gh = GroupClick;
-            if (gh != null)
-            {
-                var ge = new GroupClickEventArgs(true, this, view, p.Key, id);
-                gh(this, ge);
-                if (ge.Handled)
-                    return true;
-            }
+                return false;
             if (!CollapseGroup(p.Key))
                 ExpandGroup(p.Key);
             return true;
-        }
-
-        public class GroupClickEventArgs : EventArgs
-        {
-            public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id)
-            {
-                Handled = handled;
-                Parent = parent;
-                ClickedView = clickedView;
-                GroupPosition = groupPosition;
-                Id = id;
-            }
-
-            public bool Handled { get; set; }
-
-            public ExpandableListView Parent { get; private set; }
-
-            public View ClickedView { get; private set; }
-
-            public int GroupPosition { get; private set; }
-
-            public long Id { get; private set; }
-        }
-
-        public class ChildClickEventArgs : EventArgs
-        {
-            public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
-            {
-                Handled = handled;
-                Parent = parent;
-                ClickedView = clickedView;
-                GroupPosition = groupPosition;
-                ChildPosition = childPosition;
-                Id = id;
-            }
-
-            public bool Handled { get; set; }
-
-            public ExpandableListView Parent { get; private set; }
-
-            public View ClickedView { get; private set; }
-
-            public int GroupPosition { get; private set; }
-
-            public int ChildPosition { get; private set; }
-
-            public long Id { get; private set; }
         }
     }
 }
