@@ -74,20 +74,17 @@ namespace Android.Widget
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
 
-        public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
-
         public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
 
         /// <summary>
         /// The user drags the thumb to <paramref name="progress"/> and lets go (the host's `seek`):
-        /// StartTrackingTouch, ProgressChanged with FromUser, StopTrackingTouch. A disabled bar
+        /// ProgressChanged with FromUser, then StopTrackingTouch. A disabled bar
         /// does not move.
         /// </summary>
         public bool Seek(int progress)
         {
             if (!Enabled)
                 return false;
-            StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));
             SetProgress(progress, true);
             StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
             return true;
@@ -112,16 +109,6 @@ namespace Android.Widget
             public int Progress { get; private set; }
 
             public bool FromUser { get; private set; }
-        }
-
-        public class StartTrackingTouchEventArgs : EventArgs
-        {
-            public StartTrackingTouchEventArgs(SeekBar seekBar)
-            {
-                SeekBar = seekBar;
-            }
-
-            public SeekBar SeekBar { get; private set; }
         }
 
         public class StopTrackingTouchEventArgs : EventArgs
