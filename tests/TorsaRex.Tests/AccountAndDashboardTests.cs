@@ -1,10 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using Com.TorsaRex.Android;
 using Newtonsoft.Json.Linq;
-using TorsaRex.Cloud;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
@@ -20,27 +17,13 @@ namespace TorsaRex.Tests
     {
         private static App App => (App)global::Android.App.Application.Context;
 
-        /// <summary>A REST call to the cloud stand-in in a session of its own (password = login); returns the body.</summary>
-        private static string Rest(AppHarness app, string login, HttpMethod method, string path, params string[] form)
-        {
-            Func<string[], HttpContent> content = f => new FormUrlEncodedContent(Enumerable.Range(0, f.Length / 2).Select(i => new KeyValuePair<string, string>(f[2 * i], f[2 * i + 1])));
-            using (var http = new HttpClient { BaseAddress = new Uri(app.Url) })
-            {
-                var session = http.PostAsync("session", content(new[] { "login", login, "password", login })).Result;
-                http.DefaultRequestHeaders.Add(CloudServer.SessionHeader, session.Headers.GetValues(CloudServer.SessionHeader));
-                var response = http.SendAsync(new HttpRequestMessage(method, path) { Content = content(form) }).Result;
-                Assert.True(response.IsSuccessStatusCode, path);
-                return response.Content.ReadAsStringAsync().Result;
-            }
-        }
-
         /// <summary>Puts one new rule on the server for installation 1001; returns it.</summary>
         private static Trigger PostRule(AppHarness app)
         {
             var rules = new IftttManager(null, App, 1001);
             var rule = new SwitchTrigger { Name = "Night" };
             rules.AddRule(rule);
-            Rest(app, "demo", HttpMethod.Post, "smartrules2/1001", "smartRules", rules.ToJson());
+            app.Rest("demo", HttpMethod.Post, "smartrules2/1001", "smartRules", rules.ToJson());
             return rule;
         }
 
@@ -94,7 +77,7 @@ namespace TorsaRex.Tests
 
                 screen = app.Run("type create_account_name Cottage", "type create_inst_token_edit abcd0000abcd0000", "click button");
                 Assert.Contains("btn_finish Button \"OK\" (disabled)", screen);
-                var inst = JArray.Parse(Rest(app, "ann", HttpMethod.Get, "installations")).Single();
+                var inst = JArray.Parse(app.Rest("ann", HttpMethod.Get, "installations")).Single();
                 Assert.Equal("ABCD0000ABCD0000", (string)inst["AccessToken"]);
 
                 app.Cloud.SetCoreStatus((long)inst["ID"], 0);
@@ -110,7 +93,7 @@ namespace TorsaRex.Tests
             using (var app = new AppHarness())
             {
                 app.Start();
-                Rest(app, "demo", HttpMethod.Post, "user", "name", "Eve", "login", "eve", "password", "eve");
+                app.Rest("demo", HttpMethod.Post, "user", "name", "Eve", "login", "eve", "password", "eve");
                 var screen = app.Run("click button_getStarted", "type editTextEmail eve", "type editTextPassword eve", "click button", "click button_signOut");
                 Assert.Contains("activity LoginActivity", screen);
                 Assert.Contains("editTextPassword EditText \"\"", screen);
@@ -134,13 +117,13 @@ namespace TorsaRex.Tests
             using (var app = new AppHarness())
             {
                 app.Start();
-                var cottage = (long)JObject.Parse(Rest(app, "demo", HttpMethod.Post, "installations", "name", "Cottage", "token", "COTTAGE000000001"))["ID"];
+                var cottage = (long)JObject.Parse(app.Rest("demo", HttpMethod.Post, "installations", "name", "Cottage", "token", "COTTAGE000000001"))["ID"];
                 app.Cloud.SetCoreStatus(cottage, 0);
                 var screen = app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
                 Assert.Contains("textView_deviceName TextView \"Living room dimmer\"", screen);
                 Assert.Contains("textView_deviceValue TextView \"40%\"", screen);
 
-                Rest(app, "demo", HttpMethod.Put, "devices/3004", "action", "dim-level", "level", "0.7");
+                app.Rest("demo", HttpMethod.Put, "devices/3004", "action", "dim-level", "level", "0.7");
                 var rule = PostRule(app);
                 Assert.Contains("textView_deviceValue TextView \"70%\"", app.Run("pull RefreshLayoutTiles"));
                 Assert.Contains(rule.ID, App.IFTTT.GetRules().Select(r => r.ID));
@@ -164,7 +147,7 @@ namespace TorsaRex.Tests
             using (var app = new AppHarness())
             {
                 app.Start();
-                Rest(app, "demo", HttpMethod.Post, "user", "name", "Eve", "login", "eve", "password", "eve");
+                app.Rest("demo", HttpMethod.Post, "user", "name", "Eve", "login", "eve", "password", "eve");
                 Assert.Contains("toast: Please fill in all fields", app.Run("click button_getStarted", "click textViewSignUp", "click button_createAccount"));
                 var screen = app.Run("type create_account_name Eve", "type create_account_email eve2", "type create_account_password a",
                     "type create_account_password2 b", "click button_createAccount");
@@ -173,7 +156,7 @@ namespace TorsaRex.Tests
                 screen = app.Run("back", "type editTextEmail eve", "type editTextPassword eve", "click button", "click button");
                 Assert.Contains("toast: Please enter a name", screen);
                 Assert.Contains("toast: The token must have 16 characters", app.Run("type create_account_name Cabin", "type create_inst_token_edit abc", "click button"));
-                Assert.Equal("[]", Rest(app, "eve", HttpMethod.Get, "installations"));
+                Assert.Equal("[]", app.Rest("eve", HttpMethod.Get, "installations"));
             }
         }
     }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
 using System.Text;
 using AndroidHost;
 using TorsaRex.Cloud;
@@ -53,6 +56,20 @@ namespace TorsaRex.Tests
             foreach (var command in commands)
                 output.Append(Host.Execute(command));
             return output.ToString();
+        }
+
+        /// <summary>A REST call to the cloud stand-in in a session of its own (password = login), the form as name, value pairs; returns the body.</summary>
+        public string Rest(string login, HttpMethod method, string path, params string[] form)
+        {
+            Func<string[], HttpContent> content = f => new FormUrlEncodedContent(Enumerable.Range(0, f.Length / 2).Select(i => new KeyValuePair<string, string>(f[2 * i], f[2 * i + 1])));
+            using (var http = new HttpClient { BaseAddress = new Uri(Url) })
+            {
+                var session = http.PostAsync("session", content(new[] { "login", login, "password", login })).Result;
+                http.DefaultRequestHeaders.Add(CloudServer.SessionHeader, session.Headers.GetValues(CloudServer.SessionHeader));
+                var response = http.SendAsync(new HttpRequestMessage(method, path) { Content = content(form) }).Result;
+                Xunit.Assert.True(response.IsSuccessStatusCode, path);
+                return response.Content.ReadAsStringAsync().Result;
+            }
         }
 
         /// <summary>First start: passes the intro and signs in as the seed's user; returns the last screen.</summary>

@@ -1,10 +1,7 @@
-using System;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using Com.TorsaRex.Android;
 using Newtonsoft.Json.Linq;
-using TorsaRex.Cloud;
 using TorsaRex.Commons;
 using TorsaRex.Core.Lib.IFTTT;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
@@ -28,27 +25,15 @@ namespace TorsaRex.Tests
             var manager = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
             foreach (var rule in rules)
                 manager.AddRule(rule);
-            Call(app, "POST", "smartrules2/1001", "smartRules=" + Uri.EscapeDataString(manager.ToJson(null)));
+            app.Rest("demo", HttpMethod.Post, "smartrules2/1001", "smartRules", manager.ToJson(null));
             app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
             return app;
-        }
-
-        /// <summary>A call to the cloud stand-in in a session of the seed's user; returns the body.</summary>
-        private static string Call(AppHarness app, string method, string path, string form = "")
-        {
-            using (var http = new HttpClient { BaseAddress = new Uri(app.Url) })
-            {
-                Func<string, StringContent> body = f => new StringContent(f, Encoding.UTF8, "application/x-www-form-urlencoded");
-                var session = http.PostAsync("session", body("login=demo&password=demo")).Result;
-                http.DefaultRequestHeaders.Add(CloudServer.SessionHeader, session.Headers.GetValues(CloudServer.SessionHeader));
-                return http.SendAsync(new HttpRequestMessage(new HttpMethod(method), path) { Content = body(form) }).Result.Content.ReadAsStringAsync().Result;
-            }
         }
 
         /// <summary>The device as the cloud holds it.</summary>
         private static JObject Device(AppHarness app, long id)
         {
-            return JObject.Parse(Call(app, "GET", "installations/1001"))["Devices"].Cast<JObject>().Single(d => (long)d["ID"] == id);
+            return JObject.Parse(app.Rest("demo", HttpMethod.Get, "installations/1001"))["Devices"].Cast<JObject>().Single(d => (long)d["ID"] == id);
         }
 
         private static double Value(AppHarness app, long id, string name)
@@ -157,7 +142,7 @@ namespace TorsaRex.Tests
 
                 // Monitoring lists only the devices that change from then on.
                 app.Run("menu AllDevices_monitoring_start");
-                Call(app, "PUT", "devices/3003", "action=switch&state=1");
+                app.Rest("demo", HttpMethod.Put, "devices/3003", "action", "switch", "state", "1");
                 ((App)global::Android.App.Application.Context).GetSync().SyncNow();
                 screen = app.Run("wait 1");
                 Assert.Contains("- TextView \"Last activity\"", screen);
@@ -213,7 +198,7 @@ namespace TorsaRex.Tests
                 var screen = app.Run("click widget_detail#1", "click ChangeName", Admin, "dialog positive", "drag rules 1 0");
                 Assert.True(screen.LastIndexOf("\"Second\"") < screen.LastIndexOf("\"First\""));
                 var rules = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
-                rules.FromJson(Call(app, "GET", "smartrules2/1001"), false);
+                rules.FromJson(app.Rest("demo", HttpMethod.Get, "smartrules2/1001"), false);
                 Assert.Equal(new[] { "Second", "First" }, rules.GetSmartRulesAffectingDevice(3003).Select(r => r.Name));
                 Assert.Contains("activity SmartRuleActivity \"Second\"", app.Run("item rules 1"));
 
@@ -284,7 +269,7 @@ namespace TorsaRex.Tests
 
                 Assert.Contains("started DashboardActivity", screen);
                 Assert.Contains("activity DeviceSettingsActivity \"Garden light\"", screen);
-                var device = JObject.Parse(Call(app, "GET", "installations/1001"))["Devices"].Single(d => (string)d["Name"] == "Garden light");
+                var device = JObject.Parse(app.Rest("demo", HttpMethod.Get, "installations/1001"))["Devices"].Single(d => (string)d["Name"] == "Garden light");
                 Assert.Equal("Switch", (string)device["Interface"]);
                 Assert.Contains((long)device["ID"], Storage.GetDashboardDevices(1001));
             }
@@ -301,7 +286,7 @@ namespace TorsaRex.Tests
                 app.Cloud.SetCoreStatus(1001, 0);
 
                 // Another phone runs install mode: the controller adds no device meanwhile.
-                Call(app, "PUT", "installations/1001", "action=install-mode&activate=1&duration=30");
+                app.Rest("demo", HttpMethod.Put, "installations/1001", "action", "install-mode", "activate", "1", "duration", "30");
                 screen = app.Run("menu navigation_item_settings", "item android:List 1", "item android:List 2", "type android:Text1 Garden light", "dialog positive");
                 Assert.Contains("toast: Install mode is in use by another user", screen);
 

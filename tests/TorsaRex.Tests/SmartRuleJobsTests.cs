@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TorsaRex.Cloud;
 using TorsaRex.Core.Lib;
 using Xunit;
 
@@ -28,23 +27,10 @@ namespace TorsaRex.Tests
             return app;
         }
 
-        /// <summary>The cloud's smart-rule JSON (GET), or the rules posted in its place (POST).</summary>
-        private static string Rules(AppHarness app, HttpMethod method, string rules = null)
-        {
-            using (var http = new HttpClient())
-            {
-                var request = new HttpRequestMessage(method, app.Url + "smartrules2/1001");
-                request.Headers.Add(CloudServer.SessionHeader, Api.SessionID);
-                if (rules != null)
-                    request.Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "smartRules", rules } });
-                return http.SendAsync(request).Result.Content.ReadAsStringAsync().Result;
-            }
-        }
-
         /// <summary>The rule of that name in the cloud's smart-rule JSON, or null.</summary>
         private static JObject Rule(AppHarness app, string name)
         {
-            var rules = JsonConvert.DeserializeObject<Dictionary<string, string>>(Rules(app, HttpMethod.Get));
+            var rules = JsonConvert.DeserializeObject<Dictionary<string, string>>(app.Rest("demo", HttpMethod.Get, "smartrules2/1001"));
             return rules.Values.Select(JObject.Parse).FirstOrDefault(r => (string)r["Name"] == name);
         }
 
@@ -238,7 +224,7 @@ namespace TorsaRex.Tests
             {
                 app.SignIn();
                 var future = new JObject { ["$type"] = "TorsaRex.Core.Lib.IFTTT.Triggers.PushButtonTrigger, TorsaRex.Core", ["ID"] = 7, ["Version"] = 99, ["Name"] = "Future", ["InputDeviceIDs"] = new JArray(3006), ["Enabled"] = true };
-                Rules(app, HttpMethod.Post, new JObject { ["7"] = future.ToString() }.ToString());
+                app.Rest("demo", HttpMethod.Post, "smartrules2/1001", "smartRules", new JObject { ["7"] = future.ToString() }.ToString());
                 var screen = app.Run("dialog positive", "pull RefreshLayoutTiles", "menu navigation_item_rules", "item android:List 0", Admin, "dialog positive", "item android:List 0");
                 Assert.Contains("button negative: Delete", screen);
                 Assert.DoesNotContain("tabs:", screen.Substring(screen.LastIndexOf("activity SmartRuleActivity")));
