@@ -3,7 +3,6 @@ using System.Net.Http;
 using Com.TorsaRex.Android;
 using Newtonsoft.Json.Linq;
 using TorsaRex.Commons;
-using TorsaRex.Core.Lib.IFTTT;
 using TorsaRex.Core.Lib.IFTTT.Triggers;
 using Xunit;
 
@@ -20,10 +19,8 @@ namespace TorsaRex.Tests
         /// <summary>Puts one new rule on the server for installation 1001; returns it.</summary>
         private static Trigger PostRule(AppHarness app)
         {
-            var rules = new IftttManager(null, App, 1001);
             var rule = new SwitchTrigger { Name = "Night" };
-            rules.AddRule(rule);
-            app.Rest("demo", HttpMethod.Post, "smartrules2/1001", "smartRules", rules.ToJson());
+            app.PostRules(rule);
             return rule;
         }
 

@@ -7,6 +7,8 @@ using System.Text;
 using AndroidHost;
 using TorsaRex.Cloud;
 using TorsaRex.Core.Lib;
+using TorsaRex.Core.Lib.IFTTT;
+using TorsaRex.Core.Lib.IFTTT.Triggers;
 
 // The app, the core's Storage and Api and the Android stand-in hold process-wide state.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -70,6 +72,15 @@ namespace TorsaRex.Tests
                 Xunit.Assert.True(response.IsSuccessStatusCode, path);
                 return response.Content.ReadAsStringAsync().Result;
             }
+        }
+
+        /// <summary>Puts these rules on the server for installation 1001 in place of its own (once the app has started).</summary>
+        public void PostRules(params Trigger[] rules)
+        {
+            var manager = new IftttManager(null, (Com.TorsaRex.Android.App)global::Android.App.Application.Context, 1001);
+            foreach (var rule in rules)
+                manager.AddRule(rule);
+            Rest("demo", HttpMethod.Post, "smartrules2/1001", "smartRules", manager.ToJson());
         }
 
         /// <summary>First start: passes the intro and signs in as the seed's user; returns the last screen.</summary>

@@ -22,10 +22,7 @@ namespace TorsaRex.Tests
         {
             var app = new AppHarness();
             app.Start();
-            var manager = new IftttManager(null, (App)global::Android.App.Application.Context, 1001);
-            foreach (var rule in rules)
-                manager.AddRule(rule);
-            app.Rest("demo", HttpMethod.Post, "smartrules2/1001", "smartRules", manager.ToJson(null));
+            app.PostRules(rules);
             app.Run("click button_getStarted", "type editTextEmail demo", "type editTextPassword demo", "click button", "dialog positive");
             return app;
         }
