@@ -47,39 +47,37 @@ namespace Android.Widget
         void UnregisterDataSetObserver(DataSetObserver observer);
     }
 
-    // The observers an adapter tells of changes.
-    internal sealed class DataSetObservable
+    /// <summary>What BaseAdapter and BaseExpandableListAdapter do alike: tell the observers registered with them (the list views) of changes.</summary>
+    public abstract class DataSetAdapter : Java.Lang.Object
     {
         readonly List<DataSetObserver> observers = new List<DataSetObserver>();
 
-        public void Register(DataSetObserver observer)
-        {
-            if (!observers.Contains(observer))
-                observers.Add(observer);
-        }
-
-        public void Unregister(DataSetObserver observer)
-        {
-            observers.Remove(observer);
-        }
-
-        public void NotifyChanged()
+        public virtual void NotifyDataSetChanged()
         {
             foreach (var o in observers.ToArray())
                 o.OnChanged();
         }
 
-        public void NotifyInvalidated()
+        public virtual void NotifyDataSetInvalidated()
         {
             foreach (var o in observers.ToArray())
                 o.OnInvalidated();
         }
+
+        public virtual void RegisterDataSetObserver(DataSetObserver observer)
+        {
+            if (!observers.Contains(observer))
+                observers.Add(observer);
+        }
+
+        public virtual void UnregisterDataSetObserver(DataSetObserver observer)
+        {
+            observers.Remove(observer);
+        }
     }
 
-    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
+    public abstract class BaseAdapter : DataSetAdapter, IListAdapter
     {
-        readonly DataSetObservable observable = new DataSetObservable();
-
         public abstract int Count { get; }
 
         public abstract Java.Lang.Object GetItem(int position);
@@ -108,26 +106,6 @@ namespace Android.Widget
         {
             return true;
         }
-
-        public virtual void NotifyDataSetChanged()
-        {
-            observable.NotifyChanged();
-        }
-
-        public virtual void NotifyDataSetInvalidated()
-        {
-            observable.NotifyInvalidated();
-        }
-
-        public virtual void RegisterDataSetObserver(DataSetObserver observer)
-        {
-            observable.Register(observer);
-        }
-
-        public virtual void UnregisterDataSetObserver(DataSetObserver observer)
-        {
-            observable.Unregister(observer);
-        }
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -141,10 +119,8 @@ namespace Android.Widget
         }
     }
 
-    public abstract class BaseExpandableListAdapter : Java.Lang.Object, IExpandableListAdapter
+    public abstract class BaseExpandableListAdapter : DataSetAdapter, IExpandableListAdapter
     {
-        readonly DataSetObservable observable = new DataSetObservable();
-
         public abstract int GroupCount { get; }
 
         public abstract bool HasStableIds { get; }
@@ -164,26 +140,6 @@ namespace Android.Widget
         public abstract View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
 
         public abstract bool IsChildSelectable(int groupPosition, int childPosition);
-
-        public virtual void NotifyDataSetChanged()
-        {
-            observable.NotifyChanged();
-        }
-
-        public virtual void NotifyDataSetInvalidated()
-        {
-            observable.NotifyInvalidated();
-        }
-
-        public virtual void RegisterDataSetObserver(DataSetObserver observer)
-        {
-            observable.Register(observer);
-        }
-
-        public virtual void UnregisterDataSetObserver(DataSetObserver observer)
-        {
-            observable.Unregister(observer);
-        }
     }
 
     public interface IFilterable : IJavaObject
