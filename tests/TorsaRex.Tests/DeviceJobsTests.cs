@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using Com.TorsaRex.Android;
 using Newtonsoft.Json.Linq;
 using TorsaRex.Commons;
@@ -38,16 +39,33 @@ namespace TorsaRex.Tests
             return (double)JObject.Parse((string)Device(app, id)["CurrentValues"])[name];
         }
 
+        /// <summary>
+        /// The screen once it shows every text, or after 15 s: device sync runs on its own thread, so
+        /// its first reply, read before a command, may show the old value until its next round.
+        /// </summary>
+        private static string ScreenShowing(AppHarness app, params string[] texts)
+        {
+            var screen = app.Run("screen");
+            for (var tries = 0; tries < 30 && !texts.All(screen.Contains); tries++)
+            {
+                Thread.Sleep(500);
+                screen = app.Run("screen");
+            }
+            return screen;
+        }
+
         [Fact]
         public void TileTapsSendTheirCommandsAndShowTheNewState()
         {
             using (var app = Open())
             {
                 Assert.Contains("row 1: (state_off)", app.Run("screen"));
-                Assert.Contains("row 1:\n", app.Run("click divider_container#1"));
+                app.Run("click divider_container#1");
+                Assert.Contains("row 1:\n", ScreenShowing(app, "row 1:\n"));
                 Assert.Equal(1, Value(app, 3003, "State"));
 
-                var screen = app.Run("click divider_container#2", "click divider_container#3", "click divider_container#4", "longclick divider_container#4");
+                app.Run("click divider_container#2", "click divider_container#3", "click divider_container#4", "longclick divider_container#4");
+                var screen = ScreenShowing(app, "textView_deviceValue TextView \"0%\"", "textView_deviceValue TextView \"Off\"");
                 Assert.Contains("textView_deviceValue TextView \"0%\"", screen);
                 Assert.Equal(0, Value(app, 3004, "State"));
                 Assert.Contains("textView_deviceValue TextView \"Off\"", screen);
