@@ -29,7 +29,7 @@ namespace TorsaRex.Tests
     [Collection("Storage and Api")]
     public class StorageTests
     {
-        private const string Full = "{'ID':7,'CoreStatus':1,'Devices':[{'ID':1,'Visibility':7,'CurrentValues':'{\"State\":0}'},{'ID':2,'Visibility':7},{'ID':4,'Visibility':1}]}";
+        private const string Full = "{'ID':7,'CoreStatus':2,'Devices':[{'ID':1,'Visibility':7,'CurrentValues':'{\"State\":0}'},{'ID':2,'Visibility':7},{'ID':4,'Visibility':1}]}";
         private const string Changes = "{'ID':7,'Devices':[{'ID':1,'CurrentValues':'{\"State\":1}'},{'ID':3}]}";
 
         [Fact]
@@ -38,7 +38,7 @@ namespace TorsaRex.Tests
             var backend = new MemoryStorage();
             Storage.Init(backend);
             Storage.PutDevices(Full);
-            Assert.Equal(CoreStatus.IsReady, Storage.GetCoreStatus(7));
+            Assert.Equal(CoreStatus.NeverInitialized, Storage.GetCoreStatus(7));
             Assert.Equal(new long[] { 1, 2 }, Storage.GetDashboardDevices(7));
 
             var changes = JsonConvert.DeserializeObject<Installation>(Changes);
