@@ -179,7 +179,11 @@ namespace AndroidHost
         {
             if (!view.IsShown)
                 return id + " is not visible";
-            if (!view.Enabled)
+            // A disabled view that takes no clicks passes a tap on to its parent, as on Android.
+            var taker = view;
+            while ((command == "click" || command == "longclick") && !taker.Enabled && !taker.Clickable && !taker.LongClickable && taker.Parent is View)
+                taker = (View)taker.Parent;
+            if (!taker.Enabled)
                 return id + " is disabled";
             int number;
             bool isNumber = int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number);

@@ -23,8 +23,8 @@ namespace TorsaRex.Cloud
     {
         public const string SessionHeader = "X-TorsaRex-SessionID";
         public const string StampHeader = "X-TorsaRex-LastTimeUpdated";
-        // CoreStatus values as the core's enum numbers them: 0 Ok, 1 IsReady, 2 NeverInitialized; above IsReady the core is down.
-        private const int CoreIsReady = 1, CoreNeverInitialized = 2;
+        // CoreStatus values as the core's enum numbers them: 0 Ok and IsReady, 2 NeverInitialized; above IsReady the core is down.
+        private const int CoreIsReady = 0, CoreNeverInitialized = 2;
 
         private class Installation
         {
@@ -326,6 +326,10 @@ namespace TorsaRex.Cloud
                     reply.Headers["X-TorsaRex-Missing"] = JsonConvert.SerializeObject(missing);
             }
             reply.Body = ToJson(inst, devices).ToString(Formatting.None);
+            // A new installation's controller connects once the app first asks for it by id (core
+            // searching): that reply still says never initialized, the later ones that it is up.
+            if ((int)inst.Data["CoreStatus"] == CoreNeverInitialized)
+                inst.Data["CoreStatus"] = CoreIsReady;
             return reply;
         }
 

@@ -77,7 +77,6 @@ namespace TorsaRex.Tests
                 var inst = JArray.Parse(app.Rest("ann", HttpMethod.Get, "installations")).Single();
                 Assert.Equal("ABCD0000ABCD0000", (string)inst["AccessToken"]);
 
-                app.Cloud.SetCoreStatus((long)inst["ID"], 0);
                 screen = app.Run("push type=coreStatus id=" + inst["ID"] + " value=0 title=Cottage", "click btn_finish");
 
                 Assert.Contains("activity DashboardActivity \"Dashboard / Cottage\"", screen);

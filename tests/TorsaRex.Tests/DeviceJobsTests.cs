@@ -116,6 +116,10 @@ namespace TorsaRex.Tests
                 Assert.Contains("buttonFanAuto ToggleButton \"\" [x]", screen);
                 Assert.Equal(23.5, Value(app, 3009, "DesiredTemperature"));
                 Assert.Equal(-1, Value(app, 3009, "ConvectorThermostatFanLevel"));
+                // The level already set stays checked; a seek past the knob's end stops at it.
+                screen = app.Run("click buttonFanAuto", "seek layout_knob 75");
+                Assert.Contains("buttonFanAuto ToggleButton \"\" [x]", screen);
+                Assert.Contains("textViewDesiredTemperature TextView \"30.0 °C\"", screen);
             }
         }
 
@@ -131,6 +135,7 @@ namespace TorsaRex.Tests
                 Assert.Contains("alarmdetails_awayswitch ToggleButton \"\" [ ]", app.Run("dialog negative"));
                 var screen = app.Run("click alarmdetails_awayswitch", "type dialog_alarm_digits 1111", "dialog positive");
                 Assert.Contains("toast: Wrong PIN code", screen);
+                Assert.Contains("alarmdetails_awayswitch ToggleButton \"\" [ ]", screen);
                 Assert.Equal(0, Value(app, 3010, "AlarmMode"));
 
                 screen = app.Run("click alarmdetails_awayswitch", "type dialog_alarm_digits 4321", "dialog positive");
@@ -189,7 +194,8 @@ namespace TorsaRex.Tests
                 Assert.Contains("activity DetailsActivity \"Porch light / Hall\"", screen);
                 Assert.Equal("Porch light", (string)Device(app, 3003)["Name"]);
 
-                app.Run("click ManualOverride", "click Manual1d", "dialog positive");
+                Assert.Contains("Manual1d RadioButton \"Forever\"", app.Run("click ManualOverride"));
+                app.Run("click Manual1d", "dialog positive");
                 Assert.Equal(-1, (int)Device(app, 3003)["ManualChangeTimeout"]);
 
                 Assert.Contains("textViewOperationMode OperationModeTextView \"M\"", app.Run("click textViewOperationMode"));
@@ -224,7 +230,7 @@ namespace TorsaRex.Tests
         {
             using (var app = Open())
             {
-                var screen = app.Run("click widget_detail#5", "click EditDisplay", Admin, "dialog positive", "click EditDisplay", "item Menu 1");
+                var screen = app.Run("click widget_detail#5", "click EditDisplay", Admin, "dialog positive", "click EditDisplay", "click Visibility", "dialog 1", "dialog positive", "item Menu 1");
                 Assert.Contains("tabs: General | Device *", screen);
                 app.Run("click Time to open", "type android:Text1 35", "dialog positive");
 
@@ -233,6 +239,7 @@ namespace TorsaRex.Tests
                 Assert.Contains("finished DeviceSettingsActivity", screen);
                 Assert.DoesNotContain("toast:", screen);
                 Assert.Equal("35", (string)Device(app, 3007)["Properties"]["UpTime"]);
+                Assert.Equal(5, (int)Device(app, 3007)["Visibility"]);
             }
         }
 
@@ -242,7 +249,8 @@ namespace TorsaRex.Tests
             using (var app = Open())
             {
                 Assert.Contains("title: Admin mode", app.Run("menu navigation_item_all", "item AllDevicesActivity_ListView 3"));
-                var screen = app.Run(Admin, "dialog positive", "item AllDevicesActivity_ListView 3", "click DO1", "dialog 1", "dialog positive", "back");
+                app.Run(Admin, "dialog positive", "item AllDevicesActivity_ListView 3", "click DO1", "dialog 1", "dialog positive");
+                var screen = app.Run("click LlBooleanElementMain#0", "click sectionHeader#1", "type android:Text1 Bedroom blind", "dialog positive", "back");
                 Assert.Contains("message: Save the changes before closing?", screen);
 
                 screen = app.Run("dialog positive", "wait 1");
@@ -250,9 +258,10 @@ namespace TorsaRex.Tests
                 Assert.Contains("finished TorsaRexBusModuleConfigActivity", screen);
                 // The closed screen asks nothing again (its save prompt would stay shown over no window).
                 Assert.Empty(global::Android.Runtime.StandIn.Dialogs);
-                var config = JObject.Parse((string)Device(app, 3022)["ModuleConfig"])["Devices"].Single();
-                Assert.Equal(1, (int)config["Index"]);
-                Assert.Equal("Switch", (string)config["Type"]);
+                var config = JObject.Parse((string)Device(app, 3022)["ModuleConfig"])["Devices"];
+                Assert.Equal(1, (int)config[0]["Index"]);
+                Assert.Equal("Switch", (string)config[0]["Type"]);
+                Assert.Equal("Bedroom blind", (string)config.Single(d => (string)d["Type"] == "Blind")["ExtraAttributes"]["DeviceName"]);
             }
         }
 
@@ -298,6 +307,7 @@ namespace TorsaRex.Tests
                 var screen = app.Run("click divider_container#1");
                 Assert.Contains("toast: The device is locked by another user", screen);
                 Assert.Contains("row 1: (state_off)", screen);
+                Assert.Contains("txt_message TextView \"Your core is not working\"", screen);
                 app.Cloud.SetCoreStatus(1001, 0);
 
                 // Another phone runs install mode: the controller adds no device meanwhile.

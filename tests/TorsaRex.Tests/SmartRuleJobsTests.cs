@@ -205,6 +205,9 @@ namespace TorsaRex.Tests
                 app.Run("back", "back", "menu navigation_item_rules", "item android:List 0", "menu action_smart_rule_rename", "type android:Text1 Doorbell", "dialog positive");
                 Assert.Contains("name OnOffTextView \"Doorbell\"", app.Run("item tml_smart_rule_menu 1", "click txt_SmartRule_DetailInfoStatusOff", "back"));
                 Assert.False((bool)Rule(app, "Doorbell")["Enabled"]);
+                // The switched-off rule's name on the button's details still opens it.
+                Assert.Contains("activity SmartRuleActivity \"Doorbell\"", app.Run("back", "click Door button", "click Doorbell"));
+                app.Run("back", "back", "menu navigation_item_rules");
 
                 // No keeps the rule and puts the state back.
                 var screen = app.Run("item android:List 0", "item tml_smart_rule_menu 1", "click txt_SmartRule_DetailInfoStatusUninstall", "dialog negative");

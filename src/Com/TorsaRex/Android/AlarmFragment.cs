@@ -31,8 +31,8 @@ namespace Com.TorsaRex.Android
 
             public void OnDismiss(IDialogInterface dialog)
             {
-                // Cleared after the first use, and by the positive button, so Continue leaves the
-                // new mode in place.
+                // Cleared after the first use, and when Continue sends the request, which then
+                // leaves the new mode in place.
                 if (fragment != null)
                 {
                     fragment.SetUIState(mode); // Undo optimistic changes
@@ -148,13 +148,12 @@ namespace Com.TorsaRex.Android
                   .SetView(layout)
                   .SetPositiveButton(Resource.String.general_continue, (object s, DialogClickEventArgs e) =>
                   {
-                      dismissListener.fragment = null;
-
                       // With no PIN the dialog only warns, so Continue always sends. A wrong PIN
-                      // shows a toast and the dismiss listener, already cleared, does not revert
-                      // the toggles.
+                      // shows a toast and the dismiss listener reverts the toggles; only a sent
+                      // request clears it.
                       if (pin == null || layout.FindViewById<TextView>(Resource.Id.dialog_alarm_digits).Text == pin)
                       {
+                          dismissListener.fragment = null;
                           SendAlarmModeRequest(alarmModeToSend);
                       }
                       else if (pin != null)

@@ -39,6 +39,12 @@ namespace Com.TorsaRex.Android {
 			// aapt resource value: 0x7f0c0006
 			public const int trigger_sensitivity = 2131492870;
 			
+			// aapt resource value: 0x7f0c0007
+			public const int detail_deviceSettings_General_propertyVisibility_items = 2131492871;
+			
+			// aapt resource value: 0x7f0c0008
+			public const int detail_deviceSettings_General_propertyVisibility_itemsEnum = 2131492872;
+			
 			static Array() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

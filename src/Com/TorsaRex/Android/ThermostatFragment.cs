@@ -187,9 +187,10 @@ namespace Com.TorsaRex.Android
 
 		private void SendFanRequest(int fanLevel)
 		{
-			// A click on the level that is already stored sends nothing.
+			// A click on the level that is already stored sends nothing; its toggle, which the tap
+			// unchecked, is checked again.
 			var oldLevel = (int)Device.GetValue(ValueLogType.ConvectorThermostatFanLevel, 0);
-			if (oldLevel == fanLevel) return;
+			if (oldLevel == fanLevel) { _SetFanStates (fanLevel); return; }
 
 			ShowFanProgress = true;
 			// The buttons switch to the new level before the response arrives, so the UI updates

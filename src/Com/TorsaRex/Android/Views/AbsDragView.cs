@@ -35,7 +35,7 @@ namespace Com.TorsaRex.Android.Views
         protected abstract void TrackTouch(float x, float y);
 
         /// <summary>
-        /// Sets the value as a drag would and raises the value event.
+        /// Sets the value as a drag would, kept within the view's range, and raises the value event.
         /// </summary>
         protected abstract void DragTo(int value);
 

@@ -42,7 +42,7 @@ namespace Com.TorsaRex.Android.Views
 
         protected override void DragTo(int value)
         {
-            Value = value;
+            Value = Math.Max(0, Math.Min(100, value));
             RaiseValueChanged();
         }
 

@@ -25,7 +25,7 @@ namespace Com.TorsaRex.Android.Views
 
         protected override void DragTo(int value)
         {
-            HueValue = (ushort)value;
+            HueValue = (ushort)Math.Max(0, Math.Min(ushort.MaxValue, value));
             Invalidate();
             RaiseValueChanged();
         }

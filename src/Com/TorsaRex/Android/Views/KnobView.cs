@@ -44,7 +44,7 @@ namespace Com.TorsaRex.Android.Views
 
         protected override void DragTo(int value)
         {
-            this.value = value;
+            this.value = Math.Max(MinValue, Math.Min(MaxValue, value));
             Invalidate();
             RaiseValueChanged();
         }

@@ -42,6 +42,7 @@ namespace Com.TorsaRex.Android.Views.Elements
 			elementsLayout = FindViewById<LinearLayout> (Resource.Id.elementLayout);
 
 			sectionHeaderTextView.Text = headerText;
+			sectionHeaderTextView.Click += sectionHeaderTextView_Click;
 		}
 
 		void sectionHeaderTextView_Click (object sender, EventArgs e)
