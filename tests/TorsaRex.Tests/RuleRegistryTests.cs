@@ -20,7 +20,7 @@ namespace TorsaRex.Tests
             var ifttt = new IftttManager(null, new NullLogger(), 1);
             var interfaces = typeof(Device).Assembly.GetTypes().Where(t => t.IsInterface && t.Namespace == typeof(Device).Namespace);
 
-            Assert.Equal(32, interfaces.SelectMany(i => ifttt.GetSmartRuleTypes(i.Name)).Distinct().Count());
+            Assert.Equal(33, interfaces.SelectMany(i => ifttt.GetSmartRuleTypes(i.Name)).Distinct().Count());
             Assert.Contains(typeof(SwitchTrigger), ifttt.GetSmartRuleTypes("Switch"));
             // Advanced blinds are offered the rules for blinds as well.
             Assert.Contains(typeof(BlindsAccordingToSunTrigger), ifttt.GetSmartRuleTypes("AdvancedBlinds"));

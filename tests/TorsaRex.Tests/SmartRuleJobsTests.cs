@@ -66,6 +66,31 @@ namespace TorsaRex.Tests
         }
 
         [Fact]
+        public void LimitFloorTemperatureMadeOnItsSensorSetsItsMaximum()
+        {
+            using (var app = NewRule("Outdoor temperature", "Limit floor temperature"))
+            {
+                app.Run("seek RangeSeekbar 30", "back");
+                var rule = Rule(app, "Limit floor temperature (Outdoor temperature)");
+                Assert.Equal(25.0, (double)rule["MaxTemperature"]);
+                Assert.Equal(new[] { 3011L }, Ids(rule["InputDeviceIDs"]));
+            }
+        }
+
+        [Fact]
+        public void TimerIsOfferedOnALightAndItsTargetPickerListsOnlyLights()
+        {
+            using (var app = NewRule("Hall light", "Timer"))
+            {
+                var screen = app.Run("click LayoutSmartRuleDetailTimerTargetText");
+                Assert.Contains("CheckBox \"Living room dimmer\"", screen);
+                Assert.DoesNotContain("House alarm", screen);
+                app.Run("item android:List 3", "back");
+                Assert.Equal(3004, (long)Rule(app, "Timer (Hall light)")["TargetDeviceID"]);
+            }
+        }
+
+        [Fact]
         public void LightingTimerKeepsOnlySwitchOnActionsAndItsTimeout()
         {
             using (var app = NewRule("Hall motion", "Lighting timer"))

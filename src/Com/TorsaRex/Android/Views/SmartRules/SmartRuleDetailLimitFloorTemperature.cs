@@ -65,7 +65,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
 			this.FindViewById(Resource.Id.add_device).Click += addDevice_Click;
 
-			this.viewTemperature = this.FindViewById(Resource.Id.TemperatureView);
+			this.viewTemperature = this.FindViewById(Resource.Id.text_setTemperature);
 			this.viewTemperature.Click += this.setTemperature_Click;
 
 			Device device = ((SmartRuleActivity)this.Context).ActiveDevice;

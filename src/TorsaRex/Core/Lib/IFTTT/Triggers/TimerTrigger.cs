@@ -25,17 +25,20 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
         Type = typeof(Switch),
         ValueTypeOnInput = ValueLogType.State,
         OnInput = true,
-        OnOutput = true)]
+        OnOutput = true,
+        OfferToAdd = true)]
     [TriggerIODeviceType(
         Type = typeof(Dimmer),
         ValueTypeOnInput = ValueLogType.State,
         OnInput = true,
-        OnOutput = true)]
+        OnOutput = true,
+        OfferToAdd = true)]
     [TriggerIODeviceType(
         Type = typeof(HueBulb),
         ValueTypeOnInput = ValueLogType.State,
         OnInput = true,
-        OnOutput = true)]
+        OnOutput = true,
+        OfferToAdd = true)]
     [TriggerIODeviceType(
         Type = typeof(GenericSensor),
         ValueTypeOnInput = ValueLogType.State,
