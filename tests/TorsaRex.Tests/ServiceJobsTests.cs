@@ -98,6 +98,12 @@ namespace TorsaRex.Tests
                 output = app.Run("screen");
                 Assert.DoesNotContain("txt_alarm_message", output);
                 Assert.DoesNotContain(Beep, output);
+
+                // Other braces in the text break its formatting, not the once-a-second beat.
+                app.Run(AlarmPush(1001, AlarmMessageAction.PhaseActivated, "Doors_{open}_{countdown}", seconds: 2));
+                Thread.Sleep(1100);
+                Assert.InRange(Regex.Matches(app.Run("screen"), Regex.Escape(Beep)).Count, 1, 3);
+                app.Run(AlarmPush(1001, AlarmMessageAction.Cancel));
             }
         }
 

@@ -248,17 +248,17 @@ namespace Com.TorsaRex.Android
                             // "{countdown}" becomes a format slot filled with the whole seconds
                             // left, clamped at 0. For example, 12.6 s left shows as "13". Any
                             // other braces in Message are also read as format syntax, and the
-                            // exception this can raise is caught below.
+                            // exception this can raise is caught below; the loop still waits a second.
                             string message = String.Format(state.message.Message.Replace("{countdown}","{0:0}"), Math.Round (Math.Max ((state.message.Expires - DateTime.UtcNow).TotalSeconds, 0)));
                             SendAlarmBroadcast(ActionAlarmMessage, state.installationId, message);
                         }
                     }
-                    Thread.Sleep (1000);
                 }
                 catch (Exception ex)
                 {
                     Log.Error ("TorsaRex AlarmService", ex.ToString ());
                 }
+                Thread.Sleep (1000);
             }
 
             DebugLog($"AlarmThread: loop ended for installationId = {state.installationId}, Action = {state.message.Action}, PhaseName = {state.message.PhaseName}");
