@@ -90,6 +90,16 @@ namespace TorsaRex.Tests
                 Assert.True(Until(() => connections == 1 && !client.IsConnected));
                 Assert.False(received);
                 Assert.NotNull(clientQueue.GetNextCommand(99));
+
+                // The refused address is banned: the installation it sends next is not served.
+                var knownQueue = new CommandQueue();
+                using (var known = new PushClient(42, "Home", "127.0.0.1", port, knownQueue))
+                {
+                    knownQueue.AddCommand(knownQueue.CreateCommand(42, "value", new { device = 7, type = (int)ValueLogType.State, value = 1.0 }));
+                    known.Connect();
+                    Thread.Sleep(2000);
+                    Assert.False(received);
+                }
             }
         }
     }

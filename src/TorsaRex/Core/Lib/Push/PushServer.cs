@@ -394,7 +394,7 @@ namespace TorsaRex.Core.Lib.Push
                     if (!rv)
                     {
                         PushConnection.Log(LogLevel.Error,
-                            string.Format("PushServer banning client: {0}, for {1}", client.Client.RemoteEndPoint, BannTime));
+                            string.Format("PushServer banning client: {0}, for {1}", clientAddr, BannTime));
                         lock (this.Bann)
                         {
                             this.Bann[ip] = DateTime.Now;
