@@ -250,7 +250,7 @@ namespace TorsaRex.Tests
             {
                 Assert.Contains("title: Admin mode", app.Run("menu navigation_item_all", "item AllDevicesActivity_ListView 3"));
                 app.Run(Admin, "dialog positive", "item AllDevicesActivity_ListView 3", "click DO1", "dialog 1", "dialog positive");
-                var screen = app.Run("click LlBooleanElementMain#0", "click sectionHeader#1", "type android:Text1 Bedroom blind", "dialog positive", "back");
+                var screen = app.Run("click CbBooleanElementValue#0", "click sectionHeader#1", "type android:Text1 Bedroom blind", "dialog positive", "back");
                 Assert.Contains("message: Save the changes before closing?", screen);
 
                 screen = app.Run("dialog positive", "wait 1");
