@@ -64,7 +64,10 @@ namespace Com.TorsaRex.Android
         {
             base.OnStart ();
 
-            RegisterReceiver (pushReceiver, new IntentFilter("torsarex.android.pushbroadcast.coreStatus"));
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
+                RegisterReceiver (pushReceiver, new IntentFilter("torsarex.android.pushbroadcast.coreStatus"), ReceiverFlags.NotExported);
+            else
+                RegisterReceiver (pushReceiver, new IntentFilter("torsarex.android.pushbroadcast.coreStatus"));
 
             this.GetDeviceSync().DeviceChanged += deviceSync_DeviceChanged;
             this.GetDeviceSync().DeviceRemoved += deviceSync_DeviceRemoved;

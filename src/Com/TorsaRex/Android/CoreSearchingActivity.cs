@@ -56,7 +56,10 @@ namespace Com.TorsaRex.Android
         {
             base.OnResume ();
 
-            RegisterReceiver (pushReceiver, new IntentFilter ("torsarex.android.pushbroadcast.coreStatus"));
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
+                RegisterReceiver (pushReceiver, new IntentFilter ("torsarex.android.pushbroadcast.coreStatus"), ReceiverFlags.NotExported);
+            else
+                RegisterReceiver (pushReceiver, new IntentFilter ("torsarex.android.pushbroadcast.coreStatus"));
             CheckCore ();
         }
 

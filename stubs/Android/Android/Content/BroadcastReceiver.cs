@@ -85,6 +85,12 @@ namespace Android.Content
         AutoCreate = 1,
     }
 
+    [Flags]
+    public enum ReceiverFlags
+    {
+        NotExported = 4,
+    }
+
     public enum FileCreationMode
     {
         Private = 0,

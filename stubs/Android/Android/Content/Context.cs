@@ -106,6 +106,11 @@ namespace Android.Content
             return null;
         }
 
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, ReceiverFlags flags)
+        {
+            return RegisterReceiver(receiver, filter);
+        }
+
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, string broadcastPermission, Handler scheduler)
         {
             return RegisterReceiver(receiver, filter);
