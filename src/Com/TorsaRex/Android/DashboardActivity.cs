@@ -37,6 +37,7 @@ namespace Com.TorsaRex.Android {
         private bool isAdmin;
 		private Toast toast;
         private Dictionary<int, long> installationMap;
+        private static bool dndDialogShown;
 
 		public const string ExtraDeviceID = "torsarex.android.DashboardActivity.EXTRA_DEVICEID";
 
@@ -248,11 +249,15 @@ namespace Com.TorsaRex.Android {
                 ReloadSmartRules();
             }
 
-            new global::Android.Support.V7.App.AlertDialog.Builder(this)
-                .SetTitle(Resource.String.dnd_dialog_title)
-                .SetMessage(Resource.String.dnd_dialog_message)
-                .SetPositiveButton(Resource.String.ok, delegate {})
-                .Show();
+            // The tile-arranging notice is shown once a run, not on every return to the dashboard.
+            if (!dndDialogShown) {
+                dndDialogShown = true;
+                new global::Android.Support.V7.App.AlertDialog.Builder(this)
+                    .SetTitle(Resource.String.dnd_dialog_title)
+                    .SetMessage(Resource.String.dnd_dialog_message)
+                    .SetPositiveButton(Resource.String.ok, delegate {})
+                    .Show();
+            }
         }
 
         protected override void OnStop() {
