@@ -240,6 +240,9 @@ namespace TorsaRex.Tests
                 Assert.DoesNotContain("toast:", screen);
                 Assert.Equal("35", (string)Device(app, 3007)["Properties"]["UpTime"]);
                 Assert.Equal(5, (int)Device(app, 3007)["Visibility"]);
+                // A rename alone is sent too.
+                app.Run("click EditDisplay", "menu MenuRename", "type android:Text1 Kitchen shade", "dialog positive", "back");
+                Assert.Equal("Kitchen shade", (string)Device(app, 3007)["Name"]);
             }
         }
 

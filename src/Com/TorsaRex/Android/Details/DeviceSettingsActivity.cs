@@ -39,6 +39,7 @@ namespace Com.TorsaRex.Android.Details
 		public Dictionary<string, string> GeneralProperties { get; set; }
 		public Dictionary<string, string> DeviceProperties { get; set; }
 		Toast toast;
+		bool nameChanged;
 
 		TabLayout menu;
 
@@ -202,7 +203,7 @@ namespace Com.TorsaRex.Android.Details
         {
             // A single | is used so SetProperties always runs; with || it would be skipped
             // whenever the general settings had changed.
-            if (SetGeneralProperties() |
+            if (nameChanged | SetGeneralProperties() |
                 Device.SetProperties(DeviceProperties))
             {
                 // The callback shows a toast for a failed save (204 is success); a 409 conflict
@@ -230,8 +231,8 @@ namespace Com.TorsaRex.Android.Details
 				.SetView (view)
 				.SetPositiveButton (global::Android.Resource.String.Ok, delegate {
 						SupportActionBar.Title = editText.Text;
-						// A rename is sent only if a general or device property also changed,
-						// since OnBackPressed checks only those.
+						// A changed name is recorded so OnBackPressed sends it too.
+						nameChanged |= Device.Name != editText.Text;
 						Device.Name = editText.Text;
 					})
 				.SetNegativeButton (global::Android.Resource.String.Cancel, (IDialogInterfaceOnClickListener)null).Show ();
