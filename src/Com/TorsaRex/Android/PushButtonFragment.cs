@@ -63,7 +63,7 @@ namespace Com.TorsaRex.Android
                 ProgressBar.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
 
                 var view = ContentView.FindViewById(Resource.Id.startBtn);
-                view.Enabled = !value;
+                view.Enabled = !value || held;
                 view.Clickable = !value;
             }
         }
