@@ -247,7 +247,10 @@ namespace Com.TorsaRex.Android
                 {
                     outState.PutBoolean(KeyDirty, SmartRuleDirty);
                 }
-                SaveSmartRule();
+                if (SaveSmartRule())
+                {
+                    Intent.RemoveExtra(ExtraType);
+                }
                 // From here on the intent carries ExtraID, so on recreation OnCreate takes the
                 // lookup branch instead of building a second new rule.
                 Intent.PutExtra(ExtraID, smartRule.ID);
