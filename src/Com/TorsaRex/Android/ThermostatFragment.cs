@@ -97,10 +97,10 @@ namespace Com.TorsaRex.Android
 			if (!valuesOnly) {
 				var knob = ContentView.FindViewById<KnobView> (Resource.Id.layout_knob);
 
-				// Unlike OnCreateView, this falls back straight to 10 and 30 without consulting
-				// the logged min and max values.
-				var min = Device.GetProperty("MinTemperature", 10d);
-				var max = Device.GetProperty("MaxTemperature", 30d);
+				// Like OnCreateView, this falls back to the logged min and max values, then to
+				// 10 and 30.
+				var min = Device.GetProperty("MinTemperature", Device.GetValue (ValueLogType.MinTemperature, 10d));
+				var max = Device.GetProperty("MaxTemperature", Device.GetValue (ValueLogType.MaxTemperature, 30d));
 
 				knob.MinValue = (int)min * 2;
 				knob.MaxValue = (int)max * 2;
