@@ -71,7 +71,7 @@ namespace Com.TorsaRex.Android.Utils
 				Log.Info("AccessTokenWatcher", "UpdateDividerSpans: No action start = " + start + ", maxSpanStart = " + maxSpanStart);
 				return;
 			}
-			Java.Lang.Object[] spans = ((ISpanned)sn).GetSpans(start, maxSpanStart, AccessTokenSpanClass);
+			Java.Lang.Object[] spans = ((ISpanned)sn).GetSpans(System.Math.Max(0, start - 1), maxSpanStart, AccessTokenSpanClass);
 			int spanIndex = 0;
 			int spanStart = ((start - 1)
 					/ GroupByCount + 1)
