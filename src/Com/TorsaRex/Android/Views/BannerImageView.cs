@@ -32,7 +32,7 @@ namespace Com.TorsaRex.Android.Views
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             var drawable = this.Drawable ?? this.Background;
-            if (drawable != null)
+            if (drawable != null && drawable.IntrinsicWidth > 0 && drawable.IntrinsicHeight > 0)
             {
                 var width = MeasureSpec.GetSize(widthMeasureSpec);
                 // Multiplying before dividing keeps integer precision; a width of 1080 with a 600
