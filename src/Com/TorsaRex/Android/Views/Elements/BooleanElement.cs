@@ -69,6 +69,7 @@ namespace Com.TorsaRex.Android.Views.Elements
         /// </summary>
         private void ValueCheckBox_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
         {
+            this.value = e.IsChecked;
             if (ValueChanged != null) ValueChanged(this, null);
         }
 
