@@ -153,7 +153,7 @@ namespace Com.TorsaRex.Android.Views.Elements
 		/// </summary>
 		public void ReplaceValues(List<string> newItems)
 		{
-			var index = 0;
+			var index = selectedValueIndex < 0 ? -1 : 0;
 			if (selectedValueIndex >= 0 && values != null)
 				index = newItems.IndexOf (values [selectedValueIndex]);
 			
