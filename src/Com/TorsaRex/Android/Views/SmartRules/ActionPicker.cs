@@ -367,6 +367,9 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             private int TempLow = int.MinValue;
             private int TempHigh = int.MaxValue;
 
+            const string KeyTempLow = "KeyTempLow";
+            const string KeyTempHigh = "KeyTempHigh";
+
             public static ThermostatActionDialog newInstance(ThermostatAction action, bool creation)
             {
                 ThermostatActionDialog result = new ThermostatActionDialog();
@@ -397,6 +400,14 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                     }
                 }
 
+                if (result.TempLow == int.MinValue && result.TempHigh == int.MaxValue)
+                {
+                    result.TempLow = 10;
+                    result.TempHigh = 30;
+                }
+                result.Arguments.PutInt(KeyTempLow, result.TempLow);
+                result.Arguments.PutInt(KeyTempHigh, result.TempHigh);
+
                 return result;
             }
 
@@ -410,6 +421,8 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                 info = view.FindViewById<TextView>(global::Android.Resource.Id.Text1);
 
                 seek = view.FindViewById<SeekBar>(Resource.Id.seek);
+                TempLow = Arguments.GetInt(KeyTempLow, TempLow);
+                TempHigh = Arguments.GetInt(KeyTempHigh, TempHigh);
                 // Two steps per degree. For the range 12 to 28, Max is 32, and progress 7 means 12
                 // + 3.5 = 15.5.
                 seek.Max = (TempHigh - TempLow) * 2;
