@@ -191,8 +191,8 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             seekTemperatureOffsetControl.Max = 100;
 			seekTemperatureOffsetControl.Enabled = true;
 			seekTemperatureOffsetControl.Progress = (int)(smartRule.TemperatureOffset * 10);
-			// modeType is still 0 at this point because it is only loaded from CoolingMode further
-			// down, so the sign shown here follows heating until the mode is changed.
+			// modeType is loaded from CoolingMode here so the sign shown matches the saved mode.
+			modeType = (int)smartRule.CoolingMode;
 			seekTemperatureOffsetValue.Text = GetTemperatureOffsetValueString(smartRule.TemperatureOffset * 10, modeType);
 
 			seekTemperatureOffsetControl.ProgressChanged += (s, e) =>
@@ -230,7 +230,12 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			{
 				// The description is built from the thermostat's current desired temperature: with
 				// 21 and progress 15 it reads 19.5°C for cooling and 22.5°C for heating.
-				double actualValue = Storage.GetDevice(Storage.InstallationID, smartRule.ThermostatId.Value).GetValue(ValueLogType.DesiredTemperature, 0);
+				Device thermostatDevice = Storage.GetDevice(Storage.InstallationID, smartRule.ThermostatId.Value);
+				if (thermostatDevice == null)
+				{
+					return;
+				}
+				double actualValue = thermostatDevice.GetValue(ValueLogType.DesiredTemperature, 0);
 				double nextValue = seekTemperatureOffsetControl.Progress / 10.0d;
 				temperatureOffsetDescription.Text = "Desired temperature set on selected thermostat is " + actualValue + "°C. " + "When cooling mode is active, this smartrule will try to keep temperature at " + String.Format("{0:F1}°C", (actualValue - nextValue)) + ". " + "When heating mode is active, this smartrule will try to keep temperature at " + String.Format("{0:F1}°C", (actualValue + nextValue));
 			}
