@@ -187,10 +187,10 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
 		void AddSwitch(LayoutInflater inflater, Device dev)
 		{
-			// The remove callback edits OutputDeviceIDs, while switches are added to DeviceIDs in
+			// The remove callback edits DeviceIDs, where switches are added in
 			// OnDeviceListResult.
 			ViewHelper.AddDeviceToLayout (switchList, inflater, dev, (s,e) => {
-				smartRule.OutputDeviceIDs.Remove(dev.ID);
+				smartRule.DeviceIDs.Remove(dev.ID);
 				SetDirty();
 			});
 		}
@@ -243,7 +243,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 					var dev = Commons.Storage.GetDevice (Commons.Storage.InstallationID, e.SelectedDevices [0]);
 					// Before the new controller is added, every thermostat already in the inputs
 					// is dropped, so the rule keeps only one controller.
-					smartRule.InputDeviceIDs.RemoveWhere (id => Commons.Storage.GetDevice (Commons.Storage.InstallationID, id).IsInterface (typeof(Thermostat)));
+					smartRule.InputDeviceIDs.RemoveWhere (id => { var d = Commons.Storage.GetDevice (Commons.Storage.InstallationID, id); return d != null && d.IsInterface (typeof(Thermostat)); });
 					smartRule.InputDeviceIDs.Add (dev.ID);
 					SetDirty();
 					SetController(dev);
