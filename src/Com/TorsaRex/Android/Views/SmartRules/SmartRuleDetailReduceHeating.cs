@@ -75,7 +75,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             FindViewById(Resource.Id.butAddThermostat).Click += addThermostat_Click;
 
             // The active device is used only when no input is set yet. A window-capable device
-            // becomes an input. Otherwise, a thermostat is added to ThermostatIDs unless that list
+            // becomes an input. Otherwise, a thermostat is added to OutputDeviceIDs unless that list
             // already holds it.
             if (smartRule.InputDeviceIDs.Count == 0)
             {
@@ -88,9 +88,9 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                         SetDirty();
                     }
                     else if (SupportedThermostatTypes.Any(arg => device.IsInterface(arg)) &&
-                        !smartRule.ThermostatIDs.Contains(device.ID))
+                        !smartRule.OutputDeviceIDs.Contains(device.ID))
                     {   // activate device directly for output
-                        smartRule.ThermostatIDs.Add(device.ID);
+                        smartRule.OutputDeviceIDs.Add(device.ID);
                         SetDirty();
                     }
                 }
