@@ -179,7 +179,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 						.SetPositiveButton(Resource.String.ButtonChange, (c, d) => { setController_Click(null, null); })
 						.SetNegativeButton(Resource.String.ButtonRemove, (e, g) =>
 							{
-								smartRule.InputDeviceIDs.Clear();
+								smartRule.InputDeviceIDs.RemoveWhere(id => !smartRule.FloorSensorIDs.Contains(id));
 								SetDirty();
 								// Passing null hides the controller item and shows the picker row
 								// again.
@@ -475,8 +475,9 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 				}
 
 				var dev = global::TorsaRex.Commons.Storage.GetDevice(global::TorsaRex.Commons.Storage.InstallationID, e.SelectedDevices[0]);
-				// The rule keeps a single controller, so any previous input is replaced.
-				smartRule.InputDeviceIDs.Clear();
+				// The rule keeps a single controller, so any previous controller input is replaced;
+				// floor sensor inputs are kept.
+				smartRule.InputDeviceIDs.RemoveWhere(id => !smartRule.FloorSensorIDs.Contains(id));
 				smartRule.InputDeviceIDs.Add(dev.ID);
 				SetDirty();
 				SetSensor(dev);
