@@ -323,6 +323,19 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                     }
                     SetDirty();
                     UpdateTargetDevice();
+
+                    // The sensor rows are rebuilt so the new target is no longer listed as a sensor.
+                    deviceList.RemoveAllViews();
+                    var inflater = LayoutInflater.From(Context);
+                    foreach (var inputDevice in smartRule.InputDeviceIDs
+                        .Select(id => Storage.GetDevice(Storage.InstallationID, id))
+                        .Where(d => d != null
+                            && d.ID != smartRule.TargetDeviceID
+                            && SupportedSensorTypes.Any(t => d.IsInterface(t)))
+                        )
+                    {
+                        AddSensor(inflater, inputDevice);
+                    }
                 }
             }
         }
