@@ -51,7 +51,7 @@ namespace Com.TorsaRex.Android.Views
             if (!changed)
                 return;
 
-            var numColumns = Width / columnWidth;
+            var numColumns = Math.Max(Width / columnWidth, 1);
 
             var calculatedWidth = Math.Max(Width / (numColumns + 1), minColumnWidth);
             var calculatedWidth2 = Math.Min(Width / numColumns, maxColumnWidth);
