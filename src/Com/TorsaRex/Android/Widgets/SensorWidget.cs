@@ -117,6 +117,7 @@ namespace Com.TorsaRex.Android.Widgets
 				var valueString = (string) null;
 				
 				var value1 = value.GetValue(ValueLogType.State, 0D);
+				this.viewLayout.Visibility = ViewStates.Visible;
 				if (this.Device.IsInterface(typeof(TemperatureSensor)) || this.Device.IsInterface(typeof(WeatherSensor)))
 				{
 					this.alarmImage.Visibility = ViewStates.Gone;
