@@ -299,7 +299,7 @@ namespace TorsaRex.Commons
       lastUpdate = DateTime.MinValue;
       nextUpdate = DateTime.UtcNow;
 
-      while (shouldRun)
+      while (shouldRun && Volatile.Read(ref this.updateThread) == Thread.CurrentThread)
       {
         // When the installation changes, the old one's sync time is saved and the new one's is
         // loaded before querying.
@@ -324,7 +324,7 @@ namespace TorsaRex.Commons
           // Any pass without an exception resets the back-off, even one that made no request.
           backOff.ReportSuccess();
           var waitTime = nextUpdate - DateTime.UtcNow;
-          if (shouldRun && waitTime > TimeSpan.Zero)
+          if (shouldRun && Volatile.Read(ref this.updateThread) == Thread.CurrentThread && waitTime > TimeSpan.Zero)
           {
             // NotifyUserActive, SyncNow and StopInternal set interrupt to end this wait early.
             interrupt.WaitOne (waitTime);
