@@ -33,7 +33,7 @@ namespace TorsaRex.Core.Lib.Astronomy
                     var sunriseArgument = NoaaAstronomicalAlgorithms.CalcSunriseUTC(NoaaAstronomicalAlgorithms.CalcJD(Day.Year, Day.Month, Day.Day), Location.Latitude, Location.Longitude);
                     // Adds minutes after 0h UTC to the UTC midnight of Day. A result below 0 or
                     // above 1440 lands on the adjacent UTC day.
-                    sunrise = Day.ToUniversalTime().Date.AddMinutes(sunriseArgument);
+                    sunrise = DateTime.SpecifyKind(Day.Date, DateTimeKind.Utc).AddMinutes(sunriseArgument);
                 }
 
                 return sunrise.Value;
@@ -52,7 +52,7 @@ namespace TorsaRex.Core.Lib.Astronomy
                     var sunsetArgument = NoaaAstronomicalAlgorithms.CalcSunsetUTC(NoaaAstronomicalAlgorithms.CalcJD(Day.Year, Day.Month, Day.Day), Location.Latitude, Location.Longitude);
                     // Same construction as Sunrise. NaN minutes from polar day or night cause
                     // AddMinutes to throw.
-                    sunset = Day.ToUniversalTime().Date.AddMinutes(sunsetArgument);
+                    sunset = DateTime.SpecifyKind(Day.Date, DateTimeKind.Utc).AddMinutes(sunsetArgument);
                 }
 
                 return sunset.Value;
