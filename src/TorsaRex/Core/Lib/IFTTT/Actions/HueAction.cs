@@ -187,12 +187,13 @@ namespace TorsaRex.Core.Lib.IFTTT.Actions
 
 		public override BaseAction CloneAction()
 		{
-			// ValuesSet is not copied, so a clone reverts to All; the three HSV components come
+			// ValuesSet is copied as well; the three HSV components come
 			// across through Color.
 			return new HueAction
 			{
 				OneTimeOnly = OneTimeOnly,
 				Color = Color,
+				ValuesSet = ValuesSet,
 				ActionType = ActionType,
 				SetColorMode = SetColorMode
 			};
