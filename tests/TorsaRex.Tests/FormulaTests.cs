@@ -44,6 +44,7 @@ namespace TorsaRex.Tests
             Assert.True(Parse("1 < 2 AND 3 > 4 OR 1 = 1").Eval(cloud));
             Assert.False(Parse("1 < 2 AND (3 > 4 OR 1 = 2)").Eval(cloud));
             Assert.True(Parse("!(te < 20) AND LastState").Eval(cloud));
+            Assert.True(Parse("te - 30 < -2").Eval(cloud));
             // A number counts as true when it is not zero.
             Assert.False(Parse("te - 27.5").Eval(cloud));
         }

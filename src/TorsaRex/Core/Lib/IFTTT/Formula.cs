@@ -62,7 +62,8 @@ namespace TorsaRex.Core.Lib.IFTTT
 			{
                 Device device = deviceManager.GetDevice(variable.ID);
                 // A missing device yields the property type's default value rather than failing.
-                var value = device != null ? property.GetValue(device) : Activator.CreateInstance(property.VariableType);
+                var value = device != null ? property.GetValue(device) : (property.VariableType.IsValueType ? Activator.CreateInstance(property.VariableType) : null);
+                if (value == null) return string.Empty;
 
                 Type t = value.GetType();
                 // Numeric primitives are widened to double so that the operators, which only
@@ -597,7 +598,7 @@ namespace TorsaRex.Core.Lib.IFTTT
             }
             else if (new Regex(@"^-?[0-9]+(\.[0-9]*)?$").IsMatch(formula))
 			{
-                return new NumberLiteral(double.Parse(formula, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture));
+                return new NumberLiteral(double.Parse(formula, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture));
 			}
             else
             {
@@ -647,6 +648,8 @@ namespace TorsaRex.Core.Lib.IFTTT
 				
 				if (formula[i] == '+' || formula[i] == '-')
 				{
+                    string before = formula.Substring(0, i).TrimEnd();
+                    if (formula[i] == '-' && (before.Length == 0 || "+-*/<=>!".IndexOf(before[before.Length - 1]) >= 0)) continue;
                     if (firstOperator == -1 || formula[firstOperator] == '+' || formula[firstOperator] == '-' || formula[firstOperator] == '*' || formula[firstOperator] == '/' || formula[firstOperator] == '!')
 					{
 						firstOperator = i;
