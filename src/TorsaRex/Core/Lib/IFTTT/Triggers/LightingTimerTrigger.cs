@@ -120,7 +120,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 				return null;
 
 			var now = DateTime.UtcNow;
-			var motionSensors = MotionSensorIDs.Select(deviceManager.GetDevice).ToList();
+			var motionSensors = MotionSensorIDs.Select(deviceManager.GetDevice).Where(d => d != null).ToList();
 			var motion = motionSensors.Any(GetMotionFromSensor);
 			var brightness = deviceManager.GetDevice(BrightnessSensorID);
 
