@@ -148,7 +148,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                 {
                     switchAction = SwitchAction.SwitchActionType.Off;
                 }
-                if (affectedDevice is Switch)
+                if (affectedDevice is Switch && !(affectedDevice is Dimmer))
                 {
                     action = new SwitchAction
                     {
