@@ -105,6 +105,13 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                     timeOfDay = TimeOfDay.DayLight;
             }
 
+            // On leaving DayDark, every light that can be switched off is made due at once.
+            if (lastTimeOfDay != timeOfDay && lastTimeOfDay == TimeOfDay.DayDark && Intensity != SimulationIntensity.Testing)
+            {
+                foreach (var id in DeviceIDs.Where(id => deviceManager.GetDevice(id) is Switch || deviceManager.GetDevice(id) is Dimmer || deviceManager.GetDevice(id) is HueBulb))
+                    nextLightsActions[id] = DateTime.Now;
+            }
+
             // Only one blinds device is scheduled at a time. A new random one is picked once the
             // previous entry has been consumed.
             if (nextBlindsActions.Count == 0)
@@ -113,7 +120,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
                 if (allBlindsDevices.Count > 0)
                     nextBlindsActions[allBlindsDevices[random.Next(0, allBlindsDevices.Count)]] = DateTime.Now + GetRandomInterval();
             }
-            // Lights are scheduled independently of blinds, also one device at a time.
+            // Lights are scheduled independently of blinds, also one device at a time outside the DayDark exit.
             if (nextLightsActions.Count == 0)
             {
                 var allLightDevices = DeviceIDs.Where(id => deviceManager.GetDevice(id) is PushButton || deviceManager.GetDevice(id) is Switch || deviceManager.GetDevice(id) is Dimmer || deviceManager.GetDevice(id) is HueBulb).ToList();
