@@ -54,6 +54,11 @@ namespace TorsaRex.Tests
             Assert.Equal(new long[] { 12, 21 }, store.GetRules().Select(r => r.ID).OrderBy(id => id));
             Assert.Equal(new long[] { 21, 12 }, store.GetSmartRulesAffectingDevice(6).Select(r => r.ID));
             Assert.Equal(21, store.GetSmartRulesAffectedByDevice(5).Single().ID);
+            // A new rule below both takes the lowest slot, and each rule above it moves up by one.
+            var keep = new KeepDefaultValuesTrigger { ID = 14, Actions = { Sw(SwitchAction.SwitchActionType.Off, 6) } };
+            store.AddRule(keep);
+            keep.EnsureDefaultPriorities(store, null);
+            Assert.Equal(new[] { 2, 1, 0 }, store.GetSmartRulesAffectingDevice(6).Select(r => r.GetPriority(6)));
             var written = JObject.Parse(store.ToJson());
             Assert.Equal(future, (string)written["13"]);
             var again = new IftttManager(null, new Home(), 1);

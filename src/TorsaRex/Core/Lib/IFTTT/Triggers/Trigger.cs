@@ -129,7 +129,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 						var existingTrigger = existingTriggers[i];
 						if (existingTrigger != this)
 						{
-							if (existingTrigger.DefaultPriority > DefaultPriority)
+							if (!higherPriorityFound && existingTrigger.DefaultPriority > DefaultPriority)
 							{
 								SetPriority(id, existingTrigger.GetPriority(id));
 								higherPriorityFound = true;
