@@ -45,6 +45,7 @@ namespace TorsaRex.Core.Lib.Push
 		private ManualResetEvent terminate;
 		private AutoResetEvent interrupt;
 		private bool disposed;
+		private int closeStarted;
 
 		/// <summary>
 		/// beforeStart runs before the threads start, so subscribers see every event from the first
@@ -90,6 +91,8 @@ namespace TorsaRex.Core.Lib.Push
 
 		public void Close()
 		{
+			if (Interlocked.Exchange(ref this.closeStarted, 1) != 0)
+				return;
 			Log(LogLevel.Info, String.Format("PUSH: ({0}, {1}) closing...", InstallationId, InstallationName));
 			try
 			{
@@ -193,7 +196,7 @@ namespace TorsaRex.Core.Lib.Push
 			if (c == "response")
 			{
 				Log(LogLevel.Verbose, String.Format("PUSH: {0}: {1} to {2} ({3})",
-								what, c, p["cmd"], p["status"] + (p["status"].ToString() == "error" ? ": " + p["error"] : "")));
+								what, c, p["cmd"], p["status"] + ((string)p["status"] == "error" ? ": " + p["error"] : "")));
 			}
 			else if (c == "value")
 			{
