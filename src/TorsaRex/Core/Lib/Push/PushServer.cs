@@ -119,7 +119,10 @@ namespace TorsaRex.Core.Lib.Push
                 // A disconnect sent instead of identify ends the handshake without a reply and
                 // without a ban.
                 if (cmd == "disconnect")
+                {
+                    client.Close();
                     return true;
+                }
 
                 if (cmd != "identify")
                 {
@@ -404,6 +407,7 @@ namespace TorsaRex.Core.Lib.Push
             }
             catch (Exception ex)
             {
+                client.Close();
                 var exType = ex.GetType();
                 DateTime last;
                 var now = DateTime.Now;
