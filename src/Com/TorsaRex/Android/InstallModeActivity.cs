@@ -344,7 +344,7 @@ namespace Com.TorsaRex.Android
             /// <summary>
             /// Resource ID of the first icon drawable; the icons follow in the order of the icon enumeration.
             /// </summary>
-            private const int FirstIconDrawable = 2130837835;
+            private const int FirstIconDrawable = Resource.Drawable.icon_small_smartrule00;
 
             /// <summary>
             /// List of new devices.

@@ -82,7 +82,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
             if (double.IsNaN(currentValue))
             {
-                return this.Context.GetString(2131034656);
+                return this.Context.GetString(Resource.String.smartrule_protectwind_windSpeedTitle);
             }
             return this.Context.GetString(Resource.String.smartrule_protect_from_wind_current_value_info, currentValue);
         }

@@ -100,7 +100,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             // NaN means there is no sensor or no reading, so the fallback string is shown.
             if (double.IsNaN(currentValue))
             {
-                return this.Context.GetString(2131034677);
+                return this.Context.GetString(Resource.String.smartrule_protectoverheat_brightnessTitle);
             }
             return this.Context.GetString(Resource.String.smartrule_protect_from_overheat_current_value_info, currentValue);
         }

@@ -94,7 +94,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             this.addDownButton = FindViewById<TextView>(Resource.Id.button_down_add);
             this.addUpButton = FindViewById<TextView>(Resource.Id.button_up_add);
 
-            FindViewById(2131427690).Click += this.addBlinds_Click;
+            FindViewById(Resource.Id.text_addSensor).Click += this.addBlinds_Click;
 
             // IDs whose device is no longer in storage are skipped, so they stay in the rule but
             // have no row to remove them.

@@ -84,7 +84,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
                 this.SetDirty();
             };
 
-            FindViewById(2131427690).Click += this.addSensor_Click;
+            FindViewById(Resource.Id.text_addSensor).Click += this.addSensor_Click;
 
             // IDs whose device is missing or not a supported sensor get no row.
             foreach (Device dev in smartRule.InputDeviceIDs.Select((long id) => Storage.GetDevice(Storage.InstallationID, id)).Where((Device d) => d != null && SupportedSensorTypes.Any(d.IsInterface)))
