@@ -149,15 +149,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             keepOn = FindViewById<RadioButton>(Resource.Id.LayoutSmartRuleDetailTimerKeepOn);
                
             // Add Control devices
-            foreach (var inputDevice in smartRule.InputDeviceIDs
-                .Select(id => Storage.GetDevice(Storage.InstallationID, id))
-                .Where(d => d != null
-                    && d.ID != smartRule.TargetDeviceID
-                    && SupportedSensorTypes.Any(t => d.IsInterface(t)))
-                )
-            {
-                AddSensor(inflater, inputDevice);
-            }
+            AddSensors(inflater);
 
             UpdateDurationInfoText();
             UpdateDelayInfoText();
@@ -243,6 +235,22 @@ namespace Com.TorsaRex.Android.Views.SmartRules
             ((global::Android.App.Activity)Context).StartActivityForResult(intent, SmartRuleActivity.RequestCodeDeviceList);
         }
 
+        /// <summary>
+        /// One row for each input that is a supported sensor, the target left out.
+        /// </summary>
+        void AddSensors(LayoutInflater inflater)
+        {
+            foreach (var inputDevice in smartRule.InputDeviceIDs
+                .Select(id => Storage.GetDevice(Storage.InstallationID, id))
+                .Where(d => d != null
+                    && d.ID != smartRule.TargetDeviceID
+                    && SupportedSensorTypes.Any(t => d.IsInterface(t)))
+                )
+            {
+                AddSensor(inflater, inputDevice);
+            }
+        }
+
         void AddSensor(LayoutInflater inflater, Device dev)
         {
             // The remove callback only drops the ID from the rule. Removing the row itself is left
@@ -326,16 +334,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 
                     // The sensor rows are rebuilt so the new target is no longer listed as a sensor.
                     deviceList.RemoveAllViews();
-                    var inflater = LayoutInflater.From(Context);
-                    foreach (var inputDevice in smartRule.InputDeviceIDs
-                        .Select(id => Storage.GetDevice(Storage.InstallationID, id))
-                        .Where(d => d != null
-                            && d.ID != smartRule.TargetDeviceID
-                            && SupportedSensorTypes.Any(t => d.IsInterface(t)))
-                        )
-                    {
-                        AddSensor(inflater, inputDevice);
-                    }
+                    AddSensors(LayoutInflater.From(Context));
                 }
             }
         }
