@@ -255,8 +255,14 @@ namespace TorsaRex.Tests
                 app.Run(Admin, "dialog positive", "item AllDevicesActivity_ListView 3", "click DO1", "dialog 1", "dialog positive");
                 var screen = app.Run("click CbBooleanElementValue#0", "click sectionHeader#1", "type android:Text1 Bedroom blind", "dialog positive", "back");
                 Assert.Contains("message: Save the changes before closing?", screen);
-
+                // A refused save keeps the screen and its edits, and says why.
+                app.Cloud.SetCoreStatus(1001, 2);
                 screen = app.Run("dialog positive", "wait 1");
+                Assert.DoesNotContain("finished TorsaRexBusModuleConfigActivity", screen);
+                Assert.Contains("message: Someone else changed the configuration", screen);
+                app.Cloud.SetCoreStatus(1001, 0);
+
+                screen = app.Run("dialog neutral", "back", "dialog positive", "wait 1");
 
                 Assert.Contains("finished TorsaRexBusModuleConfigActivity", screen);
                 // The closed screen asks nothing again (its save prompt would stay shown over no window).

@@ -140,14 +140,14 @@ namespace TorsaRex.Tests
         {
             using (var app = NewRule("Bedroom thermostat", "Reduce heating"))
             {
-                app.Run("click butAddWindow", "item android:List 0", "click android:Button1", "seek RangeSeekbar 10", "back");
+                app.Run("click butAddWindow", "item android:List 0", "click android:Button1", "seek RangeSeekbar 12", "back");
                 var rule = Rule(app, "Reduce heating (Bedroom thermostat)");
-                Assert.Equal(15.0, (double)rule["DesiredTemperature"]);
+                Assert.Equal(16.0, (double)rule["DesiredTemperature"]);
                 Assert.Equal(new[] { 3009L }, Ids(rule["ThermostatIDs"]));
                 Assert.Equal(new[] { 3012L }, Ids(rule["InputDeviceIDs"]));
 
                 var screen = app.Run("item rules 1");
-                Assert.Contains("TextValue TextView \"15.0 °C\"", screen);
+                Assert.Contains("TextValue TextView \"16.0 °C\"", screen);
                 Assert.Contains("android:Text1 TextView \"Kitchen window\"", screen);
             }
         }
@@ -157,13 +157,14 @@ namespace TorsaRex.Tests
         {
             using (var app = NewRule("Hall light", "Floor heating"))
             {
-                app.Run("click layoutController", "item android:List 0", "back");
-                Assert.Equal(new[] { 3009L }, Ids(Rule(app, "Floor heating (Hall light)")["InputDeviceIDs"]));
+                app.Run("click layoutController", "item android:List 0", "click layoutItemFloor", "item android:List 0", "click android:Button1", "back");
+                Assert.Equal(new[] { 3009L, 3011L }, Ids(Rule(app, "Floor heating (Hall light)")["InputDeviceIDs"]));
 
                 var screen = app.Run("back", "menu navigation_item_rules", "item android:List 0", "click textViewControllerItem");
                 Assert.Contains("button negative: Remove", screen);
                 app.Run("dialog negative", "back");
-                Assert.Empty(Rule(app, "Floor heating (Hall light)")["InputDeviceIDs"]);
+                // The floor sensor, still listed on the screen, stays in the rule.
+                Assert.Equal(new[] { 3011L }, Ids(Rule(app, "Floor heating (Hall light)")["InputDeviceIDs"]));
             }
         }
 

@@ -121,6 +121,18 @@ namespace TorsaRex.Tests
         }
 
         [Fact]
+        public void NewReduceHeatingRuleLowersTheThermostatWhileAWindowIsOpen()
+        {
+            var room = new Thermo { ID = 3, CurrentValues = "{\"DesiredTemperature\":21}" };
+            var window = new Window { ID = 5 };
+            using (var home = new Home(room, window).Run(new ReduceHeatingTrigger { InputDeviceIDs = { 5 }, ThermostatIDs = { 3 } }))
+            {
+                home.Settle(() => window.Measure(1));
+                Assert.True(room.GetDesiredTemperature() < 21);
+            }
+        }
+
+        [Fact]
         public void EvaluationRuleSendsItsTrueListWhileItsFormulaHolds()
         {
             var room = new Thermo { ID = 3 };
@@ -203,6 +215,11 @@ namespace TorsaRex.Tests.Controller
     class Sensor : Device
     {
         public void Measure(double value) { OnValueChanged(ValueLogType.State, value, ChangeOrigin.Manual); }
+    }
+
+    class Window : Sensor, WindowSensor
+    {
+        public bool GetWindowState() { return GetValue(ValueLogType.State, 0) != 0; }
     }
 
     class Anemometer : Sensor, WindSpeedSensor

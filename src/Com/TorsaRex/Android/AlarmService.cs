@@ -212,7 +212,9 @@ namespace Com.TorsaRex.Android
             mediaPlayer.Prepared -= mediaPlayer_Prepared;
             mediaPlayer.Release ();
             AudioManager.FromContext (this).AbandonAudioFocus (this);
-            wakeLock.Release ();
+            // A service the system restarts with its redelivered intent never went through
+            // HandleMessage, so no wake lock was made.
+            wakeLock?.Release ();
         }
 
         public override IBinder OnBind(Intent intent)

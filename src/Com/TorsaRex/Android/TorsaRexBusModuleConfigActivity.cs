@@ -705,7 +705,6 @@ namespace Com.TorsaRex.Android
 					.SetPositiveButton(Resource.String.Dialog_Save, delegate
 		               {
 						SaveChanges(newConfig);
-						base.OnBackPressed();
 					})
 					.SetNegativeButton(Resource.String.Dialog_Discard, delegate
 		               {
@@ -725,8 +724,10 @@ namespace Com.TorsaRex.Android
 				// Dividing by 100 accepts any 2xx status. For example, 204 / 100 == 2.
 				if (response.Code / 100 == 2)
 				{
-					// The saved configuration becomes the snapshot later changes are compared with.
+					// The saved configuration becomes the snapshot later changes are compared with, and
+					// the screen closes only once the module has taken it.
 					config = str;
+					base.OnBackPressed();
 				}
 				else
 				{

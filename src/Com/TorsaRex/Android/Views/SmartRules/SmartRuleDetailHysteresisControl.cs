@@ -88,10 +88,11 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			};
 
 			textControllerItem = FindViewById<TextView>(Resource.Id.textViewControllerItem);
-			// Change opens the controller picker, Remove clears every input device, floor sensors
-			// included, and hides the controller item; Cancel only dismisses.
+			// Change opens the controller picker, Remove drops the thermostat from the input
+			// devices, keeping the floor sensors, and hides the controller item; Cancel only
+			// dismisses.
 			textControllerItem.Click += (a, b) => new AlertDialog.Builder(Context).SetTitle(Resource.String.SmartRule_Header_HysteresisController).SetMessage(Context.GetString(Resource.String.SmartRule_Description_HysteresisController)).SetPositiveButton(Resource.String.ButtonChange,(c, d) => setController_Click(null, null)).SetNegativeButton(Resource.String.ButtonRemove, (e,g) => {
-					smartRule.InputDeviceIDs.Clear();
+					smartRule.InputDeviceIDs.RemoveWhere (id => { var d = Commons.Storage.GetDevice (Commons.Storage.InstallationID, id); return d != null && d.IsInterface (typeof(Thermostat)); });
 					SetDirty();
 					SetController(null);
 			}).SetNeutralButton(Resource.String.Cancel,(IDialogInterfaceOnClickListener)null).Show();

@@ -31,7 +31,7 @@ namespace TorsaRex.Core.Lib.IFTTT.Triggers
 		{
 			Icon = DeviceIcon.ReduceHeating;
 			ThermostatIDs = new List<long>();
-			DesiredTemperature = 25;
+			DesiredTemperature = 15;
 		}
 
 		[JsonIgnore]
