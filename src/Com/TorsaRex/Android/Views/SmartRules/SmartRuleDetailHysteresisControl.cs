@@ -92,7 +92,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			// devices, keeping the floor sensors, and hides the controller item; Cancel only
 			// dismisses.
 			textControllerItem.Click += (a, b) => new AlertDialog.Builder(Context).SetTitle(Resource.String.SmartRule_Header_HysteresisController).SetMessage(Context.GetString(Resource.String.SmartRule_Description_HysteresisController)).SetPositiveButton(Resource.String.ButtonChange,(c, d) => setController_Click(null, null)).SetNegativeButton(Resource.String.ButtonRemove, (e,g) => {
-					smartRule.InputDeviceIDs.RemoveWhere (id => { var d = Commons.Storage.GetDevice (Commons.Storage.InstallationID, id); return d != null && d.IsInterface (typeof(Thermostat)); });
+					RemoveThermostats ();
 					SetDirty();
 					SetController(null);
 			}).SetNeutralButton(Resource.String.Cancel,(IDialogInterfaceOnClickListener)null).Show();
@@ -233,6 +233,12 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 			((SmartRuleActivity)Context).SmartRuleDirty = true;
 		}
 
+		// Drops every thermostat (the controller) from the input devices; the floor sensors stay.
+		void RemoveThermostats ()
+		{
+			smartRule.InputDeviceIDs.RemoveWhere (id => { var d = Commons.Storage.GetDevice (Commons.Storage.InstallationID, id); return d != null && d.IsInterface (typeof(Thermostat)); });
+		}
+
 		public void OnDeviceListResult (DeviceListActivity.ResultList e)
 		{
 			switch (e.RequestTag) {
@@ -244,7 +250,7 @@ namespace Com.TorsaRex.Android.Views.SmartRules
 					var dev = Commons.Storage.GetDevice (Commons.Storage.InstallationID, e.SelectedDevices [0]);
 					// Before the new controller is added, every thermostat already in the inputs
 					// is dropped, so the rule keeps only one controller.
-					smartRule.InputDeviceIDs.RemoveWhere (id => { var d = Commons.Storage.GetDevice (Commons.Storage.InstallationID, id); return d != null && d.IsInterface (typeof(Thermostat)); });
+					RemoveThermostats ();
 					smartRule.InputDeviceIDs.Add (dev.ID);
 					SetDirty();
 					SetController(dev);
